@@ -1,0 +1,9 @@
+public class BoxedFloat
+{
+	public BoxedFloat(float val)
+	{
+		Value = val;
+	}
+	
+	public float Value { get; set; }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DevSettings
+{
+    public static bool ShadowRacing { get; set; }
+
+	public DevSettings()
+	{
+	}
+}

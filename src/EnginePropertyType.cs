@@ -1,0 +1,11 @@
+public enum EnginePropertyType
+{
+    Acc,
+    Speed,
+    StartSpeed,
+    Gearbox,
+    BoostTime,
+    BoostAccBonus,
+    BoostSpeedBonus,
+    NerfFactor
+}

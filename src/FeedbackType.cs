@@ -1,0 +1,8 @@
+public enum FeedbackType
+{
+    Perfect,
+    Good,
+    ToEarly,
+    ToLate,
+    Bad
+}

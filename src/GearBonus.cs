@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GearBonus
+{
+	Bad,
+	Good,
+	Perfect
+}

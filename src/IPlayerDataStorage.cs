@@ -1,0 +1,5 @@
+public interface IPlayerDataStorage
+{
+    bool Save(PlayerData playerData);
+    PlayerData Load();
+}

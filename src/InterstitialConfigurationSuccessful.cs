@@ -1,0 +1,9 @@
+public class InterstitialConfigurationSuccessful : BaseAnalyticsEvent
+{
+	public InterstitialConfigurationSuccessful ()
+	{
+		
+	}
+
+	 public override string Category { get { return "InterstitialConfigurationSuccessful"; } }
+}

@@ -1,0 +1,6 @@
+public enum LessonType
+{
+    Start,
+    Jump,
+    Boost
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum MainMenuState
+{
+	MainMenu,
+	Garage,
+	Shop,
+	Customize,
+	PettingZoo,
+	Desktop,
+	Null,
+}

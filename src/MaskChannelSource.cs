@@ -1,0 +1,7 @@
+public enum MaskChannelSource
+{
+    R       = 0,
+    G       = 1,
+    B       = 2,
+    A       = 3
+}

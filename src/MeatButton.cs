@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MeatButton : MonoBehaviour {
+
+	public UILabel m_label;
+}

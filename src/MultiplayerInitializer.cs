@@ -1,0 +1,34 @@
+using Multiplayer;
+
+public class MultiplayerInitializer
+{	
+	public static void Initialize()
+	{
+		if(MultiplayerHelper.Instance().GetGameStatus() == MultiplayerHelper.GameStatus.Ready && !MultiplayerHelper.Instance().IsOpponentBot)
+		{
+			return;
+		}
+		
+		MultiplayerPoints.Instance();
+		if (SocialManager.Instance.IsServiceAuthenticated())
+		{
+			InitializeMultiplayer();
+		}
+		else
+		{
+			SocialManager.Instance.PlayerAuthenticationFinished += (bool success) =>
+			{
+				if (success)
+				{
+					InitializeMultiplayer();
+				}
+			};
+		}
+	}
+	
+	private static void InitializeMultiplayer()
+	{
+		MultiplayerHelper.Instance().RefreshMultiplayerGame(false);
+		SocialManager.Instance.RequestScores(1, SocialManager.ELeaderboardType.MULTIPLAYER);
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlayerProgressXml : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

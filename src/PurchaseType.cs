@@ -1,0 +1,8 @@
+public enum PurchaseType
+{
+    Fuel,
+    Animal,
+    DeliveryAnimal,
+    Upgrade,
+    DeliveryUpgrade,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RaceLogHolder {
+    public static RaceLog m_playerLog;
+    public static RaceLog m_opponentLog;
+}

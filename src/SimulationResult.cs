@@ -1,0 +1,9 @@
+public class SimulationResult
+{
+	public SimulationResult()
+	{}
+
+	public EngineParameters EngineParameters { get; set; }
+	public float Time { get; set; }
+	public string Comment { get; set; }
+}

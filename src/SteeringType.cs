@@ -1,0 +1,6 @@
+public enum SteeringType
+{
+	Human,
+	CPU,
+    Network
+}

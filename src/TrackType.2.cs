@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum TrackType
+{
+	Desert,
+	Jungle,
+	Ice,
+	UnderConstruction
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TransformBlender : MonoBehaviour
+{
+	void Start () 
+    {
+	}
+
+	void Update () 
+    {
+	}
+}

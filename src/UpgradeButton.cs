@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UpgradeButton : BaseButton
+{
+    public string UpgradeType { get; set; }
+}
