@@ -5,7 +5,7 @@
  * effects. Fart and step sounds come at random from their own source arrays. A step coroutine runs
  * while m_isRunningLoopRunning is set, and Freeze saves and restores that flag.
  */
-using System.Collections;using System.Collections.Generic;using UnityEngine;using System;using AnimalsInfo;
+using System.Collections;using System.Collections.Generic;using UnityEngine;using System;
 using Random = UnityEngine.Random;
 
 public class AnimalView : AnimalViewLite {
@@ -272,7 +272,7 @@ public class AnimalView : AnimalViewLite {
 			
 			m_boostRibbon.FartColor = colors;
             m_boostRibbon.Show(m_animal.AnimalType == "unicorn" ? 
-                               BoostRibbonEffect.EffectType.Unicorn : 
+                               BoostRibbonEffect.EffectType.Rainbow : 
                                BoostRibbonEffect.EffectType.Regular);
 			
 			m_fartCloud.FartColor = colors;
@@ -295,7 +295,7 @@ public class AnimalView : AnimalViewLite {
 		m_dust.particleSystem.Stop();
 		m_boostRibbon.FartColor = colors;
 		m_boostRibbon.Show(m_animal.AnimalType == "unicorn" ? 
-                               BoostRibbonEffect.EffectType.Unicorn : 
+                               BoostRibbonEffect.EffectType.Rainbow : 
                                BoostRibbonEffect.EffectType.Regular);
 
 		m_fartCloud.FartColor = colors;

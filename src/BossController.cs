@@ -48,7 +48,7 @@ public class BossController : MonoBehaviour
 		
 		m_animalNameLabel.text = RaceInputData.m_opponentAnimalName;
 		
-		if(BossInputData.m_state == BossInputData.State.finish) {
+		if(BossInputData.m_state == BossInputData.State.playerWon) {
 			AnalyticsProvider.TrackEvent(new AnalyticsEvent.BossFinished(m_model.CurrentTier.ToString(), (m_model.GetRacesCompleted() + 1).ToString()));
 		} else if(BossInputData.m_state == BossInputData.State.intro) {
 			AnalyticsProvider.TrackEvent(new AnalyticsEvent.BossStarted(m_model.CurrentTier.ToString(), (m_model.GetRacesCompleted() + 1).ToString()));
@@ -172,13 +172,13 @@ public class BossController : MonoBehaviour
 	private void StartAnimation(AnimalViewLite newBoss) {
 		
 		int numberOfRaces = m_model.GetRacesCompleted();
-		// When BossCreated differs from races completed the boss looks sad. Otherwise it is sad in
-		// the finish state and happy in any other, and the message container animates in both
+		// When BossCreated differs from races completed the boss looks sad. Otherwise it is sad when
+		// the player won and happy in any other state, and the message container animates in both
 		// cases.
 		if(m_model.BossCreated != numberOfRaces) {
 			newBoss.PlayAnimation	(AnimalViewLite.AnimalAnimationType.Sad, false);
 		}
-		else if(BossInputData.m_state == BossInputData.State.finish && m_model.BossCreated == numberOfRaces) {
+		else if(BossInputData.m_state == BossInputData.State.playerWon && m_model.BossCreated == numberOfRaces) {
 			newBoss.PlayAnimation(AnimalViewLite.AnimalAnimationType.Sad, false);
 			m_mainBossMessageContainer.animation.Play();
 		}

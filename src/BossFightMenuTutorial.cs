@@ -32,7 +32,7 @@ public class BossFightMenuTutorial : BaseTutorialStep
 			return false;
 		}
 
-		if(main_menu_controller.MenuState != MainMenuMetaController.MenuStateMap.RaceMap)
+		if(main_menu_controller.MenuState != MainMenuState.MainMenu)
 		{
 			return false;
 		}

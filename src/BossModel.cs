@@ -279,7 +279,7 @@ public class BossModel :  MonoBehaviour
 		{
 			SetIntroMessage();
 		}
-		else if (BossInputData.m_state == BossInputData.State.win)
+		else if (BossInputData.m_state == BossInputData.State.playerWon)
 		{
 			m_bossMessages = GlobalStrings.Instance.DictOfStrings[string.Format("boss-{0}-{1}-lose", CurrentTier, GetRacesCompleted())];
 		}

@@ -25,7 +25,7 @@ public class BossTierEvent : TierEvent
             return animal.TierIndex == m_gsTier.Level ? 
                 Availability.Available 
                 : 
-                Availability.InvisibleAndUnavailable;
+                Availability.AnimalFromDifferentTier;
         }
         return base.CheckAvailability(animal);
     }

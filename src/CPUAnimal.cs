@@ -31,7 +31,7 @@ public class CPUAnimal : RacingAnimalController
 		base.OnJump(sender, args);
 	}
 	
-	protected override void OnFenceCollide(object sender, RacingAnimalController.FeedbackType feedbackType)
+	protected override void OnFenceCollide(object sender, FeedbackType feedbackType)
 	{
 		base.OnFenceCollide(sender, feedbackType);
 	}

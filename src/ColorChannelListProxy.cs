@@ -24,7 +24,7 @@ public class ColorChannelListProxy : IEnumerable, ICollection<GlobalSettingsData
 
     public void Add(GlobalSettingsDataXML.ColorChannel item)
     {
-        if (item.DetailsType == TextureDetailsType.Low)
+        if (item.DetailsType == GlobalSettingsData.DetailsType.Low)
             m_loDetailsList.Add((GlobalSettingsData.ColorChannel)item);
         else
             m_hiDetailsList.Add((GlobalSettingsData.ColorChannel)item);

@@ -181,6 +181,11 @@ public class CustomizeController : MainMenuBaseController
 		RewardedAdsService.Instance.AdWatched -= HandleAdWatched;
 	}	
 	
+	private void HandleAdWatched(RewardedAdsService.AdPlayedParameters args)
+	{
+		HandleAdWatched(args, true);
+	}
+
 	private void HandleAdWatched(RewardedAdsService.AdPlayedParameters args, bool WasREALLYWatched = true)
 	{
 		// ShowAd is called with this gameObject, so events from ads other objects started end

@@ -104,16 +104,16 @@ Debug.LogError( "Could not deserialize saved requests!");}}return requests;}
 
 /// <summary>
 /// A null list writes nothing and leaves any existing file untouched. An empty list still writes
-/// the root and an empty SendBackRequests element. CreatedAt is written with the current culture's
-/// DateTime.ToString format.
+/// the root and an empty SendBackRequests element. Each request names its class in xsi:type, which
+/// Load needs to build it, and CreatedAt is written in the xsd:dateTime form.
 /// </summary>
 public static void Save(FBRequestListXML requests,string path){if(requests==
 null){return;}XmlHelper xmlHelper=new XmlHelper();xmlHelper.OpenElement(
-"SavedAppRequests");xmlHelper.OpenElement("SendBackRequests");
+"SavedAppRequests");xmlHelper.AddAttribute("xmlns:xsi","http://www.w3.org/2001/XMLSchema-instance");xmlHelper.OpenElement("SendBackRequests");
 if(requests.SendBackRequests!=null&&requests.SendBackRequests.Count>0){
- foreach(FBAppRequest req in requests.SendBackRequests){xmlHelper.CreateElement("FBAppRequest",null,"type",req.TypeName,"id",
+ foreach(FBAppRequest req in requests.SendBackRequests){xmlHelper.CreateElement("FBAppRequest",null,"xsi:type",req.GetType().Name,"type",req.TypeName,"id",
 req.Id,"message",req.Message,"data",req.Data,"recipientName",req.RecipientName,"recipientId",req.RecipientId,"senderName",req.SenderName,"senderId",req.SenderId,
-"createdAt",req.CreatedAt.ToString(),"displayName",req.DisplayMessage);}}
+"createdAt",System.Xml.XmlConvert.ToString(req.CreatedAt,System.Xml.XmlDateTimeSerializationMode.RoundtripKind),"displayName",req.DisplayMessage);}}
  // Closes SendBackRequests and then the root before the text is taken, and overwrites the file as
  // a whole.
  xmlHelper.CloseElement();xmlHelper.CloseElement();File.WriteAllText(path,xmlHelper.GetXmlCode());

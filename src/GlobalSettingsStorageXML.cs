@@ -87,15 +87,19 @@ public class GlobalSettingsStorageXML : IGlobalSettingsStorage
         {
 
             StreamReader sr = new StreamReader(path);
-            XmlSerializer xmls = new XmlSerializer(typeof(GlobalSettingsDataXML));
             try
             {
+                XmlSerializer xmls = new XmlSerializer(typeof(GlobalSettingsDataXML), CreateXmlOverrides());
                 data = (GlobalSettingsDataXML)xmls.Deserialize(sr);
             }
             catch (Exception ex)
             {
                 m_isFaulted = true;
                 Debug.LogError(ex.ToString());
+            }
+            finally
+            {
+                sr.Close();
             }
 
             if (data == null)
@@ -116,6 +120,27 @@ public class GlobalSettingsStorageXML : IGlobalSettingsStorage
         m_globalSettings = data;
 		if ( SettingsLoaded != null ) SettingsLoaded(this);
     }
+
+	/// <summary>
+	/// GlobalSettingsData and its nested classes only declare what the XML classes map: the
+	/// serializer skips their members and gives them XML type names the XML classes don't use.
+	/// </summary>
+	private static XmlAttributeOverrides CreateXmlOverrides()
+	{
+		XmlAttributeOverrides overrides = new XmlAttributeOverrides();
+		List<Type> types = new List<Type>(typeof(GlobalSettingsData).GetNestedTypes());
+		types.Add(typeof(GlobalSettingsData));
+		foreach (Type type in types)
+		{
+			if (type.IsEnum) continue;
+			overrides.Add(type, new XmlAttributes { XmlType = new XmlTypeAttribute("Base" + type.Name) });
+			foreach (System.Reflection.PropertyInfo property in type.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				overrides.Add(type, property.Name, new XmlAttributes { XmlIgnore = true });
+			}
+		}
+		return overrides;
+	}
 
 	public override System.Collections.IEnumerator Load ()
 	{

@@ -168,7 +168,7 @@ public class InterstitialManager : MonoBehaviour
         return m_interstitialLocations.Contains(locationName);
     }
 
-    public void ShowInterstitialAd(string locationName, EventHandler onInterstitialClosed)
+    public void ShowInterstitialAd(string locationName, EventHandler onInterstitialClosed = null)
     {
         if(!TutorialManager.Instance.WasRigidTutorialFinished())
         {

@@ -27,7 +27,7 @@ public class LadderTierEvent : TierEvent
             return available;
         }
 
-        return animal.TierIndex != m_gsTier.Level ? Availability.MissingAnimal : Availability.Available;
+        return animal.TierIndex != m_gsTier.Level ? Availability.AnimalFromDifferentTier : Availability.Available;
     }
 
     public List<GlobalSettingsData.Opponent> Opponents

@@ -34,7 +34,7 @@ public class LittleFlyingCoin : MonoBehaviour
     void OnDestroy()
     {
         AudioManager.Sounds.Coin.Play();
-        if ( m_type == CoinSpawner.CoinType.Money ) Player.Instance.DisplayedMoney += m_value;
+        if ( m_type == CoinSpawner.CoinType.Cash ) Player.Instance.DisplayedMoney += m_value;
         else Player.Instance.DisplayedDiamonds += m_value;
     }
 

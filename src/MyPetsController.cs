@@ -91,7 +91,7 @@ public class MyPetsController : MonoBehaviour
 		
 		m_view.UpdateBackground(m_screenNumber);
 		
-        Fade.Instance.FadeOut();
+        Fade.Instance().FadeOut();
 	}
 	
 	void HandleBackButton(object sender)
@@ -291,7 +291,7 @@ public class MyPetsController : MonoBehaviour
 		MyPetsExitInfo.GoToShop = false;
 		MyPetsExitInfo.DisplayState = m_displayState;
 
-		Fade.Instance.FadeIn(LoadMainMenuAfterFadeIn);
+		Fade.Instance().FadeIn(LoadMainMenuAfterFadeIn);
 	}
 	
 	void Exit(string animalName)
@@ -300,7 +300,7 @@ public class MyPetsController : MonoBehaviour
 		MyPetsExitInfo.AnimalToBuy = animalName;
 		MyPetsExitInfo.DisplayState = m_displayState;
 
-		Fade.Instance.FadeIn(LoadMainMenuAfterFadeIn);
+		Fade.Instance().FadeIn(LoadMainMenuAfterFadeIn);
 	}
 
 	void LoadMainMenuAfterFadeIn(object userData)

@@ -4,11 +4,13 @@ public class OnOffButton : ButtonBehavior {
 
 	public UISprite m_bgSprite;
 	
-	private bool m_isOn = false;
+	private bool m_isOn = true;
 
+    // Starts on, but shows the current state: a value set before Start (OptionsPopup.Awake sets
+    // ToggleButtonView.Enabled from the options) is kept.
     private void Start()
     {
-        IsOn = true;
+        RefreshView();
     }
 	
 	public bool IsOn{

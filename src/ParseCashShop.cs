@@ -73,9 +73,9 @@ public class ParseCashShop : MonoBehaviour
     private void HandleHacking(object sender, ReceiptValidator.ValidationArgs args)
     {
         // A receipt judged fake is dropped from the queue and the file, so it is never retried.
-        if (m_queue.ContainsKey(args.Receipt))
+        if (m_queue.ContainsKey(args.PurchaseReceipt.GPPurchaseData))
         {
-            m_queue.Remove(args.Receipt);
+            m_queue.Remove(args.PurchaseReceipt.GPPurchaseData);
             SaveFailed();
         }
         if (ValidationHacking != null)
@@ -89,9 +89,9 @@ public class ParseCashShop : MonoBehaviour
     {
         // Only a receipt not already queued is added and saved; a repeat failure during a retry
         // pass leaves the queue unchanged.
-        if (!m_queue.ContainsKey(args.Receipt))
+        if (!m_queue.ContainsKey(args.PurchaseReceipt.GPPurchaseData))
         {
-            m_queue.Add(args.Receipt, args.ItemID);
+            m_queue.Add(args.PurchaseReceipt.GPPurchaseData, args.ItemID);
             SaveFailed();
             // The flag makes sure only one retry loop runs at a time.
             if (!m_isTrying)
@@ -105,9 +105,9 @@ public class ParseCashShop : MonoBehaviour
     private void HandleSuccessfull(object sender, ReceiptValidator.ValidationArgs args)
     {
         // A receipt that passes is removed and the file is rewritten without it.
-        if (m_queue.ContainsKey(args.Receipt))
+        if (m_queue.ContainsKey(args.PurchaseReceipt.GPPurchaseData))
         {
-            m_queue.Remove(args.Receipt);
+            m_queue.Remove(args.PurchaseReceipt.GPPurchaseData);
             SaveFailed();
         }
 
@@ -123,7 +123,7 @@ public class ParseCashShop : MonoBehaviour
     public void Validate(string receipt, string itemID)
     {
         // The outcome arrives later through the validator's events, not as a return value.
-        m_receiptValidator.StartValidation(receipt, itemID, Player.Instance.RemoteId);
+        m_receiptValidator.StartValidation(new PurchaseReceipt { GPPurchaseData = receipt }, itemID, Player.Instance.RemoteId);
     }
 
     /// <summary>

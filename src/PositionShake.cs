@@ -16,43 +16,25 @@ public class PositionShake : MonoBehaviour
 
 	public AnimationCurve m_rangeCurve;
 
-	private Vector3 m_next;
-
-	private Vector3 m_current;
+	private Shaker m_shaker;
 
 	private Vector3 m_base;
-
-	private float m_targetTime;
 
 	private float m_time;
 
 	private void Start()
 	{
 		this.m_base = this.transform.localPosition;
-		this.m_current = this.m_base;
-		this.CalcNextTarget();
-	}
-
-	private void CalcNextTarget()
-	{
-		this.m_targetTime = 0f;
-		this.m_next = this.m_base + UnityEngine.Random.insideUnitSphere * this.GetRange();
+		this.m_shaker = new Shaker(this.GetRange(), this.m_speed);
 	}
 
 	private void Update()
 	{
-		// A leg lasts 1/m_speed seconds, so speed 4 gives 0.25 s per leg.
-		this.m_targetTime += Time.deltaTime * this.m_speed;
 		this.m_time += Time.deltaTime;
-		// Lerp clamps t at 1, so the frame that overshoots lands exactly on the target before a
-		// new leg begins.
-		Vector3 vectorTarget = Vector3.Lerp(this.m_current, this.m_next, this.m_targetTime);
-		if (this.m_targetTime >= 1f)
-		{
-			this.m_current = this.m_next;
-			this.CalcNextTarget();
-		}
-		this.transform.localPosition = vectorTarget;
+		// The range is read when the next leg is chosen.
+		this.m_shaker.ShakeRange = this.GetRange();
+		this.m_shaker.ShakeSpeed = this.m_speed;
+		this.transform.localPosition = this.m_base + this.m_shaker.GetShakeValue(Time.deltaTime);
 	}
 
 	/// <summary>

@@ -4,7 +4,6 @@
  * bought.
  */
 using UnityEngine;
-using Analytics;
 
 public class PurchaseSuccessfullEvent : BaseBusinessEvent 
 {

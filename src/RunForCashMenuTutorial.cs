@@ -31,7 +31,7 @@ public class RunForCashMenuTutorial : BaseTutorialStep
 			return false;
 		}
 		
-		if(main_menu_controller.MenuState != MainMenuMetaController.MenuStateMap.RaceMap)
+		if(main_menu_controller.MenuState != MainMenuState.MainMenu)
 		{
 			return false;
 		}

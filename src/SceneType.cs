@@ -19,4 +19,5 @@ public enum SceneType
 	Ladder = 1 << 12,
 	Daily = 1 << 13,
 	AllRaceScenes = Race | RaceJungle | RaceWinter,
+	AllScenesExceptMenu = Everything & ~MainMenu,
 }

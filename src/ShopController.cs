@@ -71,7 +71,7 @@ public class ShopController : MainMenuBaseController
         MainMenuMetaController.HideNotificators();
 
         m_shopView.SetActive(true);
-        m_animals = GlobalSettings.Instance.GetAnimals();
+        m_animals = new List<GlobalSettingsData.Animal>(GlobalSettings.Instance.GetAnimals());
         CreateAnimalButtons();
         InitializeStatsPanel();
         m_highlightNow = true;
@@ -243,7 +243,7 @@ public class ShopController : MainMenuBaseController
         m_currentAnimalView.transform.parent = m_animalLocation.transform;
         m_currentAnimalView.transform.localPosition = Vector3.zero;
         m_currentAnimalView.transform.localScale = Vector3.one;
-        m_currentAnimalTexture = AnimalFactory.Instance.CreateAnimalTexture(animalType, new ColorOption(animalType));
+        m_currentAnimalTexture = AnimalFactory.Instance.CreateAnimalTexture(animalType, new ColorOption(animalType, 0));
         m_currentAnimalView.SetTexture(m_currentAnimalTexture);
     }
 

@@ -60,7 +60,7 @@ public class SimulationBatchScene : MonoBehaviour
 
 
 		RaceSimulator.SimulationBatch.Error error = batch.Simulate();
-		if (error != RaceSimulator.SimulationBatch.Error.None)
+		if (error != RaceSimulator.SimulationBatch.Error.Success)
 		{
 			switch(error)
 			{

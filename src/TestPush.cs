@@ -16,7 +16,12 @@ public class TestPush : BasePushNotification
 	/// </summary>
 	private static readonly string PushId = "TestPush";
 
-	public override string Id
+	public override int NotificationTypeId
+	{
+		get { return 9; }
+	}
+
+	public string Id
 	{
 		get { return PushId; }
 	}

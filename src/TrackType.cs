@@ -4,7 +4,8 @@ public enum TrackType
 {
     Desert,
     Jungle,
-    Ice
+    Ice,
+    UnderConstruction
 }
 
 public static class TrackTypeMethods {

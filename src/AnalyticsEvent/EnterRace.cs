@@ -5,7 +5,6 @@
  * rating keys but report under different categories.
  */
 using UnityEngine;
-using Analytics;
 
 namespace AnalyticsEvent
 {

@@ -1,0 +1,167 @@
+// The scene builders: for each scene name the game loads, the scene's root objects and components
+// (see ../shared/scenes.md), with only the references a blank placeholder cannot stand for.
+// Everything else a component's serialized fields point to is filled by the engine stand-in's placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    private static readonly List<Component> s_built = new List<Component>();
+
+    public static void RegisterAll()
+    {
+        Register("SplashScreen", BuildSplashScreen);
+        Register("PsdkInitialization", () => Root<PsdkInitializationSceneController>());
+        Register("Initialization", BuildInitialization);
+        Register("LoadingScreen", () => Root<LoadingScreen>());
+        Register("FirstRaceBossIntro", () => Root<FirstRaceBossIntroController>());
+        Register("MainMenu", BuildMainMenu);
+        RegisterMore();
+    }
+
+    static partial void RegisterMore();
+
+    /// <summary>Registers a builder; every scene but the start chain holds an InitializationKeeper.</summary>
+    private static void Register(string name, Action build)
+    {
+        HostRuntime.RegisterScene(name, () =>
+        {
+            s_built.Clear();
+            if (name != "SplashScreen" && name != "PsdkInitialization" && name != "Initialization")
+            {
+                Root<InitializationKeeper>();
+            }
+            build();
+            LinkSceneReferences();
+        });
+    }
+
+    /// <summary>A root object named after its first component.</summary>
+    private static T Root<T>(params Type[] more) where T : Component
+    {
+        return Root<T>(typeof(T).Name, more);
+    }
+
+    private static T Root<T>(string name, params Type[] more) where T : Component
+    {
+        GameObject go = HostRuntime.CreateSceneObject(name, new[] { typeof(T) }.Concat(more).ToArray());
+        s_built.AddRange(go.GetComponents<Component>());
+        return go.GetComponents<T>().First();
+    }
+
+    private static T Prefab<T>(string name = null) where T : Component
+    {
+        return HostRuntime.CreatePrefab(name ?? typeof(T).Name, typeof(T)).GetComponents<T>().First();
+    }
+
+    /// <summary>
+    /// A reference field still empty whose type is one the scene holds at its root points to that object,
+    /// as the scene's own wiring does (e.g. a status bar field to the scene's StatusBarView).
+    /// </summary>
+    private static void LinkSceneReferences()
+    {
+        foreach (Component owner in s_built.ToList())
+        {
+            for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(Component).IsAssignableFrom(field.FieldType) || field.Name.ToLower().Contains("prefab")) continue;
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
+                    if ((field.GetValue(owner) as UnityEngine.Object) != null) continue;
+                    Component match = s_built.FirstOrDefault(c => c != owner && field.FieldType.IsInstanceOfType(c));
+                    if (match != null) field.SetValue(owner, match);
+                }
+            }
+        }
+    }
+
+    private static void BuildSplashScreen()
+    {
+        var splash = Root<SplashScreenController>();
+        splash.m_splashTimeout = 2f;
+        splash.m_splashes = Enumerable.Range(1, 3).Select(i =>
+        {
+            var go = new GameObject("Splash" + i);
+            go.transform.parent = splash.transform;
+            return go;
+        }).ToArray();
+    }
+
+    private static void BuildInitialization()
+    {
+        Root<InitializationController>();
+        var settings = Root<GlobalSettings>(typeof(GlobalSettingsStorageXML), typeof(GlobalSettingsStorageHTTP));
+        settings.m_cacheStorage = settings.GetComponents<GlobalSettingsStorageXML>().First();
+        settings.m_onlineStorage = settings.GetComponents<GlobalSettingsStorageHTTP>().First();
+        Root<GlobalStrings>();
+        Root<Player>();
+        Root<Options>();
+        Root<AudioManager>();
+        Root<NotificationsManager>();
+        Root<RemotePlayerSaveLogic>();
+        var tutorials = Root<TutorialManager>();
+        tutorials.m_tutorialStepsPrefabs = new[]
+        {
+            Prefab<RunForCashMenuTutorial>().gameObject, Prefab<RunForCashMapTutorial>().gameObject,
+            Prefab<RunForCashRaceTutorial>().gameObject, Prefab<BossFightMenuTutorial>().gameObject,
+            Prefab<BossFightMapTutorial>().gameObject, Prefab<BossFightRaceTutorial>().gameObject,
+            Prefab<DailyTutorialStep>().gameObject, Prefab<TournamentTutorialStep>().gameObject,
+        };
+        var store = Root<StoreManager>();
+        var smartIap = Prefab<SmartIapStoreAccessImpl>();
+        smartIap.m_iapAgent = Prefab<SmartIAPAgent>();
+        smartIap.m_iapListener = Prefab<SmartIAPListener>();
+        store.m_productionStoreAccessPrefab = smartIap;
+        store.m_editorStoreAccessPrefab = Prefab<EditorStoreAccessImpl>();
+        Root<SocialManager>();
+        Root<SceneLoader>();
+        var popups = Root<PopupManager>();
+        popups.m_popups = new PopupBase[]
+        {
+            Prefab<YesNoPopup>(), Prefab<SharePopup>(), Prefab<ResumePopup>(), Prefab<EnergyPopup>(),
+            Prefab<LevelUpPopup>(), Prefab<PauseMenu>(), Prefab<SingleOptionPopup>(), Prefab<FriendPicker>(),
+            Prefab<RateMePopup>(), Prefab<SendFeedbackPopup>(), Prefab<OptionsPopup>(), Prefab<WaitingPopup>(),
+            Prefab<SocialGamingPopup>(),
+        };
+        Root<BackButtonHandler>();
+        Root<AnimalFactory>();
+        Root<AnimalTextureFactory>();
+        var analytics = Root<AnalyticsProvider>();
+        analytics.m_analyticsPrefabs = new IAnalytics[] { Prefab<GameAnalyticsProvider>(), Prefab<FlurryAnalyticsProvider>() };
+        Root<InterstitialManager>();
+        var ads = Root<BellaTro.RewardedAdsService>();
+        ads.m_rewardedAdsServiceImplementation = Prefab<BellaTro.PsdkRewardedAdsServiceImpl>();
+        Root<LevelUpManager>();
+        Root<AppsFlyer>();
+        Root<ApplicationReentryTracker>();
+        Root<DebugSwitch>();
+        Root<AskForFoodListener>();
+        Root<FacebookPictureCache>();
+        Root<InputManager>();
+        Root<Dispatcher>();
+    }
+
+    private static void BuildMainMenu()
+    {
+        var meta = Root<MainMenuMetaController>("MainController");
+        meta.m_controllers = new MainMenuBaseController[]
+        {
+            Root<MainMenuController>(),
+            Root<GarageController>(typeof(GarageView)),
+            Root<ShopController>(),
+            Root<CustomizeController>(typeof(CustomizeView)),
+            Root<PettingZoo>(),
+            Root<DesktopController>(),
+        };
+        Root<DesktopFacebookManager>();
+        Root<MainMenuFacebookManager>();
+        Root<MeatSender>();
+        Root<MeatReceiver>();
+        Root<StatusBarView>();
+        Root<EnergyPanel>();
+    }
+}

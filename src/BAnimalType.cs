@@ -1,0 +1,5 @@
+public enum BAnimalType
+{
+    Player,
+    Opponent
+}

@@ -1,9 +1,0 @@
-using UnityEngine;
-
-public enum TrackType
-{
-	Desert,
-	Jungle,
-	Ice,
-	UnderConstruction
-}
