@@ -19,18 +19,28 @@ public static partial class Scenes
         Register("LoadingScreen", () => Root<LoadingScreen>());
         Register("FirstRaceBossIntro", () => Root<FirstRaceBossIntroController>());
         Register("MainMenu", BuildMainMenu);
-        RegisterMore();
+        RegisterRace();
+        RegisterEvents();
+        RegisterShop();
+        RegisterTitle();
+        RegisterMultiplayer();
+        RegisterTools();
     }
 
-    static partial void RegisterMore();
+    static partial void RegisterRace();
+    static partial void RegisterEvents();
+    static partial void RegisterShop();
+    static partial void RegisterTitle();
+    static partial void RegisterMultiplayer();
+    static partial void RegisterTools();
 
-    /// <summary>Registers a builder; every scene but the start chain holds an InitializationKeeper.</summary>
+    /// <summary>Registers a builder; every scene from Initialization on holds an InitializationKeeper.</summary>
     private static void Register(string name, Action build)
     {
         HostRuntime.RegisterScene(name, () =>
         {
             s_built.Clear();
-            if (name != "SplashScreen" && name != "PsdkInitialization" && name != "Initialization")
+            if (name != "SplashScreen" && name != "PsdkInitialization")
             {
                 Root<InitializationKeeper>();
             }

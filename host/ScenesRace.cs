@@ -1,10 +1,10 @@
-// The scene builders past the start chain: the race, the map and its events, the shops and the tools.
+// Scene builders for the race scenes, the first race's outro and the map.
 using System;
 using UnityEngine;
 
 public static partial class Scenes
 {
-    static partial void RegisterMore()
+    static partial void RegisterRace()
     {
         Register("FirstRaceBossOutro", () => Root<FirstRaceBossOutroController>());
         Register("Race", () => BuildRace<DesertTrack>());
@@ -18,24 +18,6 @@ public static partial class Scenes
             Root<EnergyPanel>();
             Root<EventPanel>();
         });
-        Register("Boss", () => Root<BossController>(typeof(BossModel)));
-        Register("ladder", () => Root<LadderController>(typeof(LadderModel), typeof(LadderView)));
-        Register("Daily", () => Root<DailyController>(typeof(DailyModel), typeof(DailyView)));
-        Register("CashShop", () => Root<StoreViewController>());
-        Register("Credits", () => Root<CreditsController>());
-        Register("MultiplayerLobby", () => Root<MultiplayerLobbySceneController>(typeof(MultiplayerLobbyView), typeof(MultiplayerLobbyViewModel)));
-        Register("MultiplayerSummary", () => Root<MultiplayerSummaryModel>(typeof(MultiplayerSummaryView)));
-        Register("MyPets", () => Root<MyPetsController>(typeof(MyPetsView)));
-        foreach (Type tool in new[]
-        {
-            typeof(DebugScreenController), typeof(SimulationBatchScene), typeof(EngineTweak), typeof(SpeedTweak),
-            typeof(SpeedTweakSim), typeof(GoogleGPGSTest), typeof(RewardedAdsTestController), typeof(HSLTester),
-            typeof(HSLTextureConverter), typeof(FloatAnimationTest), typeof(SpringTest),
-        })
-        {
-            Type type = tool;
-            Register(type.Name, () => s_built.AddRange(HostRuntime.CreateSceneObject(type.Name, type).GetComponents<Component>()));
-        }
     }
 
     private static void BuildRace<TTrack>() where TTrack : Track
