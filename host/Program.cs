@@ -33,7 +33,11 @@ public static class Program
                 Console.WriteLine("Host error: " + e.Message);
             }
         }
-        if (HostRuntime.QuitRequested) Console.WriteLine("Application quit.");
+        if (HostRuntime.QuitRequested)
+        {
+            HostRuntime.Step(FrameTime); // the frame a command's quit came in ends: OnApplicationQuit reaches the scripts
+            Console.WriteLine("Application quit.");
+        }
         return 0;
     }
 

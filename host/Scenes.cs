@@ -13,6 +13,7 @@ public static partial class Scenes
 
     public static void RegisterAll()
     {
+        HostRuntime.ContentFilled += CompleteContent;
         Register("SplashScreen", BuildSplashScreen);
         Register("PsdkInitialization", () => Root<PsdkInitializationSceneController>());
         Register("Initialization", BuildInitialization);
@@ -43,6 +44,7 @@ public static partial class Scenes
             if (name != "SplashScreen" && name != "PsdkInitialization")
             {
                 Root<InitializationKeeper>();
+                HostRuntime.CreateSceneObject("PopupRoot"); // PopupManager finds the scene's popup parent by this name
             }
             build();
             LinkSceneReferences();
@@ -59,6 +61,14 @@ public static partial class Scenes
     {
         GameObject go = HostRuntime.CreateSceneObject(name, new[] { typeof(T) }.Concat(more).ToArray());
         s_built.AddRange(go.GetComponents<Component>());
+        return go.GetComponents<T>().First();
+    }
+
+    /// <summary>A child of the owner whose own fields get placeholders as deep as a root object's.</summary>
+    private static T Part<T>(Component owner, string name) where T : Component
+    {
+        GameObject go = HostRuntime.CreateSceneObject(name, typeof(T));
+        go.transform.parent = owner.transform;
         return go.GetComponents<T>().First();
     }
 
@@ -86,6 +96,31 @@ public static partial class Scenes
                     if (match != null) field.SetValue(owner, match);
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// What a prefab or scene holds and a blank placeholder cannot stand for, by component type: applied to every
+    /// component the builders and placeholders make.
+    /// </summary>
+    private static void CompleteContent(Component component)
+    {
+        var panel = component as BasePanel;
+        if (panel != null && panel.m_fillStrips.Length == 0)
+        {
+            panel.m_fillStrips = new[] { Prefab<UISprite>("FillStrip") };
+            panel.m_emptyStrips = new[] { Prefab<UISprite>("EmptyStrip") };
+        }
+        var animal = component as AnimalView;
+        if (animal != null && animal.m_animalSounds.Length == 0)
+        {
+            // One voice source per sound type.
+            animal.m_animalSounds = Enum.GetNames(typeof(AnimalView.AnimalSoundType)).Select(sound =>
+            {
+                var go = new GameObject(sound);
+                go.transform.parent = animal.transform;
+                return go.AddComponent<AudioSource>();
+            }).ToArray();
         }
     }
 
@@ -167,11 +202,28 @@ public static partial class Scenes
             Root<PettingZoo>(),
             Root<DesktopController>(),
         };
+        foreach (MainMenuBaseController controller in meta.m_controllers)
+        {
+            controller.gameObject.SetActive(false); // the meta controller shows the one of its state
+        }
         Root<DesktopFacebookManager>();
         Root<MainMenuFacebookManager>();
         Root<MeatSender>();
         Root<MeatReceiver>();
         Root<StatusBarView>();
         Root<EnergyPanel>();
+        // One animal animation controller shared by the menu's idle animal and the petting zoo.
+        Root<IdleAnimalController>(typeof(AnimalAnimationController)).transform.parent = meta.m_controllers[0].transform;
+        // GarageView finds its part buttons by these names.
+        GarageView garage = meta.m_controllers[1].GetComponents<GarageView>().First();
+        garage.m_upgradeButtons = new[] { "BellyUpgradeButton", "ButtocksUpgradeButton", "HeartUpgradeButton", "LungsUpgradeButton", "MusclesUpgradeButton" }
+            .Select(n => HostRuntime.CreateSceneObject(n, typeof(ButtonBehavior), typeof(UpgradeButton)).GetComponents<ButtonBehavior>().First()).ToArray();
+        foreach (ButtonBehavior button in garage.m_upgradeButtons)
+        {
+            button.transform.parent = garage.transform;
+        }
+        // The stats bars lie deeper than placeholders reach: their panels are made here as parts of their own.
+        garage.m_statsPanel = Part<StatsPanel>(garage, "m_statsPanel");
+        ((ShopController)meta.m_controllers[2]).m_statsPanel = Part<StatsPanel>(meta.m_controllers[2], "m_statsPanel");
     }
 }

@@ -1,13 +1,51 @@
 // Scene builders for the map's other events: boss fights, the ladder tournament and daily races.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
 {
     static partial void RegisterEvents()
     {
-        Register("Boss", () => Root<BossController>(typeof(BossModel)));
-        Register("ladder", () => Root<LadderController>(typeof(LadderModel), typeof(LadderView)));
-        Register("Daily", () => Root<DailyController>(typeof(DailyModel), typeof(DailyView)));
+        Register("Boss", BuildBoss);
+        Register("ladder", BuildLadder);
+        Register("Daily", BuildDaily);
+    }
+
+    private static void BuildBoss()
+    {
+        // BossModel starts first: its Start picks the lines that BossController.Start shows.
+        Root<BossModel>();
+        var boss = Root<BossController>();
+        boss.m_bossAnims = Enumerable.Range(1, 5).Select(i => Part<Animation>(boss, "BossSlot" + i).transform).ToArray();
+        boss.m_mainBossPortrait = Enumerable.Range(1, 3).Select(i => Part<UITexture>(boss, "Portrait" + i)).ToArray();
+        boss.m_nextButton = Part<ButtonBehavior>(boss, "NextButton").gameObject;
+    }
+
+    private static void BuildLadder()
+    {
+        var ladder = Root<LadderController>(typeof(LadderModel), typeof(LadderView));
+        var view = ladder.GetComponents<LadderView>().First();
+        // The Go button is the start button; it and the versus tag show once the ladder has scrolled in.
+        ladder.m_startButton = Part<ButtonBehavior>(view, "GoButton");
+        view.m_goButton = ladder.m_startButton.gameObject;
+        view.m_goButton.SetActive(false);
+        view.m_vsWidget = new GameObject("VsWidget");
+        view.m_vsWidget.transform.parent = view.transform;
+        view.m_vsWidget.SetActive(false);
+        Root<UIRoot>();
+        Root<AutoFadeOut>();
+    }
+
+    private static void BuildDaily()
+    {
+        var daily = Root<DailyController>(typeof(DailyModel), typeof(DailyView));
+        // DailyView reads its day panels under "Panels": today's (or yesterday's) and one per coming reward day.
+        var panels = new GameObject("Panels");
+        panels.transform.parent = daily.transform;
+        for (int i = 0; i < 5; i++)
+        {
+            Part<DailyPanelView>(daily, "Day" + i).transform.parent = panels.transform;
+        }
     }
 }

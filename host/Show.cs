@@ -11,12 +11,17 @@ public static class Show
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>The active object with that name, or whose path ends with that path; the newest one wins.</summary>
+    /// <summary>The active object with that name, or whose path ends with that path; the newest one wins, or with
+    /// "NAME#N" the N-th (from 0, oldest first), for copies of one prefab.</summary>
     public static GameObject Find(string name)
     {
-        return HostRuntime.AllObjects
+        int hash = name.LastIndexOf('#'), index;
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out index)) index = -1;
+        else name = name.Substring(0, hash);
+        var matches = HostRuntime.AllObjects
             .Where(o => o != null && o.activeInHierarchy && (o.name == name || PathOf(o.transform).EndsWith("/" + name) || PathOf(o.transform) == name))
-            .LastOrDefault();
+            .ToList();
+        return index < 0 ? matches.LastOrDefault() : matches.ElementAtOrDefault(index);
     }
 
     public static void Print(string name, TextWriter output)

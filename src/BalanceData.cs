@@ -98,7 +98,7 @@ public class BalanceData
 		
 		public global::EngineParameters GetAsEngineParameters()
 		{
-			return new global::EngineParameters() {
+			return new global::EngineParameters(1f) {
 				AParam = AccParam,
 				VParam = SpeedParam,
 				BoostTime = BoostTime,

@@ -221,7 +221,7 @@ public class DesktopController : MainMenuBaseController {
 
 	private void OptionsButtonClicked(object sender)
 	{
-		OptionsPopup popup = (OptionsPopup) PopupManager.Instance.ShowPopup(PopupManager.Popup.Options);
+		OptionsPopup popup = (OptionsPopup) PopupManager.Instance.ShowPopup(PopupManager.Popup.Options, false);
 		popup.SetOptionsMode(OptionsPopup.OptionsMode.Full);
 	}
 
@@ -245,7 +245,7 @@ public class DesktopController : MainMenuBaseController {
 
 	private void SocialClicked(object sender)
 	{
-		SocialGamingPopup popup = (SocialGamingPopup)PopupManager.Instance.ShowPopup(PopupManager.Popup.SocialGaming);
+		SocialGamingPopup popup = (SocialGamingPopup)PopupManager.Instance.ShowPopup(PopupManager.Popup.SocialGaming, false);
 		popup.AchievementsClicked += SocialAchievementsClicked;
 		popup.LeaderboardsClicked += SocialLeaderboardsClicked;
 		// Points the indicator fields at this popup's own hourglasses, so the sign-in and callback

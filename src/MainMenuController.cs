@@ -46,6 +46,7 @@ public class MainMenuController : MainMenuBaseController
 		m_multiplayerButton.Clicked += MultiplayerButtonClickedHandler;
 		m_nextButton.Clicked += NextButtonClickedHandler;
 		m_animalShopButton.Clicked += AnimalShopButtonClickedHandler;
+		m_myAnimalsButton.Clicked += MyAnimalsButtonClicked;
 	}
 
 	void OnEnable()

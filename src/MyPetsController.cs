@@ -305,6 +305,7 @@ public class MyPetsController : MonoBehaviour
 
 	void LoadMainMenuAfterFadeIn(object userData)
 	{
+		MainMenuInputData.MainMenuState = MyPetsExitInfo.GoToShop ? MainMenuState.Shop : MainMenuState.MainMenu;
 		ScenesController.LoadScene(ScenesController.Scene.MainManu);
 	}
 

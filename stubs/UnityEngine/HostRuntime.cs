@@ -687,7 +687,13 @@ namespace UnityEngine
                     if (value != null)
                         f.SetValue(target, value);
                 }
+            if (target is Component && ContentFilled != null)
+                ContentFilled((Component)target);
         }
+
+        // Raised for each component of scene content once its empty fields hold placeholders: the host completes there
+        // what a blank placeholder cannot stand for (e.g. arrays of prefabs).
+        public static event Action<Component> ContentFilled;
 
         static object Placeholder(Type type, string name, GameObject holder, int depth)
         {
@@ -708,8 +714,14 @@ namespace UnityEngine
                         return null;
                     }
                 }
-                if (depth >= MaxDepth)
-                    return null;
+                // Past the depth bound a reference points back to the nearest holder of that type, as a prefab's mutual
+                // references (a picker and its "other" picker) do; else it gets a blank leaf whose own fields stay empty.
+                bool leaf = depth >= MaxDepth;
+                if (leaf)
+                    for (Transform t = holder.m_transform; t != null; t = t.m_parent)
+                        foreach (Component holderComponent in t.m_gameObject.m_components)
+                            if (type.IsInstanceOfType(holderComponent))
+                                return holderComponent;
                 GameObject go = new GameObject(name);
                 go.m_sceneContent = true;
                 go.m_depth = depth + 1;
@@ -725,7 +737,8 @@ namespace UnityEngine
                 if (type == typeof(Transform))
                     return go.m_transform;
                 Component c = go.AddRaw(type);
-                Fill(c, go, depth + 1);
+                if (!leaf)
+                    Fill(c, go, depth + 1);
                 return c;
             }
             if (type == typeof(string))

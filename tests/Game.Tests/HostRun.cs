@@ -27,8 +27,11 @@ public sealed class HostRun
         return dir;
     }
 
-    /// <summary>Runs the host on the script; a save folder given keeps the state of an earlier run.</summary>
-    public static HostRun Start(string script, string saveDir = null)
+    /// <summary>
+    /// Runs the host on the script; a save folder given keeps the state of an earlier run. A working folder given (with a
+    /// Resources folder of its own) takes the files tools write to "./" and the Resources the game loads.
+    /// </summary>
+    public static HostRun Start(string script, string saveDir = null, string workDir = null)
     {
         var run = new HostRun { SaveDir = saveDir ?? NewSaveDir() };
         var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
@@ -36,7 +39,7 @@ public sealed class HostRun
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             UseShellExecute = false,
-            WorkingDirectory = RepoRoot,
+            WorkingDirectory = workDir ?? RepoRoot,
         };
         info.Environment["GAME_SAVE_DIR"] = run.SaveDir;
         using (Process process = Process.Start(info))

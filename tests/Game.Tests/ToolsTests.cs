@@ -1,0 +1,79 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class ToolsTests
+{
+    private const string SmallBalance = @"<BalanceTool>
+  <TrackLength>190</TrackLength>
+  <Obstacles><Obstacle location=""0.5"" accuracy=""1, 0""/></Obstacles>
+  <StartRaceBonuses><StartRaceBonus fail_min=""-1"" fail_max=""1"" start_speed=""20"" end_speed=""12"" distance=""10""/></StartRaceBonuses>
+  <ObstacleSettings><SlowdownBad>0.5</SlowdownBad><SlowdownGood>0.85</SlowdownGood><SlowdownPerfect>1</SlowdownPerfect>
+    <BoostSlowdownBad>0.7</BoostSlowdownBad><BoostSlowdownGood>0.95</BoostSlowdownGood><BoostSlowdownPerfect>1</BoostSlowdownPerfect></ObstacleSettings>
+  <DNA acc_param=""0.1"" speed_param=""26"" boost_time=""2.2"" boost_acc_bonus=""1.9"" boost_speed_bonus=""1.08""/>
+  <LimitsMin acc_param=""0.05"" speed_param=""15"" boost_time=""1"" boost_acc_bonus=""1"" boost_speed_bonus=""1""/>
+  <LimitsMax acc_param=""0.2"" speed_param=""40"" boost_time=""4"" boost_acc_bonus=""3"" boost_speed_bonus=""1.3""/>
+  <Steer start_time=""0"" boost_location=""0.39""/>
+  <Settings worst_time=""WORST"" time_decrement=""1"" number_of_decrements=""2""/>
+</BalanceTool>";
+
+    /// <summary>
+    /// Runs the batch from its Calc button in a working folder of its own (the tool writes ./RzygiBalansa.txt) whose
+    /// Resources are the game's with the small balance file.
+    /// </summary>
+    private static HostRun RunBatch(float worstTime, out string workDir)
+    {
+        workDir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
+        string resources = Path.Combine(HostRun.RepoRoot, "Resources");
+        foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(workDir, "Resources", Path.GetRelativePath(resources, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        File.WriteAllText(Path.Combine(workDir, "Resources", "BalanceTool", "Balance.xml"),
+            SmallBalance.Replace("WORST", worstTime.ToString(CultureInfo.InvariantCulture)));
+        return HostRun.Start("wait 10\nload SimulationBatchScene\nwait 0.5\nclick m_calcButton\nshow m_log\n", null, workDir);
+    }
+
+    [Fact]
+    public void SimulationBatchBisectsTheDnaToEachTargetTimeAndWritesItsTable()
+    {
+        string workDir;
+        HostRun run = RunBatch(14f, out workDir);
+        Assert.Contains("\"Pomyslnie zakonczono symulacje\\n\"", run.Output);
+        string[] rows = File.ReadAllLines(Path.Combine(workDir, "RzygiBalansa.txt")).Skip(1).ToArray();
+        Assert.Equal(2, rows.Length);
+        float[] times = rows.Select(r => float.Parse(r.Split('\t')[0], CultureInfo.InvariantCulture)).ToArray();
+        Assert.InRange(times[0], 13.95f, 14.05f);
+        Assert.InRange(times[1], 12.95f, 13.05f);
+        Directory.Delete(workDir, true);
+    }
+
+    [Fact]
+    public void SimulationBatchReportsCannotFindBoundsForTimesNoEngineWithinTheLimitsReaches()
+    {
+        string workDir;
+        HostRun run = RunBatch(4f, out workDir);
+        Assert.Contains("\"Nie mozna ustalic granic dla przedzialu czasu (2, 4)\\n\"", run.Output);
+        Assert.False(File.Exists(Path.Combine(workDir, "RzygiBalansa.txt")));
+        Directory.Delete(workDir, true);
+    }
+
+    [Fact]
+    public void DebugScreenResetFirstWipesThePlayerThenMovesToTheTutorialStage()
+    {
+        HostRun run = HostRun.Start("wait 10\nload DebugScreenController\nwait 0.5\nclick m_unlockAnimals\nclick m_money\n"
+            + "click m_resetPlayerProgress\nshow DebugScreenController\nclick m_resetPlayerProgress\nshow m_resetPlayerProgress\n");
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_sendStatusLabel  \"Reset!\"", shows[1]);
+        Assert.Contains("Label  \"Reset tutorial progress\"", shows[1]);
+        Assert.Contains("Label  \"Replay race tutorial\"", shows[2]);
+        string player = run.SavedFile("player.xml");
+        Assert.Contains("<Money>500</Money>", player);
+        Assert.Contains("<Diamonds>10</Diamonds>", player);
+        Assert.DoesNotContain("<AnimalType>", player);
+    }
+}
