@@ -12,11 +12,14 @@ public static partial class Scenes
         Register("RaceWinter", () => BuildRace<RoundTrack>());
         Register("Map", () =>
         {
-            Root<MapController>(typeof(MapView));
+            // Energy panel first: its Start readies the tween the map's tutorial steps play. Names: as the steps find them.
+            Root<EnergyPanel>("Energy Panel");
+            var map = Root<MapController>(typeof(MapView));
+            map.GetComponents<MapView>()[0].m_startRace = Part<ButtonBehavior>(map, "StartRaceButton");
             Root<TierNavigator>();
             Root<MapCamera>();
-            Root<EnergyPanel>();
             Root<EventPanel>();
+            Root<SelectiveScreenLock>();
         });
     }
 

@@ -231,7 +231,7 @@ namespace RaceSimulator
 
         EngineParameters ScaleEngineParameters(EngineParameters source, float scalarScale)
         {
-            return new EngineParameters()
+            return new EngineParameters(1f)
             {
                 AParam = Mathf.Clamp(source.AParam * scalarScale, m_limitMin.AParam, m_limitMax.AParam),
                 VParam = Mathf.Clamp(source.VParam * scalarScale, m_limitMin.VParam, m_limitMax.VParam),

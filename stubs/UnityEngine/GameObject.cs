@@ -149,7 +149,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
             Component[] all = GetComponentsInChildren(type, includeInactive);
-            return all.Length > 0 ? all[0] : null;
+            return all.Length > 0 ? all[0] : GetComponent(type);     // scene content: a blank one, as GetComponent
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -406,6 +406,10 @@ namespace UnityEngine
                     Send(mb, message);
         }
 
+        // Behaviours inside their Awake: a component added meanwhile (AddComponent, GetComponent's blank) activates the
+        // object again, and their OnEnable must still wait for Awake to return.
+        static readonly HashSet<MonoBehaviour> s_awaking = new HashSet<MonoBehaviour>();
+
         // Awake (once) then OnEnable for the behaviours of an active object.
         internal static void Activate(GameObject go)
         {
@@ -421,9 +425,11 @@ namespace UnityEngine
                 if (!mb.m_awoken)
                 {
                     mb.m_awoken = true;
+                    s_awaking.Add(mb);
                     Send(mb, "Awake");
+                    s_awaking.Remove(mb);
                 }
-                if (mb.m_enabled && !mb.m_live && !mb.m_destroyed && go.activeInHierarchy)
+                if (mb.m_enabled && !mb.m_live && !mb.m_destroyed && go.activeInHierarchy && !s_awaking.Contains(mb))
                 {
                     mb.m_live = true;
                     Send(mb, "OnEnable");

@@ -1,0 +1,137 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using SocialPlatforms;
+using UnityEngine;
+using Xunit;
+
+public class ServicesTests
+{
+    /// <summary>A save folder that reaches the title screen: first race done, a tiger owned, the given energy.</summary>
+    private static string TitleSave(int energy = 10)
+    {
+        string dir = HostRun.Start("wait 10\n").SaveDir;
+        string path = Path.Combine(dir, "player.xml");
+        File.WriteAllText(path, File.ReadAllText(path)
+            .Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
+            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>"
+                + "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp>"
+                + "<AvailableAttachments></AvailableAttachments><Upgrades></Upgrades></Animal></Animals>")
+            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>")
+            .Replace("<Value>10</Value>", "<Value>" + energy + "</Value>"));
+        return dir;
+    }
+
+    [Fact]
+    public void OptionsAreSavedOnCloseAndLoadedBackNextStart()
+    {
+        string save = TitleSave();
+        HostRun run = HostRun.Start("wait 8\nclick m_optionsButton\nclick m_musicButton\nclick m_policyButton\nshow PopupRoot\nclick m_exitButton\n", save);
+        Assert.Contains("OpenURL: http://publisher.example/privacy-policy/", run.Output);
+        Assert.Contains("OptionsPopup(Clone)", run.Output.Split("> show")[1]);
+        Assert.Contains("<MusicVolume>0</MusicVolume>", run.SavedFile("Options.xml"));
+        Assert.Contains("<SoundVolume>1</SoundVolume>", run.SavedFile("Options.xml"));
+
+        // The back key closes and saves too; the music setting of the first run was loaded back.
+        run = HostRun.Start("wait 8\nclick m_optionsButton\nclick m_effectsButton\nkey Escape\n", save);
+        Assert.Contains("<MusicVolume>0</MusicVolume>", run.SavedFile("Options.xml"));
+        Assert.Contains("<SoundVolume>0</SoundVolume>", run.SavedFile("Options.xml"));
+    }
+
+    [Fact]
+    public void CreditsScrollTheEntriesAndTheBackKeyReturnsToTheTitleScreen()
+    {
+        HostRun run = HostRun.Start("wait 8\nclick m_creditsButton\nwait 8\nshow CreditsController\nkey Escape\nwait 1\nshow\n", TitleSave());
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("\"Made by\"", shows[1]);
+        Assert.Contains("\"The Team\"", shows[1]);
+        Assert.Contains("scene: MainMenu", shows[2]);
+        Assert.Contains("m_socialButtonLabel  \"GOOGLE PLAY\"", shows[2]);
+    }
+
+    [Fact]
+    public void BackKeyOnTheTitleScreenAsksBeforeQuitting()
+    {
+        HostRun run = HostRun.Start("wait 8\nkey Escape\nshow PopupRoot\nclick Cancel\nkey Escape\nclick Confirm\n", TitleSave());
+        Assert.Contains("Title  \"QUIT\"", run.Output.Split("> show")[1]);
+        string afterCancel = run.Output.Split("> click Cancel")[1];
+        Assert.DoesNotContain("Application quit.", afterCancel.Split("> click Confirm")[0]);
+        Assert.EndsWith("Application quit.", run.Output.Trim());
+    }
+
+    [Fact]
+    public void FacebookLoginFailsWithThePopupAndNoBonus()
+    {
+        HostRun run = HostRun.Start("wait 8\nclick m_fbLoginButton\nshow PopupRoot\n", TitleSave());
+        Assert.Contains("Title  \"LOGIN FAILED\"", run.Output.Split("> show")[1]);
+        Assert.Contains("[GameAnalytics] design FacebookLoggenId:LoginSuccessful:False", run.Output);
+        Assert.Contains("<Diamonds>10</Diamonds>", run.SavedFile("player.xml"));
+        Assert.Contains("<FacebookLoginBonusAwarded>false</FacebookLoginBonusAwarded>", run.SavedFile("player.xml"));
+    }
+
+    [Fact]
+    public void SocialPopupSignInFailsAndStopsTheAutomaticSignIn()
+    {
+        string save = TitleSave();
+        HostRun run = HostRun.Start("wait 8\nclick m_socialButton\nclick m_achievementsButton\nshow PopupRoot\n", save);
+        Assert.Contains("OnUserFailedToLogIn", run.Output.Split("> click m_achievementsButton")[1]);
+        Assert.Contains("SocialGamingPopup(Clone)", run.Output.Split("> show")[1]);
+        Assert.Contains("dontAskAgain\t1", run.SavedFile("playerprefs.txt"));
+        Assert.DoesNotContain("[GoogleGPGS] Login", HostRun.Start("wait 8\n", save).Output);
+    }
+
+    [Fact]
+    public void AchievementCountersAreKeptInPlayerPrefs()
+    {
+        new GameObject("SocialManager").AddComponent<SocialManager>();
+        var achievements = new ValueLockedAchievements();
+        achievements.Initialize();
+        PlayerPrefs.SetInt("Winner", 0);
+        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 1));
+        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 2));
+        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
+        // Signed out, the game's own calls leave the counter alone.
+        Assert.False(SocialManager.Instance.IncrementAchievementValue(SocialManager.EAchievementType.Winner, 1));
+        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
+    }
+
+    [Fact]
+    public void PauseSchedulesNotificationsFromThePlayersStateAndResumeCancelsThem()
+    {
+        HostRun run = HostRun.Start("wait 8\npause\nresume\n", TitleSave(energy: 7));
+        string paused = run.Output.Split("> pause")[1].Split("> resume")[0];
+        Assert.Matches(@"RegisterNotification\(null, 6, Creature Racer, Tiger misses you!, 8639\d\.", paused);
+        Assert.Matches(@"RegisterNotification\(null, 7, Creature Racer, Tiger wants to race again!, 43199\d\.", paused);
+        // Energy 7 of 10, one unit per 60 s: full again in 3 minutes.
+        Assert.Matches(@"RegisterNotification\(null, 5, Creature Racer, Your energy is full again!, 1(79|80)\.", paused);
+        string resumed = run.Output.Split("> resume")[1];
+        for (int id = 1; id <= 8; id++) Assert.Contains("CancelScheldugedNotification(null, " + id + ")", resumed);
+    }
+
+    [Fact]
+    public void UnknownRemoteIdIsReplacedAndUnreachableOnlineSettingsKeepTheCache()
+    {
+        string save = TitleSave();
+        string player = Path.Combine(save, "player.xml");
+        File.WriteAllText(player, Regex.Replace(File.ReadAllText(player), "<RemoteId>.*</RemoteId>", "<RemoteId>WrongId123</RemoteId>"));
+        string parse = Path.Combine(save, "parse.json");
+        File.WriteAllText(parse, File.ReadAllText(parse).TrimEnd('}') + "},\"ConfigurationURL\":{\"cfg1\":{\"slot\":0,"
+            + "\"createdAt\":\"2026-01-01T00:00:00Z\",\"url\":\"http://settings.example/GlobalSettings.xml\"}}}");
+        HostRun run = HostRun.Start("wait 8\n", save);
+        Assert.Contains("Player with remote id = WrongId123 doesn't exist", run.Output);
+        string id = Regex.Match(run.Output, "Sucessfully saved player data on Parse.com with id=(\\w+)").Groups[1].Value;
+        Assert.Contains("<RemoteId>" + id + "</RemoteId>", run.SavedFile("player.xml"));
+        Assert.Contains("Downloading GlobalSettings.xml from http://settings.example/GlobalSettings.xml", run.Output);
+        Assert.Contains("Couldn't load GlobalSettings from online storage.", run.Output);
+        Assert.Contains("Event logged: InterstitialConfigurationFailed", run.Output);
+    }
+
+    [Fact]
+    public void TrackedEventsReachBothAnalyticsProviders()
+    {
+        HostRun run = HostRun.Start("wait 8\nclick m_moreAppsButton\n", TitleSave());
+        foreach (string name in new[] { "ApplicationStart", "ApplicationEnter", "EnterMoreApps" })
+        {
+            Assert.Matches("Event logged: " + name + "\\n\\[GameAnalytics\\] [^\\n]*\\n\\[PSDK analytics\\] ", run.Output);
+        }
+    }
+}
