@@ -15,10 +15,14 @@ public static partial class Scenes
             // Energy panel first: its Start readies the tween the map's tutorial steps play. Names: as the steps find them.
             Root<EnergyPanel>("Energy Panel");
             var map = Root<MapController>(typeof(MapView));
-            map.GetComponents<MapView>()[0].m_startRace = Part<ButtonBehavior>(map, "StartRaceButton");
+            var mapView = map.GetComponents<MapView>()[0];
+            mapView.m_startRace = Part<ButtonBehavior>(map, "StartRaceButton");
             Root<TierNavigator>();
             Root<MapCamera>();
-            Root<EventPanel>();
+            // One label for why an event is unavailable: MapView shows it, the start panel writes it.
+            var eventPanel = Root<EventPanel>();
+            eventPanel.m_startPanel = Part<StartRacePanel>(eventPanel, "m_startPanel");
+            mapView.m_unavailMsgLabel = eventPanel.m_startPanel.m_unavailLabel = Part<UILabel>(eventPanel.m_startPanel, "m_unavailLabel");
             Root<SelectiveScreenLock>();
         });
     }

@@ -34,7 +34,10 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>The tool finds its two runners and the obstacle manager by name; obstacles are clones of a prefab with a model.</summary>
+    /// <summary>
+    /// The tool finds its two runners and the obstacle manager by name; obstacles are clones of a prefab with a model.
+    /// The parameter slider (wired to nothing in the code) is driven with `send ParameterControl OnSliderChange`.
+    /// </summary>
     private static void BuildEngineTweak()
     {
         Root<EngineTweak>();
@@ -43,6 +46,10 @@ public static partial class Scenes
         var obstacle = Prefab<BObstacle>("Obstacle");
         Child(obstacle, "ObstacleModel", typeof(MeshRenderer));
         Root<BObstaclesManager>("ObstaclesManager").m_obstaclePrefab = obstacle;
+        var parameter = Root<ParameterControl>();
+        parameter.m_text = "Obstacles";
+        parameter.m_minValue = 1;
+        parameter.m_maxValue = 5;
     }
 
     /// <summary>The spring pulls its own sphere to a target of its own (the scene's three spheres), shaking a third.</summary>

@@ -1,6 +1,5 @@
 // The cash shop's purchase runs the game inside the test process, so that test code alone makes the store stand-in pay
-// (SmartIAP.TestPaysPurchases). Engine and game state are static: this class is the only one that runs the game
-// in-process, and it holds a single test.
+// (SmartIAP.TestPaysPurchases). Engine and game state are static: it runs in the "Engine" collection, one at a time.
 using System;
 using System.Globalization;
 using System.IO;
@@ -11,16 +10,17 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class CashShopTests
 {
     [Fact]
     public void PaidPurchaseCreditsAndSavesTheItemFailedOneCreditsNothingAndShowsThePopup()
     {
         HostRun first = HostRun.Start("wait 10\n"); // a new player's save, then marked past the first race
-        File.WriteAllText(Path.Combine(first.SaveDir, "player.xml"),
-            first.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false<", "<IsFirstRaceCompleted>true<"));
-        Environment.SetEnvironmentVariable("GAME_SAVE_DIR", first.SaveDir);
-        HostRuntime.ResourcesRoot = Path.Combine(HostRun.RepoRoot, "Resources");
+        string saved = Path.Combine(EngineCollection.SaveDir, "player.xml");
+        foreach (string file in Directory.GetFiles(first.SaveDir))
+            File.Copy(file, Path.Combine(EngineCollection.SaveDir, Path.GetFileName(file)), true);
+        File.WriteAllText(saved, File.ReadAllText(saved).Replace("<IsFirstRaceCompleted>false<", "<IsFirstRaceCompleted>true<"));
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         // The shop's internet check gets an answer through this process's proxy setting (an env var would reach the
         // hosts other tests start meanwhile).
@@ -36,8 +36,8 @@ public class CashShopTests
         Run("click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "wait 1");
         Assert.Equal(money + item.CoinsCount, Player.Instance.Money);
         Assert.Equal(diamonds + item.PremiumCount, Player.Instance.Diamonds);
-        Assert.Contains("<Money>" + (money + item.CoinsCount) + "<", first.SavedFile("player.xml"));
-        Assert.Contains("<Diamonds>" + (diamonds + item.PremiumCount) + "<", first.SavedFile("player.xml"));
+        Assert.Contains("<Money>" + (money + item.CoinsCount) + "<", File.ReadAllText(saved));
+        Assert.Contains("<Diamonds>" + (diamonds + item.PremiumCount) + "<", File.ReadAllText(saved));
 
         SmartIAP.TestPaysPurchases = false;
         Run("click Confirm", "click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "wait 3");

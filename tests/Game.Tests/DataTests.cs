@@ -3,21 +3,6 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>In-process tests that use the engine stand-in share its static state: they run one at a time.</summary>
-[CollectionDefinition("Engine", DisableParallelization = true)]
-public class EngineCollection
-{
-    /// <summary>The save folder (persistentDataPath) of the in-process engine, set before its first use.</summary>
-    public static readonly string SaveDir = SetSaveDir();
-
-    private static string SetSaveDir()
-    {
-        string dir = HostRun.NewSaveDir();
-        System.Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
-        return Application.persistentDataPath;
-    }
-}
-
 [Collection("Engine")]
 public class DataTests
 {

@@ -4,6 +4,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
 
 public sealed class HostRun
 {
@@ -57,3 +59,20 @@ public sealed class HostRun
         return File.ReadAllText(Path.Combine(SaveDir, name));
     }
 }
+
+/// <summary>In-process tests that use the engine stand-in share its static state: they run one at a time.</summary>
+[CollectionDefinition("Engine", DisableParallelization = true)]
+public class EngineCollection
+{
+    /// <summary>The save folder (persistentDataPath) of the in-process engine, set before its first use.</summary>
+    public static readonly string SaveDir = SetSaveDir();
+
+    private static string SetSaveDir()
+    {
+        string dir = HostRun.NewSaveDir();
+        Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
+        HostRuntime.ResourcesRoot = Path.Combine(HostRun.RepoRoot, "Resources");
+        return Application.persistentDataPath;
+    }
+}
+

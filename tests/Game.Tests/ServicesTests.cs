@@ -114,7 +114,8 @@ public class ServicesTests
         string player = Path.Combine(save, "player.xml");
         File.WriteAllText(player, Regex.Replace(File.ReadAllText(player), "<RemoteId>.*</RemoteId>", "<RemoteId>WrongId123</RemoteId>"));
         string parse = Path.Combine(save, "parse.json");
-        File.WriteAllText(parse, File.ReadAllText(parse).TrimEnd('}') + "},\"ConfigurationURL\":{\"cfg1\":{\"slot\":0,"
+        string rows = File.ReadAllText(parse);
+        File.WriteAllText(parse, rows.Remove(rows.LastIndexOf('}')) + ",\"ConfigurationURL\":{\"cfg1\":{\"slot\":0,"
             + "\"createdAt\":\"2026-01-01T00:00:00Z\",\"url\":\"http://settings.example/GlobalSettings.xml\"}}}");
         HostRun run = HostRun.Start("wait 8\n", save);
         Assert.Contains("Player with remote id = WrongId123 doesn't exist", run.Output);

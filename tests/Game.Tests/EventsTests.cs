@@ -1,0 +1,151 @@
+// The map's other events (issue G) through the host: a save past the first race with a tiger, the main menu's Next to
+// the map, a pin, then the event's own scene. "send EventPanel UpdateInfo" is the event panel's change animation event.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class EventsTests
+{
+    private const string ToMap = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/m_nextButton\nwait 8\n";
+
+    private static string Pin(string pin)
+    {
+        return "click " + pin + "\nwait 1\nsend EventPanel UpdateInfo\nshow EventPanel\n";
+    }
+
+    /// <summary>A save past the first race with a tiger; tutorialDone marks every tutorial step completed.</summary>
+    private static string NewSave(Func<string, string> edit, bool tutorialDone = true)
+    {
+        HostRun fresh = HostRun.Start("wait 10\n");
+        string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
+            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>" +
+                "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp>" +
+                "<AvailableAttachments><Attachment name=\"v1\"></Attachment></AvailableAttachments></Animal></Animals>")
+            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>");
+        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), edit(xml));
+        if (tutorialDone)
+        {
+            string steps = "";
+            foreach (string id in new[] { "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race", "daily", "tournament" })
+            {
+                steps += "<TutorialStep step_id=\"" + id + "\" was_completed=\"true\"></TutorialStep>";
+            }
+            File.WriteAllText(Path.Combine(fresh.SaveDir, "tutorialProgress.xml"), "<TutorialProgress><TutorialSteps>" + steps + "</TutorialSteps></TutorialProgress>");
+        }
+        return fresh.SaveDir;
+    }
+
+    private static string Event(string xml, string tier, string type, int races, string parameters = null)
+    {
+        string head = "tier_type=\"" + tier + "\" tier_event_type=\"" + type + "\" races_completed=\"";
+        return Regex.Replace(xml, head + "0\" params=\"([^\"]*)\"", m => head + races + "\" params=\"" + (parameters ?? m.Groups[1].Value) + "\"");
+    }
+
+    private static string NoEnergy(string xml)
+    {
+        return xml.Replace("free_refill_used=\"false\"", "free_refill_used=\"true\"").Replace("<Value>10<", "<Value>0<");
+    }
+
+    private static string Daily(DateTime started, DateTime won, int daysInARow)
+    {
+        return "ride_timestamp=" + started.Ticks + ";ride_won_timestamp=" + (won == default(DateTime) ? 0 : won.Ticks) + ";days_in_a_row=" + daysInARow;
+    }
+
+    [Fact]
+    public void BossPinShowsTheBossIntroLinesThenNextLoadsTheRace()
+    {
+        HostRun run = HostRun.Start(ToMap + "click boss1MapPin\nwait 1\nclick StartRaceButton\nwait 6\nshow BossController\n" +
+            "click NextButton\nshow BossController\nclick NextButton\nwait 6\nshow RacingGameController\n", NewSave(x => x));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_mainBossName  \"SANDY CLAWS\"", shows[1]);
+        Assert.Contains("m_progressLabel  \"ROUND 1/5:\"", shows[1]);
+        Assert.Contains("m_mainBossMessage  \"Boss 1 of 5 is waiting.\"", shows[1]);
+        Assert.Contains("m_mainBossMessage  \"Show what you can do!\"", shows[2]);
+        Assert.Contains("finishing...", shows[2]);
+        Assert.StartsWith(" RacingGameController\nRacingGameController", shows[3]);
+    }
+
+    [Fact]
+    public void LadderPinShowsTheOpponentLadderThenGoLoadsTheRace()
+    {
+        HostRun run = HostRun.Start(ToMap + "click ladder1MapPin\nwait 1\nclick StartRaceButton\nwait 10\nshow LadderController\n" +
+            "send LadderController HandleVSWidgetFinished 0\nclick GoButton\nwait 6\nshow RacingGameController\n", NewSave(x => x));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("VsWidget", shows[1]);
+        Assert.Contains("m_quaters", shows[1]); // three opponents left: the quarter-finals
+        Assert.Equal(2, Regex.Matches(shows[1], @"m_smallEnemyPrefab\(Clone\)").Count);
+        Assert.StartsWith(" RacingGameController\nRacingGameController", shows[2]);
+    }
+
+    [Fact]
+    public void DailyPinShowsTheDaysRewardAndStartsARaceAgainstTheDaysOpponent()
+    {
+        HostRun run = HostRun.Start(ToMap + Pin("daily1MapPin") + "click StartRaceButton\nwait 6\nshow RacingGameController\n", NewSave(x => x));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_rewardLabel  \"&soft;100\"", shows[1]);
+        Assert.Contains("itemId: Daily Race", run.Output);
+        Assert.StartsWith(" RacingGameController\nRacingGameController", shows[2]);
+    }
+
+    [Fact]
+    public void MapShowsTheDifficultyUnlockTheLockedTierAndTheEnergyPopup()
+    {
+        string save = NewSave(x => NoEnergy(Event(x, "tier1", "boss", 2)));
+        HostRun run = HostRun.Start(ToMap + "show PopupRoot\nclick Confirm\nkey RightArrow\nwait 2\n" + Pin("regullar2MapPin") +
+            "show m_greyOut\nkey LeftArrow\nwait 2\n" + Pin("regullar1MapPin") + "click StartRaceButton\nwait 1\nshow PopupRoot\n", save);
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("Title  \"MEDIUM RIVALS\"", shows[1]);
+        Assert.Contains("m_text  \"Beat Sandy Claws to open this land.\"", shows[3]);
+        Assert.Contains("Not enought energy to start a race", run.Output);
+        Assert.Contains("Title  \"REFILL ENERGY?\"", shows[5]);
+        Assert.Contains("<Difficulty1UnlockedPopup value=\"true\">", run.SavedFile("player.xml"));
+    }
+
+    [Fact]
+    public void MapTutorialStepHighlightsTheStartButtonAndIsSavedWhenItIsPressed()
+    {
+        HostRun run = HostRun.Start(ToMap + "show SelectiveScreenLock\nclick StartRaceButton\nwait 1\n", NewSave(x => x, false));
+        Assert.Contains("StartRaceButton", run.Output.Split("> show")[1]);
+        Assert.Contains("m_descriptionLabel  \"Race!\"", run.Output.Split("> show")[1]);
+        Assert.Contains("step_id=\"run_for_cash_map\" was_completed=\"true\"", run.SavedFile("tutorialProgress.xml"));
+        Assert.Contains("step_id=\"run_for_cash_race\" was_completed=\"false\"", run.SavedFile("tutorialProgress.xml"));
+    }
+
+    [Fact]
+    public void AvailabilityReportsAPreviousBossBeforeNoFuelAndNoFuelBeforeTheAnimalsTier()
+    {
+        HostRun run = HostRun.Start(ToMap + "key RightArrow\nwait 2\n" + Pin("boss2MapPin") + "key RightArrow\nwait 2\n" + Pin("regullar3MapPin") + "show m_greyOut\n",
+            NewSave(x => NoEnergy(Event(x, "tier1", "boss", 5))));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_available", shows[1]); // no fuel still offers the start (the energy popup follows)
+        Assert.DoesNotContain("You need a tier 2 animal", shows[1]);
+        Assert.DoesNotContain("m_available", shows[2]);
+        Assert.Contains("m_header  \"Locked\"", shows[3]);
+    }
+
+    [Fact]
+    public void FiveBossWinsOpenTheNextTier()
+    {
+        HostRun run = HostRun.Start(ToMap + "show TierNavigator\n" + Pin("boss2MapPin"),
+            NewSave(x => Event(x, "tier1", "boss", 5).Replace("<LastEvent tier_type=\"0\" tier_event_type=\"regullar\"", "<LastEvent tier_type=\"0\" tier_event_type=\"boss\"")));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_tierName  \"Jungle\"", shows[1]);
+        Assert.Contains("m_unavailLabel  \"You need a tier 2 animal\"", shows[2]); // open, but for a tier 2 animal
+    }
+
+    [Fact]
+    public void DailyRewardGrowsWithTheStreakAndAStartedDailyCoolsDown()
+    {
+        DateTime yesterday = DateTime.Now.AddDays(-1), wonToday = DateTime.Now.AddSeconds(-5);
+        string save = NewSave(x => Event(Event(Event(Event(Event(x, "tier1", "boss", 5), "tier2", "boss", 5), "tier1", "daily", 0, Daily(yesterday, yesterday, 2)),
+            "tier2", "daily", 0, Daily(DateTime.Now.AddSeconds(-10), default(DateTime), 0)), "tier3", "daily", 0, Daily(wonToday, wonToday, 1)));
+        HostRun run = HostRun.Start(ToMap + Pin("daily1MapPin") + "key RightArrow\nwait 2\n" + Pin("daily2MapPin") + "key RightArrow\nwait 2\n" + Pin("daily3MapPin"), save);
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_rewardLabel  \"&soft;300\"", shows[1]); // two days in a row plus yesterday's: the fourth reward
+        Assert.Matches("Message  \"Next daily race in 0h 0m [45]\\ds\"", shows[2]); // one minute after a started race
+        Assert.DoesNotContain("m_available", shows[2]);
+        TimeSpan toMidnight = DateTime.Today.AddDays(1) - DateTime.Now; // won today: the next one tomorrow
+        Assert.Contains("Message  \"Next daily race in " + toMidnight.Hours + "h ", shows[3]);
+    }
+}
