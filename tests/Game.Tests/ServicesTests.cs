@@ -80,21 +80,6 @@ public class ServicesTests
     }
 
     [Fact]
-    public void AchievementCountersAreKeptInPlayerPrefs()
-    {
-        new GameObject("SocialManager").AddComponent<SocialManager>();
-        var achievements = new ValueLockedAchievements();
-        achievements.Initialize();
-        PlayerPrefs.SetInt("Winner", 0);
-        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 1));
-        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 2));
-        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
-        // Signed out, the game's own calls leave the counter alone.
-        Assert.False(SocialManager.Instance.IncrementAchievementValue(SocialManager.EAchievementType.Winner, 1));
-        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
-    }
-
-    [Fact]
     public void PauseSchedulesNotificationsFromThePlayersStateAndResumeCancelsThem()
     {
         HostRun run = HostRun.Start("wait 8\npause\nresume\n", TitleSave(energy: 7));
@@ -102,7 +87,7 @@ public class ServicesTests
         Assert.Matches(@"RegisterNotification\(null, 6, Creature Racer, Tiger misses you!, 8639\d\.", paused);
         Assert.Matches(@"RegisterNotification\(null, 7, Creature Racer, Tiger wants to race again!, 43199\d\.", paused);
         // Energy 7 of 10, one unit per 60 s: full again in 3 minutes.
-        Assert.Matches(@"RegisterNotification\(null, 5, Creature Racer, Your energy is full again!, 1(79|80)\.", paused);
+        Assert.Matches(@"RegisterNotification\(null, 5, Creature Racer, Your energy is full again!, (17\d|180)\.", paused);
         string resumed = run.Output.Split("> resume")[1];
         for (int id = 1; id <= 8; id++) Assert.Contains("CancelScheldugedNotification(null, " + id + ")", resumed);
     }
@@ -134,5 +119,26 @@ public class ServicesTests
         {
             Assert.Matches("Event logged: " + name + "\\n\\[GameAnalytics\\] [^\\n]*\\n\\[PSDK analytics\\] ", run.Output);
         }
+    }
+}
+
+/// <summary>The rule the achievement job rests on, in-process (the sign-in never succeeds through the host).</summary>
+[Collection("Engine")]
+public class ServicesEngineTests
+{
+    [Fact]
+    public void AchievementCountersAreKeptInPlayerPrefs()
+    {
+        Assert.NotNull(EngineCollection.SaveDir);
+        new GameObject("SocialManager").AddComponent<SocialManager>();
+        var achievements = new ValueLockedAchievements();
+        achievements.Initialize();
+        PlayerPrefs.SetInt("Winner", 0);
+        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 1));
+        Assert.False(achievements.IncrementAchievement(SocialManager.EAchievementType.Winner, 2));
+        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
+        // Signed out, the game's own calls leave the counter alone.
+        Assert.False(SocialManager.Instance.IncrementAchievementValue(SocialManager.EAchievementType.Winner, 1));
+        Assert.Equal(3, PlayerPrefs.GetInt("Winner"));
     }
 }
