@@ -102,7 +102,7 @@ public class ServicesTests
         string rows = File.ReadAllText(parse);
         File.WriteAllText(parse, rows.Remove(rows.LastIndexOf('}')) + ",\"ConfigurationURL\":{\"cfg1\":{\"slot\":0,"
             + "\"createdAt\":\"2026-01-01T00:00:00Z\",\"url\":\"http://settings.example/GlobalSettings.xml\"}}}");
-        HostRun run = HostRun.Start("wait 8\n", save);
+        HostRun run = HostRun.Start("wait 8\nsleep 3\n", save); // real time for the store's and the download's threads
         Assert.Contains("Player with remote id = WrongId123 doesn't exist", run.Output);
         string id = Regex.Match(run.Output, "Sucessfully saved player data on Parse.com with id=(\\w+)").Groups[1].Value;
         Assert.Contains("<RemoteId>" + id + "</RemoteId>", run.SavedFile("player.xml"));

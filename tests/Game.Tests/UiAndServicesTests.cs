@@ -42,13 +42,13 @@ public class RemoteSaveTests
     [Fact]
     public void FirstSaveGivesARemoteIdAndAnIdTheStoreLostIsReplaced()
     {
-        HostRun first = HostRun.Start("wait 8\n");
+        HostRun first = HostRun.Start("wait 8\nsleep 1\n"); // real time for the store's threads
         string id = System.Text.RegularExpressions.Regex.Match(first.SavedFile("player.xml"), "<RemoteId>(\\w+)<").Groups[1].Value;
         Assert.Equal(10, id.Length);
         Assert.Contains(id, first.SavedFile("parse.json"));
 
         File.WriteAllText(Path.Combine(first.SaveDir, "parse.json"), "{}");
-        HostRun second = HostRun.Start("wait 8\n", first.SaveDir);
+        HostRun second = HostRun.Start("wait 8\nsleep 1\n", first.SaveDir);
         Assert.Contains("Reseting player's remote id and saving...", second.Output);
         string newId = System.Text.RegularExpressions.Regex.Match(second.SavedFile("player.xml"), "<RemoteId>(\\w+)<").Groups[1].Value;
         Assert.NotEqual(id, newId);
