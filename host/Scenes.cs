@@ -111,6 +111,20 @@ public static partial class Scenes
             panel.m_fillStrips = new[] { Prefab<UISprite>("FillStrip") };
             panel.m_emptyStrips = new[] { Prefab<UISprite>("EmptyStrip") };
         }
+        var ribbon = component as BoostRibbonEffect;
+        if (ribbon != null && ribbon.m_ribbons.Length == 0)
+        {
+            // One regular ribbon per colour of a fart preset, and one rainbow ribbon.
+            Func<string, MeshRenderer> make = name =>
+            {
+                var go = new GameObject(name);
+                go.transform.parent = ribbon.transform;
+                go.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+                return go.AddComponent<MeshRenderer>();
+            };
+            ribbon.m_ribbons = Enumerable.Range(1, 3).Select(i => make("Ribbon" + i)).ToArray();
+            ribbon.m_rainbowRibbons = new[] { make("RainbowRibbon") };
+        }
         var animal = component as AnimalView;
         if (animal != null && animal.m_animalSounds.Length == 0)
         {
@@ -121,6 +135,9 @@ public static partial class Scenes
                 go.transform.parent = animal.transform;
                 return go.AddComponent<AudioSource>();
             }).ToArray();
+            // One step and one fart source each.
+            animal.m_stepSounds = new[] { animal.m_animalSounds[0].gameObject.AddComponent<AudioSource>() };
+            animal.m_fartSounds = new[] { animal.m_animalSounds[(int)AnimalView.AnimalSoundType.Fart].gameObject.AddComponent<AudioSource>() };
         }
     }
 

@@ -1,5 +1,6 @@
 // Scene builders for the race scenes, the first race's outro and the map.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
@@ -27,31 +28,140 @@ public static partial class Scenes
         });
     }
 
+    /// <summary>The default track length of the game's simulator (RaceSimulator.DefaultTrackLength).</summary>
+    private const float TrackLength = 190f;
+
     private static void BuildRace<TTrack>() where TTrack : Track
     {
+        // The spawner's Start makes its lists before the race controller's Start fills them.
+        var spawner = Root<ObstacleSpawner>();
+        var obstacle = Prefab<TrackObstacle>("Obstacle");
+        obstacle.obstacleTop = obstacle.transform.Find("Top");
+        obstacle.obstacleTop.localPosition = new Vector3(0f, 0.3f, 0f);
+        spawner.m_obstaclePrefab = obstacle.gameObject;
+        BuildTrack(Root<TTrack>("Track"));
+
         var race = Root<RacingGameController>();
+        race.m_countdownTime = 3f;
         race.m_playerRacingAnimalController = Root<PlayerAnimal>();
         race.m_opponentRacingAnimalController = Root<CPUAnimal>();
-        race.m_playerRubberAnimalController = Root<RubberAnimalController>("PlayerRubber");
-        race.m_opponentRubberAnimalController = Root<RubberAnimalController>("OpponentRubber");
+        race.m_playerRubberAnimalController = Rubber(Root<RubberAnimalController>("PlayerRubber"));
+        race.m_opponentRubberAnimalController = Rubber(Root<RubberAnimalController>("OpponentRubber"));
         race.m_playerSteerController = Root<PlayerSteerController>();
         race.m_playerSteerController.m_racingAnimalController = race.m_playerRacingAnimalController;
         race.m_playerRubberSteerController = Root<PlayerRubberSteerController>();
         race.m_playerRubberSteerController.m_animalController = race.m_playerRubberAnimalController;
         race.m_cpuRubberSteerController = Root<CpuRubberSteerController>();
         race.m_cpuRubberSteerController.m_rubberAnimalController = race.m_opponentRubberAnimalController;
-        Root<CpuSteerController>();
-        Root<HUDViewController>();
+        race.m_cpuSteerController = Root<CpuSteerController>();
+        // The steering parts wake when the race hands control to them.
+        race.m_playerSteerController.gameObject.SetActive(false);
+        race.m_playerRubberSteerController.gameObject.SetActive(false);
+        race.m_cpuSteerController.gameObject.SetActive(false);
+        race.m_cpuRubberSteerController.gameObject.SetActive(false);
+
+        // The HUD's buttons sit in its container; the player's steering listens to the same jump and boost buttons.
+        var hud = Root<HUDViewController>();
+        hud.m_HUDContainer = new GameObject("HUDContainer");
+        hud.m_HUDContainer.transform.parent = hud.transform;
+        hud.m_jumpButton = Part<ButtonBehavior>(hud, "JumpButton");
+        hud.m_boostButton = Part<ButtonBehavior>(hud, "BoostButton");
+        hud.m_pauseButton = Part<ButtonBehavior>(hud, "PauseButton");
+        foreach (var button in new[] { hud.m_jumpButton, hud.m_boostButton, hud.m_pauseButton })
+        {
+            button.transform.parent = hud.m_HUDContainer.transform;
+        }
+        Part<UIRoot>(hud, "UIRoot");
+        race.m_playerSteerController.m_jumpButton = hud.m_jumpButton;
+        race.m_playerSteerController.m_boostButton = hud.m_boostButton;
+        // One finish flag for the race, the HUD and the summary; its boss popup shows after a lost boss race only.
+        var flag = Root<RaceFinishFlag>("FinishFlag");
+        flag.m_bossWinPopup = Part<SingleOptionPopup>(flag, "BossWinPopup");
+        flag.m_bossWinPopup.gameObject.SetActive(false);
+
         Root<RaceTutorial>();
-        Root<RaceSummaryView>();
+        var summary = Root<RaceSummaryView>();
+        // The debug statistics open from the summary's debug button only.
+        summary.m_debugView = Part<DebugSummaryView>(summary, "DebugView");
+        summary.m_debugView.gameObject.SetActive(false);
         Root<RaceSummaryAnimRoot>();
-        Root<BoxController>();
+        var box = Root<BoxController>();
+        box.m_chosenStrategy = Part<TapToOpen>(box, "TapToOpen");
         Root<TrophyController>();
+        // The level-up listener wakes when the finish flag falls (RacingGameController.FadeFlag).
         race.m_levelupListener = Root<LevelUpListener>().gameObject;
+        race.m_levelupListener.SetActive(false);
         Root<SlowMoDirector>();
-        Root<ObstacleSpawner>();
-        Root<TTrack>();
-        Root<RaceCamera>();
-        Root<CamerasManager>();
+        // The jump hint's four lights (red, red, yellow, green) light up as the jump moment nears.
+        var hint = Prefab<JumpHint>("JumpHint");
+        hint.m_indicators = Enumerable.Range(1, 4).Select(i => hint.transform.Find("Light" + i).gameObject).ToArray();
+        Array.ForEach(hint.m_indicators, light => light.SetActive(false));
+        Root<JumpHelper>().jumpHintPrefab = hint.gameObject;
+        Root<FloatAnimation>();
+        BuildCameras(Root<CamerasManager>(), Root<RaceCamera>());
+    }
+
+    private static RubberAnimalController Rubber(RubberAnimalController rubber)
+    {
+        rubber.m_gumStrength = 2f;
+        rubber.m_gumSensitivity = 1f;
+        return rubber;
+    }
+
+    /// <summary>Start, finish and the racers' start points; a straight track runs along z, the round one about the origin.</summary>
+    private static void BuildTrack(Track track)
+    {
+        Func<string, Vector3, Transform> point = (name, position) =>
+        {
+            var go = new GameObject(name);
+            go.transform.parent = track.transform;
+            go.transform.position = position;
+            return go.transform;
+        };
+        var straight = track as StraightTrack;
+        if (straight != null)
+        {
+            straight.m_startLocation = point("Start", Vector3.zero);
+            straight.m_finishLocation = point("Finish", new Vector3(0f, 0f, TrackLength));
+            straight.m_playerStartPosition = point("PlayerStart", new Vector3(0.4f, 0f, 0f));
+            straight.m_opponentStartPosition = point("OpponentStart", new Vector3(-0.4f, 0f, 0f));
+            return;
+        }
+        var round = (RoundTrack)track;
+        float radius = TrackLength / (1.5f * Mathf.PI);
+        round.m_trackLength = TrackLength;
+        round.m_startLocation = point("Start", new Vector3(radius, 0f, 0f));
+        round.m_oppositeLocation = point("Opposite", new Vector3(-radius, 0f, 0f));
+        round.m_finishLocation = point("Finish", new Vector3(0f, 0f, -radius));
+        round.m_playerStartPosition = point("PlayerStart", new Vector3(radius + 0.4f, 0f, 0f));
+        round.m_opponentStartPosition = point("OpponentStart", new Vector3(radius - 0.4f, 0f, 0f));
+    }
+
+    /// <summary>One camera per CamerasManager.CameraType in order (the race camera third), and the race camera's set-up points.</summary>
+    private static void BuildCameras(CamerasManager cameras, RaceCamera raceCamera)
+    {
+        var cutscene = Part<CutsceneCamera>(cameras, "AnimalsPresentationCamera");
+        cutscene.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { name = "Presentation" }, "Presentation");
+        cameras.m_cameras = new[]
+        {
+            cutscene.gameObject.AddComponent<Camera>(),
+            Part<Camera>(cameras, "WarmUpCamera"),
+            raceCamera.gameObject.AddComponent<Camera>(),
+            Part<FinishCamera>(cameras, "FinishCamera").gameObject.AddComponent<Camera>(),
+            Part<Camera>(cameras, "StatisticsCamera"),
+            Part<Camera>(cameras, "SummaryCamera"),
+        };
+        Transform setup = HostRuntime.CreateSceneObject("RaceCameraSetup").transform;
+        SetupCamera(setup, "NormalSpeedCamera", 10f);
+        SetupCamera(setup, "HighSpeedCamera", 30f);
+        setup.Find("AnimalPosition/OppBehindCamera").gameObject.AddComponent<LookAtOpponentCam>().m_distance = 1f;
+        setup.Find("AnimalPosition/OppAheadCamera").gameObject.AddComponent<LookAtOpponentCam>().m_distance = 8f;
+    }
+
+    private static void SetupCamera(Transform setup, string name, float maxSpeed)
+    {
+        GameObject go = setup.Find("AnimalPosition/" + name).gameObject;
+        go.AddComponent<Camera>();
+        go.AddComponent<SetupCamera>().m_maxSpeed = maxSpeed;
     }
 }
