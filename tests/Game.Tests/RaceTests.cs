@@ -22,8 +22,11 @@ public class RaceTests
 
     private const string Summary = "send FinishFlag NotifyFullCover\nwait 2\nshow RaceSummaryView\n";
 
-    /// <summary>A save past the first race with a tiger, the race tutorial and every tutorial step done.</summary>
-    private static string NewSave(int experience = 0)
+    /// <summary>
+    /// A save past the first race with a tiger, the race tutorial and every tutorial step done, at level 2 (50) so the
+    /// tutorial's own grant of level 2 leaves the experience alone.
+    /// </summary>
+    private static string NewSave(int experience = 50)
     {
         HostRun fresh = HostRun.Start("wait 10\n");
         string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
@@ -76,7 +79,7 @@ public class RaceTests
         Assert.Contains("scene: MainMenu", shows[3]);
         string player = run.SavedFile("player.xml");
         Assert.Contains("<Money>575</Money>", player);
-        Assert.Contains("<Experience>10</Experience>", player);
+        Assert.Contains("<Experience>60</Experience>", player);
         Assert.Contains("<Value>9</Value>", player);
     }
 
@@ -91,7 +94,7 @@ public class RaceTests
         Assert.Contains("m_result  \"Loser\"", shows[2].Split("m_opponentStats")[0]);
         string player = run.SavedFile("player.xml");
         Assert.Contains("<Money>500</Money>", player);
-        Assert.Contains("<Experience>3</Experience>", player);
+        Assert.Contains("<Experience>53</Experience>", player);
     }
 
     [Fact]
@@ -110,10 +113,10 @@ public class RaceTests
     public void ExperiencePastALevelThresholdRaisesTheLevelUpPopupAndTheClaimAddsItsDiamonds()
     {
         HostRun run = HostRun.Start(ToRace + Win + Summary + "send RaceSummaryAnimRoot AnimationEvent_CheckForPostEvents\nwait 1\n" +
-            "show PopupRoot\nsend m_effectController OnProgressFillFinished\nwait 1\nclick m_claimButton\nwait 1\n", NewSave(45));
+            "show PopupRoot\nsend m_effectController OnProgressFillFinished\nwait 1\nclick m_claimButton\nwait 1\n", NewSave(145));
         Assert.Contains("LevelUpPopup(Clone)", run.Output.Split("> show")[2]);
         string player = run.SavedFile("player.xml");
-        Assert.Contains("<Experience>55</Experience>", player);
+        Assert.Contains("<Experience>155</Experience>", player);
         Assert.Contains("<Diamonds>12</Diamonds>", player);
     }
 }
