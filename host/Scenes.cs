@@ -171,7 +171,8 @@ public static partial class Scenes
             Prefab<RunForCashMenuTutorial>().gameObject, Prefab<RunForCashMapTutorial>().gameObject,
             Prefab<RunForCashRaceTutorial>().gameObject, Prefab<BossFightMenuTutorial>().gameObject,
             Prefab<BossFightMapTutorial>().gameObject, Prefab<BossFightRaceTutorial>().gameObject,
-            Prefab<DailyTutorialStep>().gameObject, Prefab<TournamentTutorialStep>().gameObject,
+            Prefab<AnimalUpgradeTutorial>().gameObject, Prefab<DailyTutorialStep>().gameObject,
+            Prefab<TournamentTutorialStep>().gameObject,
         };
         var store = Root<StoreManager>();
         var smartIap = Prefab<SmartIapStoreAccessImpl>();
@@ -223,6 +224,11 @@ public static partial class Scenes
         {
             controller.gameObject.SetActive(false); // the meta controller shows the one of its state
         }
+        // Named as the menu's tutorial steps find them; the steps' screen lock.
+        var menu = (MainMenuController)meta.m_controllers[0];
+        menu.m_nextButton = Part<ButtonBehavior>(menu, "NextButton");
+        menu.m_evolveButton = Part<ButtonBehavior>(menu, "EvolveButton");
+        Root<SelectiveScreenLock>();
         Root<DesktopFacebookManager>();
         Root<MainMenuFacebookManager>();
         Root<MeatSender>();
