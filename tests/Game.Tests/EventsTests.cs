@@ -7,7 +7,7 @@ using Xunit;
 
 public class EventsTests
 {
-    private const string ToMap = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/m_nextButton\nwait 8\n";
+    private const string ToMap = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\nwait 8\n";
 
     private static string Pin(string pin)
     {

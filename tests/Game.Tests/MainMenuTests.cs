@@ -72,7 +72,7 @@ public class MainMenuTests
     public void GarageUpgradesFinishOnTheClockOrForDiamondsAndRaiseTheRating()
     {
         string save = Save(true);
-        HostRun run = HostRun.Start(Enter + "show StatusBarView/m_animalPanel/m_animalLevel\nclick MainMenuController/m_evolveButton\nwait 2\n"
+        HostRun run = HostRun.Start(Enter + "show StatusBarView/m_animalPanel/m_animalLevel\nclick MainMenuController/EvolveButton\nwait 2\n"
             + "click GarageController/m_upgradeForMoneyButton\nclick MusclesUpgradeButton\nclick GarageController/m_upgradeForMoneyButton\n"
             + "wait 1\nshow GarageController/m_upgradeNowDiamondsLabel\nclick GarageController/m_upgradeNowButton\nsleep 6\nshow StatusBarView\n", save);
         string[] shows = run.Output.Split("> show");

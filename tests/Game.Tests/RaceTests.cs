@@ -11,7 +11,7 @@ public class RaceTests
     private const string Hover = "mouse move 900 360\n";
 
     // Title screen -> main menu -> map -> the tier 1 "Run for Gold" pin -> the race scene.
-    private const string ToRace = Hover + "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/m_nextButton\n" +
+    private const string ToRace = Hover + "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\n" +
         "wait 8\nclick regullar1MapPin\nwait 1\nclick StartRaceButton\nwait 8\n";
 
     private const string Pull = "mouse down 900 360\nmouse move 800 360\nmouse move 500 360\n";
