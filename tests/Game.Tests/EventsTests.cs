@@ -17,23 +17,12 @@ public class EventsTests
     /// <summary>A save past the first race with a tiger; tutorialDone marks every tutorial step completed.</summary>
     private static string NewSave(Func<string, string> edit, bool tutorialDone = true)
     {
-        HostRun fresh = HostRun.Start("wait 10\n");
-        string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>" +
-                "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp>" +
-                "<AvailableAttachments><Attachment name=\"v1\"></Attachment></AvailableAttachments></Animal></Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>");
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), edit(xml));
+        string save = HostRun.PastFirstRace(new[] { "tiger" }, edit);
         if (tutorialDone)
         {
-            string steps = "";
-            foreach (string id in new[] { "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race", "daily", "tournament" })
-            {
-                steps += "<TutorialStep step_id=\"" + id + "\" was_completed=\"true\"></TutorialStep>";
-            }
-            File.WriteAllText(Path.Combine(fresh.SaveDir, "tutorialProgress.xml"), "<TutorialProgress><TutorialSteps>" + steps + "</TutorialSteps></TutorialProgress>");
+            HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
         }
-        return fresh.SaveDir;
+        return save;
     }
 
     private static string Event(string xml, string tier, string type, int races, string parameters = null)

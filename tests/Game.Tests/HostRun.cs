@@ -58,6 +58,47 @@ public sealed class HostRun
     {
         return File.ReadAllText(Path.Combine(SaveDir, name));
     }
+
+    /// <summary>The forced tutorial's steps and the map's two later ones.</summary>
+    public static readonly string[] TutorialSteps =
+    {
+        "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race", "daily", "tournament",
+    };
+
+    /// <summary>
+    /// A new player's save folder (from a first run), marked past the first race and owning the animals given, the first
+    /// one active; edit changes player.xml further.
+    /// </summary>
+    public static string PastFirstRace(string[] animals, Func<string, string> edit = null)
+    {
+        HostRun fresh = Start("wait 10\n");
+        string owned = "";
+        foreach (string animal in animals)
+        {
+            owned += "<Animal><AnimalType>" + animal + "</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment>"
+                + "<DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp><AvailableAttachments><Attachment name=\"v1\"></Attachment>"
+                + "</AvailableAttachments><Upgrades></Upgrades></Animal>";
+        }
+        string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
+            .Replace("<Animals></Animals>", "<Animals>" + owned + "</Animals>");
+        if (animals.Length > 0)
+        {
+            xml = xml.Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>" + animals[0] + "</ActiveAnimalType>");
+        }
+        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), edit == null ? xml : edit(xml));
+        return fresh.SaveDir;
+    }
+
+    /// <summary>Marks these tutorial steps completed in the save's tutorialProgress.xml.</summary>
+    public static void CompleteTutorialSteps(string saveDir, params string[] steps)
+    {
+        string xml = "";
+        foreach (string id in steps)
+        {
+            xml += "<TutorialStep step_id=\"" + id + "\" was_completed=\"true\"></TutorialStep>";
+        }
+        File.WriteAllText(Path.Combine(saveDir, "tutorialProgress.xml"), "<TutorialProgress><TutorialSteps>" + xml + "</TutorialSteps></TutorialProgress>");
+    }
 }
 
 /// <summary>In-process tests that use the engine stand-in share its static state: they run one at a time.</summary>

@@ -12,22 +12,14 @@ public class MainMenuTests
     /// <summary>A save folder past the first race; with a tiger unless none, and player.xml edited by the pairs given.</summary>
     private static string Save(bool tiger, params string[] replace)
     {
-        string dir = HostRun.Start("wait 8\n").SaveDir;
-        string path = Path.Combine(dir, "player.xml");
-        string xml = File.ReadAllText(path).Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true");
-        if (tiger)
+        return HostRun.PastFirstRace(tiger ? new[] { "tiger" } : new string[0], xml =>
         {
-            xml = xml.Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>"
-                    + "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp>"
-                    + "<AvailableAttachments><Attachment name=\"v1\"></Attachment></AvailableAttachments><Upgrades></Upgrades></Animal></Animals>")
-                .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>");
-        }
-        for (int i = 0; i < replace.Length; i += 2)
-        {
-            xml = Regex.Replace(xml, replace[i], replace[i + 1]);
-        }
-        File.WriteAllText(path, xml);
-        return dir;
+            for (int i = 0; i < replace.Length; i += 2)
+            {
+                xml = Regex.Replace(xml, replace[i], replace[i + 1]);
+            }
+            return xml;
+        });
     }
 
     [Fact]

@@ -8,14 +8,7 @@ public class MultiplayerTests
     /// <summary>A new player's save, marked past the first race, owning a tiger (active) and a bunny.</summary>
     private static string SaveWithTigerAndBunny()
     {
-        HostRun first = HostRun.Start("wait 8\n");
-        string animal = "<Animal><AnimalType>{0}</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment>"
-            + "<DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp><AvailableAttachments><Attachment name=\"v1\" /></AvailableAttachments></Animal>";
-        File.WriteAllText(Path.Combine(first.SaveDir, "player.xml"), first.SavedFile("player.xml")
-            .Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals>" + string.Format(animal, "tiger") + string.Format(animal, "bunny") + "</Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>"));
-        return first.SaveDir;
+        return HostRun.PastFirstRace(new[] { "tiger", "bunny" });
     }
 
     [Fact]

@@ -28,21 +28,11 @@ public class RaceTests
     /// </summary>
     private static string NewSave(int experience = 50)
     {
-        HostRun fresh = HostRun.Start("wait 10\n");
-        string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>" +
-                "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp></Animal></Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>")
-            .Replace("<Experience>0</Experience>", "<Experience>" + experience + "</Experience>");
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), xml);
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
-        string steps = "";
-        foreach (string id in new[] { "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race", "daily", "tournament" })
-        {
-            steps += "<TutorialStep step_id=\"" + id + "\" was_completed=\"true\"></TutorialStep>";
-        }
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "tutorialProgress.xml"), "<TutorialProgress><TutorialSteps>" + steps + "</TutorialSteps></TutorialProgress>");
-        return fresh.SaveDir;
+        string save = HostRun.PastFirstRace(new[] { "tiger" },
+            xml => xml.Replace("<Experience>0</Experience>", "<Experience>" + experience + "</Experience>"));
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
+        return save;
     }
 
     /// <summary>The text of the first label under the named part of a shown object.</summary>

@@ -9,16 +9,7 @@ public class ServicesTests
     /// <summary>A save folder that reaches the title screen: first race done, a tiger owned, the given energy.</summary>
     private static string TitleSave(int energy = 10)
     {
-        string dir = HostRun.Start("wait 10\n").SaveDir;
-        string path = Path.Combine(dir, "player.xml");
-        File.WriteAllText(path, File.ReadAllText(path)
-            .Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>"
-                + "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp>"
-                + "<AvailableAttachments></AvailableAttachments><Upgrades></Upgrades></Animal></Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>")
-            .Replace("<Value>10</Value>", "<Value>" + energy + "</Value>"));
-        return dir;
+        return HostRun.PastFirstRace(new[] { "tiger" }, xml => xml.Replace("<Value>10</Value>", "<Value>" + energy + "</Value>"));
     }
 
     [Fact]

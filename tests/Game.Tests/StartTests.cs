@@ -25,14 +25,9 @@ public class StartChainTests
         Assert.Contains("scene: FirstRaceBossIntro", first.Output);
         Assert.Contains("<Money>500</Money>", first.SavedFile("player.xml"));
 
-        string player = first.SavedFile("player.xml")
-            .Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>"
-                + "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp></Animal></Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>");
-        System.IO.File.WriteAllText(System.IO.Path.Combine(first.SaveDir, "player.xml"), player);
+        string save = HostRun.PastFirstRace(new[] { "tiger" });
 
-        HostRun back = HostRun.Start("wait 8\nshow DesktopController\nclick DesktopController/m_playAsGuestButton\nwait 2\nshow MainMenuController\nshow m_animalName\n", first.SaveDir);
+        HostRun back = HostRun.Start("wait 8\nshow DesktopController\nclick DesktopController/m_playAsGuestButton\nwait 2\nshow MainMenuController\nshow m_animalName\n", save);
         string[] shows = back.Output.Split("> show");
         Assert.Contains("m_playAsGuestButton", shows[1]);
         Assert.Contains("m_animalViewPrefab(Clone)", shows[2]);

@@ -8,21 +8,11 @@ public class TutorialTests
     [Fact]
     public void UpgradeStepHighlightsTheGarageButtonAndPressingItCompletesAndSavesTheStep()
     {
-        HostRun fresh = HostRun.Start("wait 8\n");
-        string xml = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true")
-            .Replace("<Animals></Animals>", "<Animals><Animal><AnimalType>tiger</AnimalType><ColorOption>0</ColorOption>" +
-                "<ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0</DeliveryTime><TimeStamp>0</TimeStamp></Animal></Animals>")
-            .Replace("<ActiveAnimalType></ActiveAnimalType>", "<ActiveAnimalType>tiger</ActiveAnimalType>");
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), xml);
-        string steps = "";
-        foreach (string id in new[] { "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race" })
-        {
-            steps += "<TutorialStep step_id=\"" + id + "\" was_completed=\"true\"></TutorialStep>";
-        }
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "tutorialProgress.xml"), "<TutorialProgress><TutorialSteps>" + steps + "</TutorialSteps></TutorialProgress>");
+        string save = HostRun.PastFirstRace(new[] { "tiger" });
+        HostRun.CompleteTutorialSteps(save, "run_for_cash_menu", "run_for_cash_map", "run_for_cash_race", "boss_menu", "boss_map", "boss_race");
 
         HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nsend MainController/m_mainPanel AnimationEvent_OnAnimationFinished\n" +
-            "wait 2\nshow SelectiveScreenLock\nclick EvolveButton\nwait 2\n", fresh.SaveDir);
+            "wait 2\nshow SelectiveScreenLock\nclick EvolveButton\nwait 2\n", save);
         string[] shows = run.Output.Split("> show");
         Assert.Contains("EvolveButton", shows[1]);
         Assert.Contains("\"Upgrade your animal\"", shows[1]);

@@ -7,12 +7,10 @@ public class ButtonTests
     [Fact]
     public void ClickOnAPopupsConfirmButtonClosesIt()
     {
-        HostRun fresh = HostRun.Start("wait 8\n");
-        string player = fresh.SavedFile("player.xml").Replace("<IsFirstRaceCompleted>false", "<IsFirstRaceCompleted>true");
-        File.WriteAllText(Path.Combine(fresh.SaveDir, "player.xml"), player);
+        string save = HostRun.PastFirstRace(new string[0]);
 
         // With no animal yet, play leads to the pet shop and its welcome popup.
-        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 2\nshow PopupRoot\nclick Confirm\nwait 2\nshow PopupRoot\n", fresh.SaveDir);
+        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 2\nshow PopupRoot\nclick Confirm\nwait 2\nshow PopupRoot\n", save);
         string[] shows = run.Output.Split("> show");
         Assert.Contains("\"WELCOME!\"", shows[1]);
         Assert.DoesNotContain("SingleOptionPopup", shows[2]);
