@@ -3,6 +3,7 @@
 // "send FinishFlag NotifyFullCover" is the finish flag's animation event that opens the summary.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -31,7 +32,7 @@ public class RaceTests
         string save = HostRun.PastFirstRace(new[] { "tiger" },
             xml => xml.Replace("<Experience>0</Experience>", "<Experience>" + experience + "</Experience>"));
         File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
-        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
         return save;
     }
 
@@ -88,15 +89,15 @@ public class RaceTests
     }
 
     [Fact]
-    public void PauseStopsTheRaceAndResumeGoesOnWhileRestartStaysClosedBeforeTheUpgradeStep()
+    public void PauseStopsTheRaceResumeGoesOnAndRestartCostsEnergyAgain()
     {
         HostRun run = HostRun.Start(ToRace + Pull + "wait 2.9\nmouse up 500 360\nwait 1\nclick PauseButton\nwait 2\nshow m_time\n" +
-            "click ButtonsGrid/Restart\nwait 1\nclick ButtonsGrid/Resume\nwait 2\nshow m_time\n", NewSave());
+            "click ButtonsGrid/Resume\nwait 2\nshow m_time\nclick PauseButton\nclick ButtonsGrid/Restart\nwait 1\n", NewSave());
         string[] shows = run.Output.Split("> show");
         Assert.Contains("m_time  \"0:999\"", shows[1]);
         Assert.Contains("m_time  \"3:0", shows[2]);
-        Assert.DoesNotContain("ResetRace", run.Output);
-        Assert.Contains("<Value>9</Value>", run.SavedFile("player.xml"));
+        Assert.Contains("ResetRace", shows[2]);
+        Assert.Contains("<Value>8</Value>", run.SavedFile("player.xml"));
     }
 
     [Fact]
