@@ -33,19 +33,23 @@ public static partial class Scenes
         view.m_vsWidget = new GameObject("VsWidget");
         view.m_vsWidget.transform.parent = view.transform;
         view.m_vsWidget.SetActive(false);
+        // The last beaten opponent pops in with its tween once the ladder is in place.
+        view.m_lastEnemy = Part<LadderEnemy>(view, "m_lastEnemy");
+        view.m_lastEnemy.gameObject.AddComponent<TweenScale>().enabled = false;
         Root<UIRoot>();
         Root<AutoFadeOut>();
     }
 
     private static void BuildDaily()
     {
-        var daily = Root<DailyController>(typeof(DailyModel), typeof(DailyView));
-        // DailyView reads its day panels under "Panels": today's (or yesterday's) and one per coming reward day.
+        // DailyView reads its day panels under "Panels": today's (or yesterday's) and one per coming reward day. The
+        // panels start first (their Start hides the marks), then the view's Start marks today's race done.
         var panels = new GameObject("Panels");
-        panels.transform.parent = daily.transform;
         for (int i = 0; i < 5; i++)
         {
-            Part<DailyPanelView>(daily, "Day" + i).transform.parent = panels.transform;
+            Part<DailyPanelView>(panels.transform, "Day" + i);
         }
+        var daily = Root<DailyController>(typeof(DailyModel), typeof(DailyView));
+        panels.transform.parent = daily.transform;
     }
 }

@@ -17,13 +17,16 @@ public static partial class Scenes
             Root<EnergyPanel>("Energy Panel");
             var map = Root<MapController>(typeof(MapView));
             var mapView = map.GetComponents<MapView>()[0];
-            mapView.m_startRace = Part<ButtonBehavior>(map, "StartRaceButton");
             Root<TierNavigator>();
             Root<MapCamera>();
             // One label for why an event is unavailable: MapView shows it, the start panel writes it.
             var eventPanel = Root<EventPanel>();
             eventPanel.m_startPanel = Part<StartRacePanel>(eventPanel, "m_startPanel");
             mapView.m_unavailMsgLabel = eventPanel.m_startPanel.m_unavailLabel = Part<UILabel>(eventPanel.m_startPanel, "m_unavailLabel");
+            // The start button sits in the start panel's available part: an unavailable event (a daily race on its
+            // cooldown, a completed event) hides it.
+            eventPanel.m_startPanel.m_available = Part<Transform>(eventPanel.m_startPanel, "m_available").gameObject;
+            mapView.m_startRace = Part<ButtonBehavior>(eventPanel.m_startPanel.m_available.transform, "StartRaceButton");
             Root<SelectiveScreenLock>();
         });
     }
@@ -41,10 +44,14 @@ public static partial class Scenes
         spawner.m_obstaclePrefab = obstacle.gameObject;
         BuildTrack(Root<TTrack>("Track"));
 
+        // The racers move in their Update before the race's Update checks the finish: the race is completed (FinishRace)
+        // before the finish camera's coroutine lowers the flag (FadeFlag reads the ladder's completed races).
+        var player = Root<PlayerAnimal>();
+        var opponent = Root<CPUAnimal>();
         var race = Root<RacingGameController>();
         race.m_countdownTime = 3f;
-        race.m_playerRacingAnimalController = Root<PlayerAnimal>();
-        race.m_opponentRacingAnimalController = Root<CPUAnimal>();
+        race.m_playerRacingAnimalController = player;
+        race.m_opponentRacingAnimalController = opponent;
         race.m_playerRubberAnimalController = Rubber(Root<RubberAnimalController>("PlayerRubber"));
         race.m_opponentRubberAnimalController = Rubber(Root<RubberAnimalController>("OpponentRubber"));
         race.m_playerSteerController = Root<PlayerSteerController>();
@@ -87,7 +94,8 @@ public static partial class Scenes
         Root<RaceSummaryAnimRoot>();
         var box = Root<BoxController>();
         box.m_chosenStrategy = Part<TapToOpen>(box, "TapToOpen");
-        Root<TrophyController>();
+        // The ladder's trophy wakes when the flag covers the screen after its last race (its timeout counts from then).
+        Root<TrophyController>().gameObject.SetActive(false);
         // The level-up listener wakes when the finish flag falls (RacingGameController.FadeFlag).
         race.m_levelupListener = Root<LevelUpListener>().gameObject;
         race.m_levelupListener.SetActive(false);

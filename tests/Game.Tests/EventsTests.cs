@@ -2,6 +2,7 @@
 // the map, a pin, then the event's own scene. "send EventPanel UpdateInfo" is the event panel's change animation event.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -23,6 +24,30 @@ public class EventsTests
             HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
         }
         return save;
+    }
+
+    /// <summary>A save for racing: the race tutorial, every step with the animal upgrade done, and level 2 (no level-up).</summary>
+    private static string RaceSave(Func<string, string> edit)
+    {
+        string save = NewSave(x => edit(x.Replace("<Experience>0</Experience>", "<Experience>50</Experience>")), false);
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
+        return save;
+    }
+
+    private const string Pull = "mouse down 900 360\nmouse move 800 360\nmouse move 500 360\n";
+
+    /// <summary>A perfect start, boost, a jump timed at each fence (seconds after the last), the finish flag's cover.</summary>
+    private static string Win(params double[] jumps)
+    {
+        return Pull + "wait 2.9\nmouse up 500 360\nwait 1\npress BoostButton\n" + string.Concat(jumps.Select(j => "wait " + j + "\npress JumpButton\n")) +
+            "wait 10\nsend FinishFlag NotifyFullCover\nwait 2\n";
+    }
+
+    /// <summary>An animal's upgrade at its top level.</summary>
+    private static string Upgrade(string type)
+    {
+        return "<Upgrade><UpgradeType>" + type + "</UpgradeType><Level>3</Level><NextLevelTime>0</NextLevelTime></Upgrade>";
     }
 
     private static string Event(string xml, string tier, string type, int races, string parameters = null)
@@ -136,5 +161,56 @@ public class EventsTests
         Assert.DoesNotContain("m_available", shows[2]);
         TimeSpan toMidnight = DateTime.Today.AddDays(1) - DateTime.Now; // won today: the next one tomorrow
         Assert.Contains("Message  \"Next daily race in " + toMidnight.Hours + "h ", shows[3]);
+    }
+
+    [Fact]
+    public void BossWonShowsTheLoseLinesAndCountsTheRoundThenALostFightShowsTheTauntAndIsStored()
+    {
+        const string ToBoss = "click boss1MapPin\nwait 1\nclick StartRaceButton\nwait 6\nclick NextButton\nclick NextButton\nwait 8\n";
+        HostRun run = HostRun.Start("mouse move 900 360\n" + ToMap + ToBoss + Win(1.5, 3.26, 2.94, 2.26) + "click RaceSummaryView/m_nextButton\nwait 6\n" +
+            "show BossController\nclick NextButton\nclick NextButton\nwait 6\nclick MainMenuController/NextButton\nwait 8\n" + ToBoss + Pull +
+            "mouse up 500 360\nwait 40\nsend FinishFlag CheckForBossPopup\nwait 1\nshow BossWinPopup\n", RaceSave(x => x));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_mainBossMessage  \"Not bad, newcomer.\"", shows[1]);
+        Assert.Contains("m_progressLabel  \"ROUND 1/5:\"", shows[1]);
+        Assert.Contains("Text  \"Boss 2 of 5 beat you.\"", shows[2]);
+        string player = run.SavedFile("player.xml");
+        Assert.Contains("tier_event_type=\"boss\" races_completed=\"1\"", player);
+        Assert.Matches("<LastBossFight tier_type=\"0\" timestamp=\"[1-9]", player);
+    }
+
+    [Fact]
+    public void LadderFinalWonShowsTheTrophyThenTheSummaryAndKeepsTheProgress()
+    {
+        HostRun run = HostRun.Start("mouse move 900 360\n" + ToMap + "click ladder1MapPin\nwait 1\nclick StartRaceButton\nwait 10\n" +
+            "send LadderController HandleVSWidgetFinished 0\nclick GoButton\nwait 8\n" + Win(2.66, 2.78, 2.62) + "show TrophyController\nkey Space\nwait 5\nshow RaceSummaryView\n",
+            RaceSave(x => Event(x, "tier1", "ladder", 2).Replace("<Upgrades></Upgrades>", "<Upgrades>" + Upgrade("muscles") + Upgrade("reflex") + "</Upgrades>")));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("[sprite tier_tag_1]", shows[1]);
+        Assert.Contains("m_result  \"Winner\"", shows[2]);
+        Assert.Contains("tier_event_type=\"ladder\" races_completed=\"3\"", run.SavedFile("player.xml"));
+    }
+
+    [Fact]
+    public void DailyWonPaysTheDaysRewardShowsTheStreakAndGoesToTheMenuThenTheDailyIsOnCooldown()
+    {
+        // The day's rival (whose twin the player rides) is drawn from the day of the year and the daily's races count: a
+        // count giving one of the tier 3 animals, which share their engine, keeps the jump timings on any day.
+        int races = Enumerable.Range(0, 50).First(k =>
+        {
+            UnityEngine.Random.seed = DateTime.Now.DayOfYear + k * 10;
+            return UnityEngine.Random.Range(0, 20) >= 4;
+        });
+        HostRun run = HostRun.Start("mouse move 900 360\n" + ToMap + Pin("daily1MapPin") + "click StartRaceButton\nwait 8\n" + Win(2.82, 3.70, 2.86) +
+            "show RaceSummaryView\nclick RaceSummaryView/m_nextButton\nwait 6\nshow DailyController\nclick DailyController/m_goButton\nwait 6\nshow\n" +
+            "click MainMenuController/NextButton\nwait 8\n" + Pin("daily1MapPin") + "click StartRaceButton\n", RaceSave(x => Event(x, "tier1", "daily", races)));
+        string[] shows = run.Output.Split("> show");
+        Assert.Equal("&soft;100", Regex.Match(shows[2], "m_racePrize\\n(?:    .*\\n)*?    +m_label  \"([^\"]*)\"").Groups[1].Value);
+        Assert.Contains("Day  \"TODAY\"\n      Checkmark", shows[3]);
+        Assert.Contains("RewardLabel  \"&soft; 150\"\n      Day  \"TOMORROW\"", shows[3]);
+        Assert.Contains("scene: MainMenu", shows[4]);
+        Assert.Contains("Message  \"Next daily race in ", shows[5]);
+        Assert.Contains("No active object 'StartRaceButton'", shows[5]);
+        Assert.Contains("days_in_a_row=1", run.SavedFile("player.xml"));
     }
 }

@@ -66,7 +66,7 @@ public class RaceTests
         Assert.Equal("&soft;10", Label(shows[2], "m_perfectStartReward"));
         Assert.Equal("&soft;15", Label(shows[2], "m_perfectGearReard"));
         Assert.Equal("&soft;75", Label(shows[2], "m_totalReward"));
-        Assert.Contains("m_nickname  \"PLAYER\"\n    m_time  \"12.39 s\"\n    m_result  \"Winner\"", shows[2]);
+        Assert.Contains("m_nickname  \"PLAYER\"\n    m_time  \"12.37 s\"\n    m_result  \"Winner\"", shows[2]);
         Assert.Contains("scene: MainMenu", shows[3]);
         string player = run.SavedFile("player.xml");
         Assert.Contains("<Money>575</Money>", player);
