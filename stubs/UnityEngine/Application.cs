@@ -205,7 +205,8 @@ namespace UnityEngine
             s_logCallback = handler;
         }
 
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+        // A device on a local network: whether the internet answers is for the game's own checks (WWW) to find out.
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using SocialPlatforms;
 using UnityEngine;
@@ -57,6 +58,38 @@ public class ServicesTests
         Assert.Contains("[GameAnalytics] design FacebookLoggenId:LoginSuccessful:False", run.Output);
         Assert.Contains("<Diamonds>10</Diamonds>", run.SavedFile("player.xml"));
         Assert.Contains("<FacebookLoginBonusAwarded>false</FacebookLoginBonusAwarded>", run.SavedFile("player.xml"));
+    }
+
+    [Fact]
+    public void RateMeAsksOnceSeventeenRacesArePlayedAndDontAskAgainIsSaved()
+    {
+        // Past the forced tutorial, 15 races played; a won race (as in RaceTests), then its summary's next button.
+        string save = HostRun.PastFirstRace(new[] { "tiger" },
+            xml => xml.Replace("<Experience>0<", "<Experience>50<").Replace("<RacesPlayed>0<", "<RacesPlayed>15<"));
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
+        string wonRace = "mouse move 900 360\nwait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\n"
+            + "wait 8\nclick regullar1MapPin\nwait 1\nclick StartRaceButton\nwait 8\nmouse down 900 360\nmouse move 800 360\nmouse move 500 360\n"
+            + "wait 2.9\nmouse up 500 360\nwait 1\npress BoostButton\nwait 2.34\npress JumpButton\nwait 2.93\npress JumpButton\nwait 2.9\n"
+            + "press JumpButton\nwait 10\nsend FinishFlag NotifyFullCover\nwait 2\nclick RaceSummaryView/m_nextButton\nshow PopupRoot\n";
+        Assert.DoesNotContain("RateMePopup", HostRun.Start(wonRace, save).Output.Split("> show")[1]);
+        HostRun run = HostRun.Start(wonRace + "click DontAskAgain/Button\nclick Cancel\nclick RaceSummaryView/m_nextButton\nwait 6\nshow\n", save);
+        Assert.Contains("Title  \"RATE US\"", run.Output.Split("> show")[1]);
+        Assert.Contains("[GameAnalytics] design RateMe:Action:CloseDontAsk", run.Output);
+        Assert.Contains("<DontAskForAppRating>true</DontAskForAppRating>", run.SavedFile("Options.xml"));
+        Assert.Contains("scene: MainMenu", run.Output.Split("> show")[2]);
+    }
+
+    [Fact]
+    public void AskingFriendsForFoodWithoutAFacebookSessionSaysTheLoginFailed()
+    {
+        HostRun run = HostRun.Start("wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nsend MainController/m_mainPanel AnimationEvent_OnAnimationFinished\n"
+            + "click EnergyPanel\nclick AskFriends\nshow PopupRoot\nclick Confirm\nshow PopupRoot\n", TitleSave(energy: 7));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("[Facebook] login: Facebook is not available", shows[0]);
+        Assert.Contains("Title  \"LOGIN FAILED\"", shows[1]);
+        Assert.Contains("EnergyPopup(Clone)", shows[2]);
+        Assert.Contains("<Value>7</Value>", run.SavedFile("player.xml"));
     }
 
     [Fact]
