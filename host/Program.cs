@@ -131,6 +131,18 @@ public static class Program
     private static void Message(string name, string method, params object[] args)
     {
         GameObject target = Show.Find(name);
+        if (target == null && method == "OnClick")
+        {
+            // No object of that name: a GUI button of that text, pressed in the next frame's OnGUI.
+            HostRuntime.GUIClick = name;
+            RunFrames(1);
+            if (HostRuntime.GUIClick != null)
+            {
+                Console.WriteLine("No active object or GUI button '" + name + "'");
+            }
+            HostRuntime.GUIClick = null;
+            return;
+        }
         if (target == null)
         {
             Console.WriteLine("No active object '" + name + "'");

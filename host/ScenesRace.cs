@@ -27,6 +27,11 @@ public static partial class Scenes
             // cooldown, a completed event) hides it.
             eventPanel.m_startPanel.m_available = Part<Transform>(eventPanel.m_startPanel, "m_available").gameObject;
             mapView.m_startRace = Part<ButtonBehavior>(eventPanel.m_startPanel.m_available.transform, "StartRaceButton");
+            // EventPanel tells the difficulty buttons apart by the names RegularPanel sends.
+            var regular = eventPanel.m_regularPanel = Part<RegularPanel>(eventPanel, "m_regularPanel");
+            regular.m_easyButton = Part<DifficultyButton>(regular, "EasyButton");
+            regular.m_mediumButton = Part<DifficultyButton>(regular, "MedButton");
+            regular.m_hardButton = Part<DifficultyButton>(regular, "HardButton");
             Root<SelectiveScreenLock>();
         });
     }
@@ -106,7 +111,7 @@ public static partial class Scenes
         Array.ForEach(hint.m_indicators, light => light.SetActive(false));
         Root<JumpHelper>().jumpHintPrefab = hint.gameObject;
         Root<FloatAnimation>();
-        BuildCameras(Root<CamerasManager>(), Root<RaceCamera>());
+        BuildCameras(Root<CamerasManager>(), Root<RaceCamera>(), flag);
     }
 
     private static RubberAnimalController Rubber(RubberAnimalController rubber)
@@ -146,16 +151,18 @@ public static partial class Scenes
     }
 
     /// <summary>One camera per CamerasManager.CameraType in order (the race camera third), and the race camera's set-up points.</summary>
-    private static void BuildCameras(CamerasManager cameras, RaceCamera raceCamera)
+    private static void BuildCameras(CamerasManager cameras, RaceCamera raceCamera, RaceFinishFlag flag)
     {
         var cutscene = Part<CutsceneCamera>(cameras, "AnimalsPresentationCamera");
+        var finishCamera = Part<FinishCamera>(cameras, "FinishCamera");
+        finishCamera.m_finishFlag = flag;
         cutscene.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { name = "Presentation" }, "Presentation");
         cameras.m_cameras = new[]
         {
             cutscene.gameObject.AddComponent<Camera>(),
             Part<Camera>(cameras, "WarmUpCamera"),
             raceCamera.gameObject.AddComponent<Camera>(),
-            Part<FinishCamera>(cameras, "FinishCamera").gameObject.AddComponent<Camera>(),
+            finishCamera.gameObject.AddComponent<Camera>(),
             Part<Camera>(cameras, "StatisticsCamera"),
             Part<Camera>(cameras, "SummaryCamera"),
         };

@@ -393,8 +393,12 @@ namespace UnityEngine
             else if ((file = Find(path, s_imageExtensions)) != null)
             {
                 int w, h;
-                ImageSize(File.ReadAllBytes(file), out w, out h);
-                result = new Texture2D(w, h);
+                byte[] data = File.ReadAllBytes(file);
+                ImageSize(data, out w, out h);
+                Texture2D texture = new Texture2D(w, h);
+                if (data[0] == 0x89)
+                    texture.LoadImage(data);    // a PNG's pixels; other images keep their size, blank
+                result = texture;
             }
             else if ((file = Find(path, s_soundExtensions)) != null)
                 result = (Object)Activator.CreateInstance(typeof(AudioClip), true);

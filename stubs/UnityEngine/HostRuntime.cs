@@ -113,6 +113,10 @@ namespace UnityEngine
             Input.s_events.Enqueue(new Input.HostEvent { key = key });
         }
 
+        // The text of a GUI button the host clicks (a line break in it as a space): GUI.Button answers true for it once,
+        // in the next frame's OnGUI, and clears it.
+        public static string GUIClick { get; set; }
+
         // Real time passing with no frame (code that reads the clock: Time.realtimeSinceStartup).
         public static void AdvanceRealTime(float seconds)
         {
@@ -231,6 +235,7 @@ namespace UnityEngine
                 if (!co.m_done && !co.m_stopped && Alive(co) && Ready(co))
                     Advance(co);
             Phase("LateUpdate");
+            Phase("OnGUI");
 
             foreach (GameObject go in s_objects.ToArray())
             {

@@ -393,8 +393,14 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>OnGUI is never run here, so no button is ever pressed.</summary>
-        public static bool Button(Rect position, string text) { return false; }
+        /// <summary>Pressed once when the host clicks a button of this text (HostRuntime.GUIClick).</summary>
+        public static bool Button(Rect position, string text)
+        {
+            if (HostRuntime.GUIClick == null || HostRuntime.GUIClick != text.Replace('\n', ' '))
+                return false;
+            HostRuntime.GUIClick = null;
+            return true;
+        }
 
         public static void Label(Rect position, string text) { }
     }

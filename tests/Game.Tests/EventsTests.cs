@@ -117,6 +117,17 @@ public class EventsTests
     }
 
     [Fact]
+    public void MediumChosenOnTheMapRacesForTheMediumRewardAndIsSaved()
+    {
+        HostRun run = HostRun.Start("mouse move 900 360\n" + ToMap + "click Confirm\n" + Pin("regullar1MapPin") + "click MedButton\nwait 1\n" +
+            "show m_difficultyAndReward\nclick StartRaceButton\nwait 8\n" + Win(2.34, 2.93, 2.9) + "show m_racePrize\n", RaceSave(x => Event(x, "tier1", "boss", 2)));
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_difficultyLabel  \"Medium\"\n  m_rewardLabel  \"&soft;80\"", shows[2]);
+        Assert.Contains("m_label  \"&soft;80\"", shows[3]);
+        Assert.Contains("tier_event_type=\"regullar\" difficulty=\"1\"", run.SavedFile("player.xml"));
+    }
+
+    [Fact]
     public void MapTutorialStepHighlightsTheStartButtonAndIsSavedWhenItIsPressed()
     {
         HostRun run = HostRun.Start(ToMap + "show SelectiveScreenLock\nclick StartRaceButton\nwait 1\n", NewSave(x => x, false));
@@ -210,7 +221,7 @@ public class EventsTests
         Assert.Contains("RewardLabel  \"&soft; 150\"\n      Day  \"TOMORROW\"", shows[3]);
         Assert.Contains("scene: MainMenu", shows[4]);
         Assert.Contains("Message  \"Next daily race in ", shows[5]);
-        Assert.Contains("No active object 'StartRaceButton'", shows[5]);
+        Assert.Contains("No active object or GUI button 'StartRaceButton'", shows[5]);
         Assert.Contains("days_in_a_row=1", run.SavedFile("player.xml"));
     }
 }

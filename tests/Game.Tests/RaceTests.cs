@@ -101,6 +101,16 @@ public class RaceTests
     }
 
     [Fact]
+    public void EscapePausesTheRaceAndResumeGoesOn()
+    {
+        HostRun run = HostRun.Start(ToRace + Pull + "wait 2.9\nmouse up 500 360\nwait 1\nkey Escape\nwait 2\nshow m_time\n" +
+            "click ButtonsGrid/Resume\nwait 2\nshow m_time\n", NewSave());
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("m_time  \"1:0", shows[1]);
+        Assert.Contains("m_time  \"3:0", shows[2]);
+    }
+
+    [Fact]
     public void ExperiencePastALevelThresholdRaisesTheLevelUpPopupAndTheClaimAddsItsDiamonds()
     {
         HostRun run = HostRun.Start(ToRace + Win + Summary + "send RaceSummaryAnimRoot AnimationEvent_CheckForPostEvents\nwait 1\n" +

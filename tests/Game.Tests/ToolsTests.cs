@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class ToolsTests
@@ -25,7 +26,16 @@ public class ToolsTests
     /// </summary>
     private static HostRun RunBatch(float worstTime, out string workDir)
     {
-        workDir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
+        workDir = WorkDirWithResources();
+        File.WriteAllText(Path.Combine(workDir, "Resources", "BalanceTool", "Balance.xml"),
+            SmallBalance.Replace("WORST", worstTime.ToString(CultureInfo.InvariantCulture)));
+        return HostRun.Start("wait 10\nload SimulationBatchScene\nwait 0.5\nclick m_calcButton\nshow m_log\n", null, workDir);
+    }
+
+    /// <summary>A working folder of its own with a copy of the game's Resources.</summary>
+    private static string WorkDirWithResources()
+    {
+        string workDir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
         string resources = Path.Combine(HostRun.RepoRoot, "Resources");
         foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
         {
@@ -33,9 +43,23 @@ public class ToolsTests
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.Copy(file, copy);
         }
-        File.WriteAllText(Path.Combine(workDir, "Resources", "BalanceTool", "Balance.xml"),
-            SmallBalance.Replace("WORST", worstTime.ToString(CultureInfo.InvariantCulture)));
-        return HostRun.Start("wait 10\nload SimulationBatchScene\nwait 0.5\nclick m_calcButton\nshow m_log\n", null, workDir);
+        return workDir;
+    }
+
+    [Fact]
+    public void HslTextureConverterWritesTheHueSaturationAndLightnessOfTheLoadedTexturesPixels()
+    {
+        string workDir = WorkDirWithResources();
+        var red = new Texture2D(1, 1);
+        red.SetPixel(0, 0, Color.red);
+        File.WriteAllBytes(Path.Combine(workDir, "Resources", "AnimalTextures", "tiger0.png"), red.EncodeToPNG());
+        HostRun run = HostRun.Start("wait 10\nload HSLTextureConverter\nwait 1\n", null, workDir);
+        var converted = new Texture2D(1, 1);
+        converted.LoadImage(File.ReadAllBytes(Path.Combine(run.SaveDir, "tiger0.png")));
+        // hue 0 in red and green, saturation 1 in blue, lightness 0.5 in alpha
+        Color32 pixel = converted.GetPixels32()[0];
+        Assert.Equal(new[] { 0, 0, 255, 127 }, new int[] { pixel.r, pixel.g, pixel.b, pixel.a });
+        Directory.Delete(workDir, true);
     }
 
     [Fact]
