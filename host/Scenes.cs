@@ -196,8 +196,9 @@ public static partial class Scenes
         var analytics = Root<AnalyticsProvider>();
         analytics.m_analyticsPrefabs = new IAnalytics[] { Prefab<GameAnalyticsProvider>(), Prefab<FlurryAnalyticsProvider>() };
         Root<InterstitialManager>();
-        var ads = Root<BellaTro.RewardedAdsService>();
-        ads.m_rewardedAdsServiceImplementation = Prefab<BellaTro.PsdkRewardedAdsServiceImpl>();
+        // The implementation sits on the service's object: it listens for the ad's end from its OnEnable.
+        var ads = Root<BellaTro.RewardedAdsService>(typeof(BellaTro.PsdkRewardedAdsServiceImpl));
+        ads.m_rewardedAdsServiceImplementation = ads.GetComponent<BellaTro.PsdkRewardedAdsServiceImpl>();
         Root<LevelUpManager>();
         Root<AppsFlyer>();
         Root<ApplicationReentryTracker>();

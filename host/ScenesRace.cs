@@ -91,9 +91,13 @@ public static partial class Scenes
         // The debug statistics open from the summary's debug button only.
         summary.m_debugView = Part<DebugSummaryView>(summary, "DebugView");
         summary.m_debugView.gameObject.SetActive(false);
-        Root<RaceSummaryAnimRoot>();
+        var summaryRoot = Root<RaceSummaryAnimRoot>();
         var box = Root<BoxController>();
         box.m_chosenStrategy = Part<TapToOpen>(box, "TapToOpen");
+        // The box sits in the reward box object the summary shows (closing the box hides it), hidden until then.
+        summaryRoot.m_raceRewardBox = Part<Transform>(summaryRoot, "m_raceRewardBox").gameObject;
+        box.transform.parent = summaryRoot.m_raceRewardBox.transform;
+        summaryRoot.m_raceRewardBox.SetActive(false);
         // The ladder's trophy wakes when the flag covers the screen after its last race (its timeout counts from then).
         Root<TrophyController>().gameObject.SetActive(false);
         // The level-up listener wakes when the finish flag falls (RacingGameController.FadeFlag).

@@ -1,5 +1,7 @@
 // Stand-in for the publisher's PSDK plugin (TabTale.Plugins.PSDK; not available here): Setup succeeds and
-// onPsdkReady follows on the next frame; no ad or location is ever ready; reports go to the log.
+// onPsdkReady follows on the next frame, then the session-start location loads. Nothing is drawn: a rewarded ad is
+// ready while none plays, plays for AdSeconds of (unscaled) game time and ends watched; a location shows and closes on
+// the next frame. Ads, locations and reports go to the log.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,10 +43,19 @@ namespace TabTale.Plugins.PSDK
 
     internal class PsdkServices : IPsdkLocationManagerService, IPsdkAppsFlyer, IPsdkAnalytics, IPsdkRewardedAds, IPsdkAppShelf
     {
+        private const float AdSeconds = 2f;
+        private bool m_adPlaying;
+
         public LocationMgrStatus Show(string location)
         {
-            Debug.Log("[PSDK] location " + location + " not ready");
-            return LocationMgrStatus.LOCP_NOT_READY;
+            Debug.Log("[PSDK] location " + location + " shown");
+            PsdkLocationListnerService.Instance.RaiseShown(location);
+            HostRuntime.Post(() =>
+            {
+                Debug.Log("[PSDK] location " + location + " closed");
+                PsdkLocationListnerService.Instance.RaiseClosed(location);
+            });
+            return LocationMgrStatus.LOCP_OK;
         }
 
         public void ReportPurchase(string price, string currency)
@@ -61,9 +72,29 @@ namespace TabTale.Plugins.PSDK
             Debug.Log("[PSDK analytics] " + eventName + text);
         }
 
-        public bool IsAdReady() { return false; }
-        public void ShowAd() { Debug.Log("[PSDK] no rewarded ad to show"); }
-        public bool IsAdPlaying() { return false; }
+        public bool IsAdReady() { return !m_adPlaying; }
+        public bool IsAdPlaying() { return m_adPlaying; }
+
+        public void ShowAd()
+        {
+            m_adPlaying = true;
+            Debug.Log("[PSDK] rewarded ad playing");
+            float end = Time.unscaledTime + AdSeconds;
+            Action play = null;
+            play = () =>
+            {
+                if (Time.unscaledTime < end)
+                {
+                    HostRuntime.Post(play);
+                    return;
+                }
+                m_adPlaying = false;
+                Debug.Log("[PSDK] rewarded ad watched to the end");
+                PsdkRewardedAdsListnerService.Instance.RaiseClosed(true);
+            };
+            HostRuntime.Post(play);
+        }
+
         public void Close() { Debug.Log("[PSDK] app shelf closed"); }
     }
 
@@ -72,6 +103,7 @@ namespace TabTale.Plugins.PSDK
         private readonly PsdkServices m_services = new PsdkServices();
         private readonly PsdkAppLifecycleManager m_lifecycle = new PsdkAppLifecycleManager();
         private bool m_setupDone;
+        private const string SessionStartLocation = "sessionStart";
 
         public event Action<AppLifeCycleResumeState> onResumeEvent;
 
@@ -81,6 +113,7 @@ namespace TabTale.Plugins.PSDK
             {
                 m_setupDone = true;
                 HostRuntime.Post(PsdkStartupListnerService.Instance.RaisePsdkReady);
+                HostRuntime.Post(() => PsdkLocationListnerService.Instance.RaiseLoaded(SessionStartLocation));
             }
             return true;
         }
@@ -113,11 +146,36 @@ namespace TabTale.Plugins.PSDK
         public event Action<string> onShownEvent;
         public event Action<string> onClosedEvent;
         public event Action onConfigurationLoadedEvent;
+
+        internal void RaiseLoaded(string location)
+        {
+            Debug.Log("[PSDK] location " + location + " loaded");
+            if (onLocationLoadedEvent != null)
+                onLocationLoadedEvent(location);
+        }
+
+        internal void RaiseShown(string location)
+        {
+            if (onShownEvent != null)
+                onShownEvent(location);
+        }
+
+        internal void RaiseClosed(string location)
+        {
+            if (onClosedEvent != null)
+                onClosedEvent(location);
+        }
     }
 
     public class PsdkRewardedAdsListnerService : PsdkSingleton<PsdkRewardedAdsListnerService>
     {
         public event Action<bool> adDidClosedWithResultEvent;
+
+        internal void RaiseClosed(bool watched)
+        {
+            if (adDidClosedWithResultEvent != null)
+                adDidClosedWithResultEvent(watched);
+        }
     }
 
     public class PsdkAppShelfListnerService : PsdkSingleton<PsdkAppShelfListnerService>

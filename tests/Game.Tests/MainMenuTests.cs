@@ -84,15 +84,13 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void CustomizeGivesTheColourFreeWithoutAdAndSellsTheAttachment()
+    public void CustomizeSellsTheAttachmentForDiamonds()
     {
-        HostRun run = HostRun.Start(Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\n"
-            + "wait 2\nclick MainMenuController/m_customizeButton\nwait 2\nclick m_attachmentButtonPrefab(Clone)\nclick CustomizeController/m_buyForDiamondsButton\n"
+        HostRun run = HostRun.Start(Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick m_attachmentButtonPrefab(Clone)\nclick CustomizeController/m_buyForDiamondsButton\n"
             + "show PopupRoot\nclick YesNoPopup(Clone)/Interface/Confirm\nwait 2\n", Save(true));
-        Assert.Contains("Ad unavaliable, giving color change for free", run.Output);
         Assert.Contains("Buy Deluxe for &hard;5?", run.Output.Split("> show")[1]);
         Assert.Contains("Error: Animal prefab tigerv2 not found", run.Output.Split("> show")[1]);   // the menu shows tiger v2
-        Assert.Matches("<ColorOption>1</ColorOption>\\s*<ActiveAttachment>v2</ActiveAttachment>", run.SavedFile("player.xml"));
+        Assert.Matches("<ColorOption>0</ColorOption>\\s*<ActiveAttachment>v2</ActiveAttachment>", run.SavedFile("player.xml"));
         Assert.Contains("<Diamonds>5</Diamonds>", run.SavedFile("player.xml"));
     }
 
