@@ -25,14 +25,15 @@ XmlAttribute("displayName")]public abstract string DisplayMessage{get;}
 /// <summary>
 /// The optional "data" string names the type: "gift" gives a MeatGift, and any other value, or no
 /// "data" at all, gives a MeatRequest. So {"data":"bonus"} still becomes a request. When
-/// "created_time" does not parse, CreatedAt falls back to the current local time.
+/// "created_time" does not parse, CreatedAt falls back to the current local time. Data keeps the
+/// string: MergeRequests merges only requests of one sender with equal Data.
 /// </summary>
 public static FBAppRequest FromDictionary(dataContainer json){FBAppRequest appRequest=null;
 string dataType=null;if(json.Contains("data")){Debug.Log(
 "request data ok");dataType=((IDictionary<string,object>)json)["data"]as string;}string mainType=null;if(
 dataType!=null){mainType=dataType;}else{mainType="request";}if(mainType==
 "gift"){appRequest=new MeatGift();}else{
-appRequest=new MeatRequest();}appRequest.Id =(string)json["id"];appRequest.
+appRequest=new MeatRequest();}appRequest.Data=dataType;appRequest.Id =(string)json["id"];appRequest.
 Message=(string)json["message"];IDictionary<string,object>to=null;IDictionary<string,object>from=
 null;if(json.Contains("to")){to=((IDictionary<string,object>)json)["to"]as IDictionary<string,object>;}if(json.Contains(
 "from")){from=((IDictionary<string,object>)json)["from"]as IDictionary<string,object>;}if(to!=null){appRequest.

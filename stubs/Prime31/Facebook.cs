@@ -1,8 +1,15 @@
-// Stand-in for Prime31's Facebook plugin (not available here): there is no Facebook, so no session is ever
-// valid, a login fails on the next frame, requests call back on the next frame with an error and no result,
-// and dialogs never complete.
+// Stand-in for Prime31's Facebook plugin (there is no Facebook here): a local Facebook for this machine, kept in
+// <persistentDataPath>/facebook.json: { "account": { id, name, last_name, email }, "friends": [ { id, name } ],
+// "apprequests": [ { id, from { id, name }, to { id, name }, message, data, created_time } ], "access_token" }.
+// The first login makes the account (a new id, the system's user name); the session (access_token) lasts across
+// runs until logout. Friends, and the requests friends sent, are written into the file by hand; nothing is made up.
+// Answers come on the next frame.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 namespace Prime31
@@ -37,65 +44,209 @@ namespace Prime31
         public List<FacebookFriend> data = new List<FacebookFriend>();
     }
 
+    /// <summary>facebook.json, read afresh for each call so that hand edits between calls count.</summary>
+    internal static class LocalFacebook
+    {
+        internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "facebook.json"); } }
+
+        internal static JsonObject Load()
+        {
+            return File.Exists(FilePath) ? JsonNode.Parse(File.ReadAllText(FilePath)).AsObject() : new JsonObject();
+        }
+
+        internal static void Save(JsonObject data)
+        {
+            File.WriteAllText(FilePath, data.ToJsonString(Options));
+        }
+
+        internal static string NewId()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        internal static JsonArray List(JsonObject data, string key)
+        {
+            if (data[key] == null)
+                data[key] = new JsonArray();
+            return data[key].AsArray();
+        }
+
+        /// <summary>The account or one of its friends, as { id, name }; null for anyone else.</summary>
+        internal static JsonObject User(JsonObject data, string id)
+        {
+            JsonNode user = new[] { data["account"] }.Concat(List(data, "friends")).FirstOrDefault(u => u != null && (string)u["id"] == id);
+            return user == null ? null : new JsonObject { ["id"] = id, ["name"] = (string)user["name"] };
+        }
+
+        /// <summary>A request as the graph answers it: objects as IDictionary&lt;string, object&gt;, values as strings.</summary>
+        internal static object ToObject(JsonNode node)
+        {
+            JsonObject json = node as JsonObject;
+            return json == null ? (object)(string)node : json.ToDictionary(p => p.Key, p => ToObject(p.Value));
+        }
+    }
+
     public static class FacebookManager
     {
         public static event Action sessionOpenedEvent;
-        public static event Action<P31Error> loginFailedEvent;
+        public static event Action<P31Error> loginFailedEvent; // a local login does not fail
         public static event Action<string> dialogCompletedWithUrlEvent;
 
-        internal static void RaiseLoginFailed(P31Error error)
+        internal static void RaiseSessionOpened()
         {
-            if (loginFailedEvent != null)
-                loginFailedEvent(error);
+            if (sessionOpenedEvent != null)
+                sessionOpenedEvent();
+        }
+
+        internal static void RaiseDialogCompleted(string url)
+        {
+            if (dialogCompletedWithUrlEvent != null)
+                dialogCompletedWithUrlEvent(url);
         }
     }
 
     public static class FacebookCombo
     {
-        public static void init() { Debug.Log("[Facebook] init: Facebook is not available"); }
+        public static void init() { Debug.Log("[Facebook] init: the local Facebook in facebook.json"); }
 
         public static void loginWithReadPermissions(string[] permissions)
         {
-            Debug.Log("[Facebook] login: Facebook is not available");
-            HostRuntime.Post(() => FacebookManager.RaiseLoginFailed(new P31Error("Facebook is not available")));
+            HostRuntime.Post(() =>
+            {
+                JsonObject data = LocalFacebook.Load();
+                if (data["account"] == null)
+                    data["account"] = new JsonObject { ["id"] = LocalFacebook.NewId(), ["name"] = Environment.UserName };
+                if (data["access_token"] == null)
+                    data["access_token"] = LocalFacebook.NewId();
+                LocalFacebook.Save(data);
+                Debug.Log("[Facebook] session opened for " + (string)data["account"]["name"] + " (" + (string)data["account"]["id"] + ")");
+                FacebookManager.RaiseSessionOpened();
+            });
         }
 
-        public static void logout() { }
+        public static void logout()
+        {
+            JsonObject data = LocalFacebook.Load();
+            data.Remove("access_token");
+            LocalFacebook.Save(data);
+            Debug.Log("[Facebook] logged out");
+        }
 
-        public static bool isSessionValid() { return false; }
+        public static bool isSessionValid() { return Facebook.instance.accessToken != null; }
 
+        /// <summary>
+        /// "apprequests": one request from the account to each recipient, the "to" list or else every friend (the
+        /// dialog's friend picker); the URL names the recipients, then the request id they share (none without recipients).
+        /// </summary>
         public static void showDialog(string dialogType, Dictionary<string, string> parameters)
         {
-            Debug.Log("[Facebook] dialog " + dialogType + " not shown: Facebook is not available");
+            HostRuntime.Post(() =>
+            {
+                JsonObject data = LocalFacebook.Load();
+                if (data["access_token"] == null)
+                {
+                    Debug.Log("[Facebook] dialog " + dialogType + " not shown: not logged in");
+                    return;
+                }
+                string to;
+                List<string> recipients = parameters.TryGetValue("to", out to)
+                    ? to.Split(',').Select(id => id.Trim()).ToList()
+                    : LocalFacebook.List(data, "friends").Select(f => (string)f["id"]).ToList();
+                string requestId = LocalFacebook.NewId();
+                foreach (string id in recipients)
+                {
+                    LocalFacebook.List(data, "apprequests").Add(new JsonObject
+                    {
+                        ["id"] = requestId + "_" + id,
+                        ["from"] = LocalFacebook.User(data, (string)data["account"]["id"]),
+                        ["to"] = LocalFacebook.User(data, id) ?? new JsonObject { ["id"] = id },
+                        ["message"] = parameters.GetValueOrDefault("message"),
+                        ["data"] = parameters.GetValueOrDefault("data"),
+                        ["created_time"] = DateTime.UtcNow.ToString("o"),
+                    });
+                }
+                LocalFacebook.Save(data);
+                Debug.Log("[Facebook] " + dialogType + " " + parameters.GetValueOrDefault("data") + " sent to " + recipients.Count + ": " + string.Join(", ", recipients));
+                FacebookManager.RaiseDialogCompleted(dialogType + "?" + string.Join("&", recipients.Select((id, i) => "to[" + i + "]=" + id)
+                    .Concat(recipients.Count > 0 ? new[] { "request=" + requestId } : new string[0])));
+            });
         }
     }
 
     public class Facebook
     {
-        internal const string NotAvailable = "not logged in";
+        internal const string NotLoggedIn = "not logged in";
 
         public static readonly Facebook instance = new Facebook();
 
-        public string accessToken { get { return null; } }
+        public string accessToken { get { return (string)LocalFacebook.Load()["access_token"]; } }
 
         public void getMe(Action<string, FacebookMeResult> completionHandler)
         {
-            HostRuntime.Post(() => completionHandler(NotAvailable, null));
+            HostRuntime.Post(() =>
+            {
+                JsonObject data = LocalFacebook.Load();
+                if (data["access_token"] == null)
+                    completionHandler(NotLoggedIn, null);
+                else
+                    completionHandler(null, data["account"].Deserialize<FacebookMeResult>(LocalFacebook.Options));
+            });
         }
 
         public void getFriends(Action<string, FacebookFriendsResult> completionHandler)
         {
-            HostRuntime.Post(() => completionHandler(NotAvailable, null));
+            HostRuntime.Post(() =>
+            {
+                JsonObject data = LocalFacebook.Load();
+                if (data["access_token"] == null)
+                    completionHandler(NotLoggedIn, null);
+                else
+                    completionHandler(null, new FacebookFriendsResult { data = LocalFacebook.List(data, "friends").Deserialize<List<FacebookFriend>>(LocalFacebook.Options) });
+            });
         }
 
+        /// <summary>A blank picture named after the user, for the account and its friends; null for anyone else.</summary>
         public void fetchProfileImageForUserId(string userId, Action<Texture2D> completionHandler)
         {
-            HostRuntime.Post(() => completionHandler(null));
+            HostRuntime.Post(() =>
+            {
+                bool known = LocalFacebook.User(LocalFacebook.Load(), userId) != null;
+                completionHandler(known ? new Texture2D(1, 1) { name = "picture of " + userId } : null);
+            });
         }
 
+        /// <summary>"me/apprequests" GET: { "data": [the requests to the account] }; "&lt;request id&gt;" DELETE removes it.</summary>
         public void graphRequest(string graphPath, HTTPVerb verb, Dictionary<string, object> parameters, Action<string, object> completionHandler)
         {
-            HostRuntime.Post(() => completionHandler(NotAvailable, null));
+            HostRuntime.Post(() =>
+            {
+                JsonObject data = LocalFacebook.Load();
+                JsonArray requests = LocalFacebook.List(data, "apprequests");
+                JsonNode request = requests.FirstOrDefault(r => (string)r["id"] == graphPath);
+                if (data["access_token"] == null)
+                {
+                    completionHandler(NotLoggedIn, null);
+                }
+                else if (verb == HTTPVerb.GET && graphPath == "me/apprequests")
+                {
+                    string me = (string)data["account"]["id"];
+                    List<object> mine = requests.Where(r => r["to"] != null && (string)r["to"]["id"] == me).Select(LocalFacebook.ToObject).ToList();
+                    completionHandler(null, new Dictionary<string, object> { { "data", mine } });
+                }
+                else if (verb == HTTPVerb.DELETE && request != null)
+                {
+                    requests.Remove(request);
+                    LocalFacebook.Save(data);
+                    Debug.Log("[Facebook] request " + graphPath + " deleted");
+                    completionHandler(null, true);
+                }
+                else
+                {
+                    completionHandler("no " + verb + " for " + graphPath, null);
+                }
+            });
         }
     }
 }

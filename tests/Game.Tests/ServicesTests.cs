@@ -51,16 +51,6 @@ public class ServicesTests
     }
 
     [Fact]
-    public void FacebookLoginFailsWithThePopupAndNoBonus()
-    {
-        HostRun run = HostRun.Start("wait 8\nclick m_fbLoginButton\nshow PopupRoot\n", TitleSave());
-        Assert.Contains("Title  \"LOGIN FAILED\"", run.Output.Split("> show")[1]);
-        Assert.Contains("[GameAnalytics] design FacebookLoggenId:LoginSuccessful:False", run.Output);
-        Assert.Contains("<Diamonds>10</Diamonds>", run.SavedFile("player.xml"));
-        Assert.Contains("<FacebookLoginBonusAwarded>false</FacebookLoginBonusAwarded>", run.SavedFile("player.xml"));
-    }
-
-    [Fact]
     public void RateMeAsksOnceSeventeenRacesArePlayedAndDontAskAgainIsSaved()
     {
         // Past the forced tutorial, 15 races played; a won race (as in RaceTests), then its summary's next button.
@@ -78,18 +68,6 @@ public class ServicesTests
         Assert.Contains("[GameAnalytics] design RateMe:Action:CloseDontAsk", run.Output);
         Assert.Contains("<DontAskForAppRating>true</DontAskForAppRating>", run.SavedFile("Options.xml"));
         Assert.Contains("scene: MainMenu", run.Output.Split("> show")[2]);
-    }
-
-    [Fact]
-    public void AskingFriendsForFoodWithoutAFacebookSessionSaysTheLoginFailed()
-    {
-        HostRun run = HostRun.Start("wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nsend MainController/m_mainPanel AnimationEvent_OnAnimationFinished\n"
-            + "click EnergyPanel\nclick AskFriends\nshow PopupRoot\nclick Confirm\nshow PopupRoot\n", TitleSave(energy: 7));
-        string[] shows = run.Output.Split("> show");
-        Assert.Contains("[Facebook] login: Facebook is not available", shows[0]);
-        Assert.Contains("Title  \"LOGIN FAILED\"", shows[1]);
-        Assert.Contains("EnergyPopup(Clone)", shows[2]);
-        Assert.Contains("<Value>7</Value>", run.SavedFile("player.xml"));
     }
 
     [Fact]
