@@ -888,7 +888,7 @@ public class RacingGameController : MonoBehaviour
 		{
 			AnalyticsProvider.TrackEvent(new OnboardingBossFightStart());
 		}
-		if (!TutorialManager.Instance.WasStepCompleted("run_for_gold_race") && RaceInputData.m_tierEvent != null && RaceInputData.m_tierEvent.TierEventType == "regullar")
+		if (!TutorialManager.Instance.WasStepCompleted("run_for_cash_race") && RaceInputData.m_tierEvent != null && RaceInputData.m_tierEvent.TierEventType == "regullar")
 		{
 			AnalyticsProvider.TrackEvent(new OnboardingRunForGold());
 		}

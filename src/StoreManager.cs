@@ -62,7 +62,7 @@ public class StoreManager : MonoBehaviour
 		float amountGold;
 		GetPurchaseInfoByName(itemId, out currency, out price, out amountGems, out amountGold);
             
-		AnalyticsProvider.TrackEvent(new PurchaseAttemptEvent(itemId, (int) amountGems, (int) amountGold, Player.Instance.GetPlayerLevel()));
+		AnalyticsProvider.TrackEvent(new PurchaseAttemptEvent(itemId, (int) amountGold, (int) amountGems, Player.Instance.GetPlayerLevel()));
         m_storeAccess.Purchase(itemId);
     }
 

@@ -72,6 +72,7 @@ public class XmlPlayerDataStorage : IPlayerDataStorage
 		SaveEnergy(playerData.Energy_);
 		SaveCollectiblesProgress(playerData.CollectiblesProgress);
 		SavePlayerProgress(playerData.PlayerProgress_);
+		m_xml.CreateElement("Cheats", null, "unlock_all_tiers", playerData.Cheats.UnlockAllTiers.ToString().ToLower());
 		
 		GetAnimalsAsXml(playerData.Animals);
 		
@@ -156,8 +157,8 @@ public class XmlPlayerDataStorage : IPlayerDataStorage
 		if (progress.LastBossFight != null)
 		{
 			m_xml.CreateElement("LastBossFight", null,
-			    "tier_type", progress.LastEvent.TierIndex.ToString(),
-			    "timestamp", progress.LastEvent.TimeStamp.ToString());
+			    "tier_type", progress.LastBossFight.TierIndex.ToString(),
+			    "timestamp", progress.LastBossFight.TimeStamp.ToString());
 		}
 		
 		m_xml.CreateElement("PersonalBest", null,
