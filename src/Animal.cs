@@ -156,6 +156,11 @@ public class Animal
         }
     }
 
+    public void ClearOverallRating()
+    {
+        m_overallRating = 0;
+    }
+
     public bool IsDelivered
     {
         get

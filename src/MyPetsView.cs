@@ -35,6 +35,7 @@ public class MyPetsView : MonoBehaviour {
 		m_changeDisplayButton.Clicked += HandleChangeDisplayClicked;
 		m_leftArrow.Clicked += HandleLeftArrowClicked;
         m_rightArrow.Clicked += HandleRightArrowClicked;
+		UpdateDelegates();
 	}
 
 	void HandleRightArrowClicked (object sender)
@@ -94,9 +95,7 @@ public class MyPetsView : MonoBehaviour {
     public void UpdateView( List<List<string>> listOfAnimals, bool isLastScreen, bool isFirstScreen,
         MyPetsController.State displayState, MyPetsController.Progress progress )
     {
-        // Buttons are rebuilt here, so the click delegate has to be attached again each time.
         m_listOfAnimalsView.UpdateAnimalButtons(listOfAnimals, true);
-        m_listOfAnimalsView.AddDelegateToAnimalButtons(HandleAnimalButtonClicked);
 
         UpdateView(isLastScreen, isFirstScreen, displayState, progress);
     }

@@ -62,6 +62,7 @@ public class Upgrade
 			if ( m_level != value )
 			{
 				m_level = value;
+				Player.Instance.GetAnimal( m_animalType ).ClearOverallRating();
 				Player.Instance.NotifyUpgradeFinished( this );
 			}
 		}
