@@ -199,7 +199,7 @@ public class EventsTests
         int races = Enumerable.Range(0, 50).First(k =>
         {
             UnityEngine.Random.seed = DateTime.Now.DayOfYear + k * 10;
-            return UnityEngine.Random.Range(0, 20) >= 4;
+            return UnityEngine.Random.Range(0, 21) >= 15;
         });
         HostRun run = HostRun.Start("mouse move 900 360\n" + ToMap + Pin("daily1MapPin") + "click StartRaceButton\nwait 8\n" + Win(2.82, 3.70, 2.86) +
             "show RaceSummaryView\nclick RaceSummaryView/m_nextButton\nwait 6\nshow DailyController\nclick DailyController/m_goButton\nwait 6\nshow\n" +

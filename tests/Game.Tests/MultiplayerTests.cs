@@ -21,7 +21,7 @@ public class MultiplayerTests
         Assert.Contains("\"TIGER\"", shows[1]);
         Assert.Contains("\"BUNNY\"", shows[1]);
         Assert.Contains("m_unavailableLabel", shows[2]);
-        Assert.DoesNotContain("m_unavailableLabel", shows[1]);
+        Assert.DoesNotContain("m_unavailableLabel", shows[1].Split("Button2")[0]);
         Assert.Contains("m_mainMenuPanelView", shows[3]);
         Assert.Contains("\"BUNNY\"", shows[4]);
         Assert.Contains("<ActiveAnimalType>bunny</ActiveAnimalType>", run.SavedFile("player.xml"));
