@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace SocialPlatforms
@@ -101,7 +103,17 @@ namespace SocialPlatforms
 		public override void SetLeaderboardScoreInternal (SocialManager.ELeaderboardType leaderboardType, int score, ulong context)
 		{	
 			string uid = GetLeaderboardUID(leaderboardType);
-			GoogleGPGS.Instance().SubmitScore(uid,score);
+			GoogleGPGS.Instance().SubmitScore(uid,score,context);
+		}
+
+		public override void RequestPlayerScore (string playerId, SocialManager.ELeaderboardType leaderboardType)
+		{
+			GoogleGPGS.Instance().LoadPlayerLeaderboardScore(GetLeaderboardUID(leaderboardType), playerId);
+		}
+
+		public override void RequestScores (int startFrom, SocialManager.ELeaderboardType leaderboardType)
+		{
+			GoogleGPGS.Instance().LoadLeaderboardScores(GetLeaderboardUID(leaderboardType), GoogleLeaderboardTimeSpan.ALL, 20, GoogleLeaderboardCollection.PUBLIC, true);
 		}
 		
 		protected override string GetLeaderboardUID (SocialManager.ELeaderboardType type)
@@ -114,6 +126,8 @@ namespace SocialPlatforms
 				return "YOUR_LEADERBOARD_ID_RICHEST_TRAINER";
 			case SocialManager.ELeaderboardType.MOST_EXPERIENCED_TRAINER:
 				return "YOUR_LEADERBOARD_ID_MOST_EXPERIENCED_TRAINER";
+			case SocialManager.ELeaderboardType.MULTIPLAYER:
+				return "YOUR_LEADERBOARD_ID_MULTIPLAYER";
 			default :
 				Debug.LogError("SocialManager : NotImplemented Leaderboard : "+type);
 				return type.ToString();
@@ -121,20 +135,73 @@ namespace SocialPlatforms
 		}
 
 
+		protected override SocialManager.ELeaderboardType GetLeaderboardType (string leaderboardId)
+		{
+			foreach (SocialManager.ELeaderboardType type in Enum.GetValues(typeof(SocialManager.ELeaderboardType)))
+			{
+				if (GetLeaderboardUID(type) == leaderboardId)
+					return type;
+			}
+			return base.GetLeaderboardType(leaderboardId);
+		}
+
 		private void OnScoreSubmitted(string leaderboardId)
 		{
 			Debug.Log("OnScoreSubmitted");
+			OnSetLeaderboardScoreFinished(true, GetLeaderboardType(leaderboardId));
 		}
 		
 		private void OnFailedToSubmitScore(string leaderboardId, string error)
 		{
 			Debug.Log("OnFailedToSubmitScore. leaderboardId: " + leaderboardId + ", error: " + error);
+			OnSetLeaderboardScoreFinished(false, GetLeaderboardType(leaderboardId));
+		}
+
+		private PlayerScore ToPlayerScore(string leaderboardId, GoogleLeaderboardScore score)
+		{
+			PlayerScore playerScore = new PlayerScore();
+			playerScore.PlayerId = score.playerId;
+			playerScore.LeaderboardType = GetLeaderboardType(leaderboardId);
+			playerScore.Name = score.playerName;
+			playerScore.Score = (int)score.score;
+			playerScore.Rank = score.rank;
+			playerScore.Context = score.context;
+			return playerScore;
+		}
+
+		private void OnLeaderboardScoresLoaded(string leaderboardId, long playersCount, List<GoogleLeaderboardScore> scores)
+		{
+			if (scores == null)
+			{
+				OnRequestScoresFinished(null);
+				return;
+			}
+			RequestScoresResult result = new RequestScoresResult();
+			result.PlayersCount = playersCount;
+			foreach (GoogleLeaderboardScore score in scores)
+				result.Add(ToPlayerScore(leaderboardId, score));
+			OnRequestScoresFinished(result);
+		}
+
+		private void OnPlayerLeaderboardScoreLoaded(string leaderboardId, string playerId, GoogleLeaderboardScore score)
+		{
+			OnPlayerScoreRequestFinished(score == null ? null : ToPlayerScore(leaderboardId, score));
 		}
 		#endregion
 		
 		
 		
 		#region IAuthenticate implementation
+		public override string LocalPlayerId
+		{
+			get { return GoogleGPGS.Instance().GetLocalPlayerId(); }
+		}
+
+		public override string LocalPlayerName
+		{
+			get { return GoogleGPGS.Instance().GetLocalPlayerName(); }
+		}
+
 		public override void Initialize ()
 		{
 		}
@@ -155,6 +222,11 @@ namespace SocialPlatforms
 			return GoogleGPGS.Instance().IsUserLoggedIn();
 		}
 		#endregion
+
+		public override void LoadPlayerPicture (string playerId)
+		{
+			GoogleGPGS.Instance().LoadPlayerPicture(playerId);
+		}
 		
 		#region SocialBase implementation 		
 		public override void OnEnable ()
@@ -170,6 +242,9 @@ namespace SocialPlatforms
 			// Leaderboards
 			GoogleGPGSAgent.OnScoreSubmitted += OnScoreSubmitted;
 			GoogleGPGSAgent.OnFailedToSubmitScore += OnFailedToSubmitScore;
+			GoogleGPGSAgent.OnLeaderboardScoresLoaded += OnLeaderboardScoresLoaded;
+			GoogleGPGSAgent.OnPlayerLeaderboardScoreLoaded += OnPlayerLeaderboardScoreLoaded;
+			GoogleGPGSAgent.OnPlayerPictureLoaded += OnPlayerPictureLoaded;
 		}
 		
 		public override void OnDisable ()
@@ -185,6 +260,9 @@ namespace SocialPlatforms
 			// Leaderboards
 			GoogleGPGSAgent.OnScoreSubmitted -= OnScoreSubmitted;
 			GoogleGPGSAgent.OnFailedToSubmitScore -= OnFailedToSubmitScore;			
+			GoogleGPGSAgent.OnLeaderboardScoresLoaded -= OnLeaderboardScoresLoaded;
+			GoogleGPGSAgent.OnPlayerLeaderboardScoreLoaded -= OnPlayerLeaderboardScoreLoaded;
+			GoogleGPGSAgent.OnPlayerPictureLoaded -= OnPlayerPictureLoaded;
 		}
 		#endregion
 		

@@ -1,7 +1,13 @@
-// Stand-in for the Google Play Games plugin (no Play services here): never signed in; a login fails on the
-// next frame through GoogleGPGSAgent; every other call is logged and does nothing.
+// Stand-in for the Google Play Games plugin (no Play services here): Login signs in a local player (an id made once,
+// the system's user name) on the next frame. One file, <persistentDataPath>/googlegpgs.json, keeps that player, the
+// achievements unlocked or incremented and the scores submitted to each leaderboard on this machine; answers come
+// through GoogleGPGSAgent on the next frame. The plugin's screens are not drawn: ShowAchievements and
+// ShowAllLeaderboards print what is stored. Rooms, messages and cloud saves are logged and do nothing.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 public enum GoogleLeaderboardTimeSpan { DAILY, WEEKLY, ALL }
@@ -19,6 +25,16 @@ public class GoogleRoom
     public List<GoogleParticipant> participants = new List<GoogleParticipant>();
 }
 
+/// <summary>A player's score on a leaderboard; rank 1 is the highest score.</summary>
+public class GoogleLeaderboardScore
+{
+    public string playerId;
+    public string playerName;
+    public long score;
+    public ulong context;
+    [System.Text.Json.Serialization.JsonIgnore] public int rank;
+}
+
 public static class GoogleGPGSAgent
 {
     public static event Action OnUserLoggedIn;
@@ -28,17 +44,42 @@ public static class GoogleGPGSAgent
     public static event Action<string, string> OnFailedToUnlockAchievement;
     public static event Action<string> OnScoreSubmitted;
     public static event Action<string, string> OnFailedToSubmitScore;
+    /// <summary>leaderboard id, the number of players on it, the best scores asked for (null when signed out).</summary>
+    public static event Action<string, long, List<GoogleLeaderboardScore>> OnLeaderboardScoresLoaded;
+    /// <summary>leaderboard id, player id, that player's score (null when the leaderboard holds none).</summary>
+    public static event Action<string, string, GoogleLeaderboardScore> OnPlayerLeaderboardScoreLoaded;
+    /// <summary>player id, picture (null for a player the store doesn't know).</summary>
+    public static event Action<string, Texture2D> OnPlayerPictureLoaded;
 
-    internal static void RaiseUserFailedToLogIn(string error)
+    internal static void LoggedIn() { HostRuntime.Post(() => OnUserLoggedIn?.Invoke()); }
+    internal static void LoggedOut() { HostRuntime.Post(() => OnUserLoggedOut?.Invoke()); }
+    internal static void Unlocked(string id, string error)
     {
-        if (OnUserFailedToLogIn != null)
-            OnUserFailedToLogIn(error);
+        HostRuntime.Post(() => { if (error == null) OnAchievementUnlocked?.Invoke(id); else OnFailedToUnlockAchievement?.Invoke(id, error); });
+    }
+    internal static void Submitted(string id, string error)
+    {
+        HostRuntime.Post(() => { if (error == null) OnScoreSubmitted?.Invoke(id); else OnFailedToSubmitScore?.Invoke(id, error); });
+    }
+    internal static void ScoresLoaded(string id, long count, List<GoogleLeaderboardScore> scores)
+    {
+        HostRuntime.Post(() => OnLeaderboardScoresLoaded?.Invoke(id, count, scores));
+    }
+    internal static void PlayerScoreLoaded(string id, string playerId, GoogleLeaderboardScore score)
+    {
+        HostRuntime.Post(() => OnPlayerLeaderboardScoreLoaded?.Invoke(id, playerId, score));
+    }
+    internal static void PictureLoaded(string playerId, Texture2D picture)
+    {
+        HostRuntime.Post(() => OnPlayerPictureLoaded?.Invoke(playerId, picture));
     }
 }
 
 public class GoogleGPGS
 {
     private static GoogleGPGS s_instance;
+
+    private bool m_loggedIn;
 
     public static GoogleGPGS Instance()
     {
@@ -47,28 +88,177 @@ public class GoogleGPGS
         return s_instance;
     }
 
+    /// <summary>What googlegpgs.json holds.</summary>
+    private class Store
+    {
+        public string playerId;
+        public string playerName;
+        public List<string> unlocked = new List<string>();
+        public Dictionary<string, int> steps = new Dictionary<string, int>();
+        public Dictionary<string, List<GoogleLeaderboardScore>> leaderboards = new Dictionary<string, List<GoogleLeaderboardScore>>();
+    }
+
+    private static readonly JsonSerializerOptions s_json = new JsonSerializerOptions { IncludeFields = true };
+
+    private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "googlegpgs.json"); } }
+
+    /// <summary>Reads the store (making the local player on first use), lets work change it and writes it back.</summary>
+    private static Store Use(Action<Store> work = null)
+    {
+        bool made = !File.Exists(FilePath);
+        Store store = made ? new Store { playerId = "g" + Guid.NewGuid().ToString("N").Substring(0, 12), playerName = Environment.UserName }
+            : JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath), s_json);
+        if (work != null)
+            work(store);
+        if (made || work != null)
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(store, s_json));
+        return store;
+    }
+
+    /// <summary>A leaderboard's scores, highest first, ranked from 1.</summary>
+    private static List<GoogleLeaderboardScore> Ranked(Store store, string leaderboardId)
+    {
+        List<GoogleLeaderboardScore> scores;
+        if (!store.leaderboards.TryGetValue(leaderboardId, out scores))
+            return new List<GoogleLeaderboardScore>();
+        scores = scores.OrderByDescending(s => s.score).ToList();
+        for (int i = 0; i < scores.Count; i++)
+            scores[i].rank = i + 1;
+        return scores;
+    }
+
+    private bool SignedIn(string call)
+    {
+        if (!m_loggedIn)
+            Debug.Log("[GoogleGPGS] " + call + ": not signed in");
+        return m_loggedIn;
+    }
+
     private static void Log(string call)
     {
-        Debug.Log("[GoogleGPGS] " + call + ": not signed in");
+        Debug.Log("[GoogleGPGS] " + call + ": not available here");
     }
 
     public void Login()
     {
-        Log("Login");
-        HostRuntime.Post(() => GoogleGPGSAgent.RaiseUserFailedToLogIn("Google Play Games is not available"));
+        Store store = Use();
+        Debug.Log("[GoogleGPGS] Login: " + store.playerName + " (" + store.playerId + ")");
+        m_loggedIn = true;
+        GoogleGPGSAgent.LoggedIn();
     }
 
-    public bool IsUserLoggedIn() { return false; }
-    public void Logout() { Log("Logout"); }
-    public void ShowAchievements() { Log("ShowAchievements"); }
-    public void UnlockAchievement(string achievementId) { Log("UnlockAchievement " + achievementId); }
-    public void IncrementAchievement(string achievementId, int steps) { Log("IncrementAchievement " + achievementId); }
-    public void LoadAchievements() { Log("LoadAchievements"); }
-    public void ShowAllLeaderboards() { Log("ShowAllLeaderboards"); }
-    public void SubmitScore(string leaderboardId, long score) { Log("SubmitScore " + leaderboardId + " " + score); }
+    public bool IsUserLoggedIn() { return m_loggedIn; }
+
+    public void Logout()
+    {
+        m_loggedIn = false;
+        GoogleGPGSAgent.LoggedOut();
+    }
+
+    public string GetLocalPlayerId() { return m_loggedIn ? Use().playerId : string.Empty; }
+
+    public string GetLocalPlayerName() { return m_loggedIn ? Use().playerName : string.Empty; }
+
+    public void ShowAchievements()
+    {
+        if (!SignedIn("ShowAchievements"))
+            return;
+        Store store = Use();
+        Debug.Log("[GoogleGPGS] Achievements of " + store.playerName + ": " + (store.unlocked.Count + store.steps.Count));
+        foreach (string id in store.unlocked)
+            Debug.Log("[GoogleGPGS]   " + id + " unlocked");
+        foreach (KeyValuePair<string, int> step in store.steps)
+            Debug.Log("[GoogleGPGS]   " + step.Key + " " + step.Value + " steps");
+    }
+
+    public void UnlockAchievement(string achievementId)
+    {
+        if (SignedIn("UnlockAchievement " + achievementId))
+            Use(s => { if (!s.unlocked.Contains(achievementId)) s.unlocked.Add(achievementId); });
+        GoogleGPGSAgent.Unlocked(achievementId, m_loggedIn ? null : "not signed in");
+    }
+
+    public void IncrementAchievement(string achievementId, int steps)
+    {
+        if (SignedIn("IncrementAchievement " + achievementId))
+            Use(s => s.steps[achievementId] = (s.steps.ContainsKey(achievementId) ? s.steps[achievementId] : 0) + steps);
+    }
+
+    public void LoadAchievements() { ShowAchievements(); }
+
+    public void ShowAllLeaderboards()
+    {
+        if (!SignedIn("ShowAllLeaderboards"))
+            return;
+        Store store = Use();
+        Debug.Log("[GoogleGPGS] Leaderboards: " + store.leaderboards.Count);
+        foreach (string id in store.leaderboards.Keys)
+        {
+            Debug.Log("[GoogleGPGS]   " + id);
+            foreach (GoogleLeaderboardScore score in Ranked(store, id))
+                Debug.Log("[GoogleGPGS]     " + score.rank + ". " + score.playerName + " " + score.score);
+        }
+    }
+
+    /// <summary>Stores the local player's score (the one submitted last) on that leaderboard.</summary>
+    public void SubmitScore(string leaderboardId, long score, ulong context = 0)
+    {
+        if (SignedIn("SubmitScore " + leaderboardId))
+        {
+            Use(s =>
+            {
+                if (!s.leaderboards.ContainsKey(leaderboardId))
+                    s.leaderboards[leaderboardId] = new List<GoogleLeaderboardScore>();
+                s.leaderboards[leaderboardId].RemoveAll(e => e.playerId == s.playerId);
+                s.leaderboards[leaderboardId].Add(new GoogleLeaderboardScore { playerId = s.playerId, playerName = s.playerName, score = score, context = context });
+            });
+        }
+        GoogleGPGSAgent.Submitted(leaderboardId, m_loggedIn ? null : "not signed in");
+    }
+
     public void LoadLeaderboardMetadata(string leaderboardId) { Log("LoadLeaderboardMetadata"); }
-    public void LoadLeaderboardScores(string leaderboardId, GoogleLeaderboardTimeSpan timeSpan, int maxResults, GoogleLeaderboardCollection collection, bool forceReload) { Log("LoadLeaderboardScores"); }
-    public void LoadCurrentPlayerLeaderboardScore(string leaderboardId, GoogleLeaderboardTimeSpan timeSpan, GoogleLeaderboardCollection collection) { Log("LoadCurrentPlayerLeaderboardScore"); }
+
+    public void LoadLeaderboardScores(string leaderboardId, GoogleLeaderboardTimeSpan timeSpan, int maxResults, GoogleLeaderboardCollection collection, bool forceReload)
+    {
+        if (!SignedIn("LoadLeaderboardScores"))
+        {
+            GoogleGPGSAgent.ScoresLoaded(leaderboardId, 0, null);
+            return;
+        }
+        List<GoogleLeaderboardScore> scores = Ranked(Use(), leaderboardId);
+        Debug.Log("[GoogleGPGS] LoadLeaderboardScores " + leaderboardId + ": " + scores.Count + " scores");
+        GoogleGPGSAgent.ScoresLoaded(leaderboardId, scores.Count, scores.Take(maxResults).ToList());
+    }
+
+    public void LoadCurrentPlayerLeaderboardScore(string leaderboardId, GoogleLeaderboardTimeSpan timeSpan, GoogleLeaderboardCollection collection)
+    {
+        LoadPlayerLeaderboardScore(leaderboardId, GetLocalPlayerId());
+    }
+
+    public void LoadPlayerLeaderboardScore(string leaderboardId, string playerId)
+    {
+        GoogleLeaderboardScore score = null;
+        if (SignedIn("LoadPlayerLeaderboardScore"))
+        {
+            score = Ranked(Use(), leaderboardId).Find(s => s.playerId == playerId);
+            Debug.Log("[GoogleGPGS] LoadPlayerLeaderboardScore " + leaderboardId + " " + playerId + ": " + (score == null ? "none" : "rank " + score.rank + ", " + score.score));
+        }
+        GoogleGPGSAgent.PlayerScoreLoaded(leaderboardId, playerId, score);
+    }
+
+    /// <summary>The store holds no image: a player it knows gets a blank picture named after them.</summary>
+    public void LoadPlayerPicture(string playerId)
+    {
+        string name = null;
+        if (SignedIn("LoadPlayerPicture"))
+        {
+            Store store = Use();
+            name = playerId == store.playerId ? store.playerName
+                : store.leaderboards.Values.SelectMany(l => l).Where(s => s.playerId == playerId).Select(s => s.playerName).FirstOrDefault();
+        }
+        GoogleGPGSAgent.PictureLoaded(playerId, name == null ? null : new Texture2D(1, 1) { name = "picture of " + name });
+    }
+
     public void ShowInvitationInbox() { Log("ShowInvitationInbox"); }
     public void StartQuickGame(int minOpponents, int maxOpponents, long exclusiveBitMask) { Log("StartQuickGame"); }
     public void InvitePlayersToRoom(int minOpponents, int maxOpponents) { Log("InvitePlayersToRoom"); }

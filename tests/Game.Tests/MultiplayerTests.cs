@@ -28,21 +28,32 @@ public class MultiplayerTests
     }
 
     /// <summary>
-    /// Google Play Games never signs in here, so the lobby's search fails and the game says so; the summary (loaded as a
-    /// debug start would) shows the lost race and its Next leads to the lobby, whose popup leads back to the menu.
+    /// The lobby signs in (the leaderboard holds the player's 200 points and a rival's 150: the points are taken back from it)
+    /// and finds the test opponent; a lost race costs 58 points, the summary submits 142 and reads back rank 2, and its Next
+    /// leads to the lobby, whose leaderboard lists the stored scores.
     /// </summary>
     [Fact]
-    public void SummaryNextGoesToTheLobbyWhoseFailedSignInPopupLeadsBackToTheMenu()
+    public void LostRaceFromTheLobbySubmitsThePointsAndTheSummaryReadsTheRankBack()
     {
-        HostRun run = HostRun.Start("wait 8\nload MultiplayerSummary\nwait 2\nshow MultiplayerSummaryModel\nclick m_nextButton\nwait 6\n"
-            + "show SingleOptionPopup(Clone)/Interface\nclick SingleOptionPopup(Clone)/Interface/Confirm\nwait 4\nshow MainMenuController\n",
-            SaveWithTigerAndBunny());
+        string save = SaveWithTigerAndBunny();
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
+        File.WriteAllText(Path.Combine(save, "googlegpgs.json"), "{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"leaderboards\":{"
+            + "\"YOUR_LEADERBOARD_ID_MULTIPLAYER\":[{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},"
+            + "{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}]}}");
+        HostRun run = HostRun.Start("mouse move 900 360\nwait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\n"
+            + "show m_localPlayerView\nclick m_startButton\nwait 8\nmouse down 900 360\nmouse move 800 360\nmouse move 500 360\nmouse up 500 360\n"
+            + "wait 30\nsend FinishFlag NotifyFullCover\nwait 2\nclick RaceSummaryView/m_nextButton\nwait 8\nshow MultiplayerSummaryModel\n"
+            + "click m_nextButton\nwait 8\nsend MultiplayerLobbySceneController/m_leaderboards/m_model RequestLoadPlayers\nwait 1\n", save);
         string[] shows = run.Output.Split("> show");
-        Assert.Contains("m_wonLost  \"You lost\"", shows[1]);
-        Assert.Contains("m_pointsDifference  \"+0 points\"", shows[1]);
-        Assert.Contains("[Multiplayer] LoginToGcCoroutine finished with result: Failure", shows[1]);
-        Assert.Contains("\"Multiplayer cannot start now.\"", shows[2]);
-        Assert.Contains("m_mainMenuPanelView", shows[3]);
+        Assert.Contains("m_name  \"Tester\"", shows[1]);
+        Assert.Contains("m_rank  \"Rank: #1\"", shows[1]);
+        Assert.Contains("m_wonLost  \"You lost\"", shows[2]);
+        Assert.Contains("m_pointsDifference  \"-58 points\"", shows[2]);
+        Assert.Contains("m_currentScore  \"142\"", shows[2]);
+        Assert.Contains("m_currentRank  \"Rank 2 of ([FF0000]-1[-])\"", shows[2]);
+        Assert.Contains("\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":142", run.SavedFile("googlegpgs.json"));
+        Assert.Contains("##### Context: 18, Animal: tiger", run.Output.Split("> send")[2]);
     }
 }
 

@@ -92,15 +92,19 @@ public class ServicesTests
         Assert.Contains("<Value>7</Value>", run.SavedFile("player.xml"));
     }
 
+    /// <summary>
+    /// Signed in at the start, the title's social popup shows the achievements and leaderboards Google Play Games stores: the
+    /// achievement for owning an animal, earned on loading the player, and the coins submitted as the richest trainer's score.
+    /// </summary>
     [Fact]
-    public void SocialPopupSignInFailsAndStopsTheAutomaticSignIn()
+    public void SocialPopupSignedInShowsTheStoredAchievementsAndLeaderboards()
     {
-        string save = TitleSave();
-        HostRun run = HostRun.Start("wait 8\nclick m_socialButton\nclick m_achievementsButton\nshow PopupRoot\n", save);
-        Assert.Contains("OnUserFailedToLogIn", run.Output.Split("> click m_achievementsButton")[1]);
-        Assert.Contains("SocialGamingPopup(Clone)", run.Output.Split("> show")[1]);
-        Assert.Contains("dontAskAgain\t1", run.SavedFile("playerprefs.txt"));
-        Assert.DoesNotContain("[GoogleGPGS] Login", HostRun.Start("wait 8\n", save).Output);
+        HostRun run = HostRun.Start("wait 8\nclick m_socialButton\nclick m_achievementsButton\nclick m_leaderboardsButton\n", TitleSave());
+        Assert.Contains("[GoogleGPGS]   YOUR_ACHIEVEMENT_ID_ANIMAL_TRAINER unlocked", run.Output.Split("> click m_achievementsButton")[1]);
+        Assert.Contains("[GoogleGPGS]   YOUR_LEADERBOARD_ID_RICHEST_TRAINER\n[GoogleGPGS]     1. " + System.Environment.UserName + " 500",
+            run.Output.Split("> click m_leaderboardsButton")[1]);
+        Assert.Contains("YOUR_ACHIEVEMENT_ID_ANIMAL_TRAINER", run.SavedFile("googlegpgs.json"));
+        Assert.Contains("dontAskAgain\t0", run.SavedFile("playerprefs.txt"));
     }
 
     [Fact]
