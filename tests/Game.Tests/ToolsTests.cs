@@ -63,6 +63,17 @@ public class ToolsTests
     }
 
     [Fact]
+    public void GoogleGpgsTestsGuiButtonsSignInSubmitAScoreAndShowItOnItsLeaderboard()
+    {
+        HostRun run = HostRun.Start("wait 10\nload GoogleGPGSTest\nwait 1\nclick Login\nwait 1\nclick Submit Score\nwait 1\n" +
+            "click Show All Leaderboards\n");
+        Assert.Contains("OnUserLoggedIn", run.Output);
+        Assert.Contains("OnScoreSubmitted", run.Output);
+        Assert.Contains("[GoogleGPGS]   your_leaderboard_id\n[GoogleGPGS]     1. " + Environment.UserName + " 100",
+            run.Output.Split("> click Show All Leaderboards")[1]);
+    }
+
+    [Fact]
     public void SimulationBatchBisectsTheDnaToEachTargetTimeAndWritesItsTable()
     {
         string workDir;
