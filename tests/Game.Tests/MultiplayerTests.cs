@@ -51,7 +51,7 @@ public class MultiplayerTests
         Assert.Contains("m_wonLost  \"You lost\"", shows[2]);
         Assert.Contains("m_pointsDifference  \"-58 points\"", shows[2]);
         Assert.Contains("m_currentScore  \"142\"", shows[2]);
-        Assert.Contains("m_currentRank  \"Rank 2 of ([FF0000]-1[-])\"", shows[2]);
+        Assert.Contains("m_currentRank  \"Rank 2 ([FF0000]-1[-])\"", shows[2]);
         Assert.Contains("\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":142", run.SavedFile("googlegpgs.json"));
         Assert.Contains("##### Context: 18, Animal: tiger", run.Output.Split("> send")[2]);
     }
