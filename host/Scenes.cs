@@ -203,6 +203,7 @@ public static partial class Scenes
         Root<AppsFlyer>();
         Root<ApplicationReentryTracker>();
         Root<DebugSwitch>();
+        Root<FacebookSNSListener>(); // the native Facebook plug-in's listener, found by name
         Root<AskForFoodListener>();
         Root<FacebookPictureCache>();
         Root<InputManager>();

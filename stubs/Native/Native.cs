@@ -1,5 +1,6 @@
 // Stand-in for the game's native plugins (Facebook SNS listener, system/Android helpers, notification agent;
-// no device here): calls are logged and answer defaults.
+// no device here): calls are logged and answer defaults. The SNS listener's object lives across scenes and learns the
+// player's names from the (local) Facebook when a session opens.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,6 +9,17 @@ public class FacebookSNSListener : MonoBehaviour
 {
     public string FirstName;
     public string LastName;
+
+    void Awake()
+    {
+        DontDestroyOnLoad(this);
+        Prime31.FacebookManager.sessionOpenedEvent += () => Prime31.Facebook.instance.getMe((error, me) =>
+        {
+            if (me == null) return;
+            FirstName = me.name;
+            LastName = me.last_name;
+        });
+    }
 }
 
 public static class SystemUtils

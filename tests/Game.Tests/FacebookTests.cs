@@ -63,6 +63,7 @@ public class FacebookTests
         Assert.Equal("Pat", requests[1].GetProperty("from").GetProperty("name").GetString());
         Assert.Equal("request", requests[0].GetProperty("data").GetString());
         Assert.Contains("Request Meat dialog completed with apprequests?to[0]=201&to[1]=202&request=", run.Output);
+        Assert.Contains("Sending ask-for-food push notification to 2 persons...", run.Output);
     }
 
     [Fact]
