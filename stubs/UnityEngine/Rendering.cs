@@ -396,7 +396,7 @@ namespace UnityEngine
         /// <summary>Pressed once when the host clicks a button of this text (HostRuntime.GUIClick).</summary>
         public static bool Button(Rect position, string text)
         {
-            if (HostRuntime.GUIClick == null || HostRuntime.GUIClick != text.Replace('\n', ' '))
+            if (HostRuntime.GUIClick != text.Replace('\n', ' '))
                 return false;
             HostRuntime.GUIClick = null;
             return true;
