@@ -177,6 +177,7 @@ public class CustomizeController : MainMenuBaseController
 		
 		m_view.m_buyForCashButton.Clicked -= this.HandleBuyForCashClicked;
 		m_view.m_buyForDiamondsButton.Clicked -= this.HandleBuyForDiamondsClicked;
+		m_view.m_chooseButton.Clicked -= this.HandleChooseClicked;
 
 		RewardedAdsService.Instance.AdWatched -= HandleAdWatched;
 	}	

@@ -65,6 +65,7 @@ public class MainMenuFacebookManager : MonoBehaviour
     {
         FacebookManager.sessionOpenedEvent -= OnUserLoggedIn;
         FacebookManager.loginFailedEvent -= OnUserFailedToLogIn;
+        Player.Instance.FacebookLoginBonusAwarded -= OnFacebookLoginBonusAwarded;
 
         if(PollForRequests)
         {
@@ -76,6 +77,7 @@ public class MainMenuFacebookManager : MonoBehaviour
     {
         FacebookManager.sessionOpenedEvent += OnUserLoggedIn;
         FacebookManager.loginFailedEvent += OnUserFailedToLogIn;
+        Player.Instance.FacebookLoginBonusAwarded += OnFacebookLoginBonusAwarded;
 
         if(PollForRequests)
         {
@@ -420,6 +422,7 @@ public class MainMenuFacebookManager : MonoBehaviour
     public void OnUserLoggedIn()
     {
         AnalyticsProvider.TrackEvent(new AnalyticsEvents.FacebookLoggedIn(true));
+        Player.Instance.FacebookEnabled = true;
         
         // The player has logged into facebook.
         // Pull down friend picture after a successful login

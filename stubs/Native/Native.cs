@@ -1,6 +1,6 @@
 // Stand-in for the game's native plugins (Facebook SNS listener, system/Android helpers, notification agent;
 // no device here): calls are logged and answer defaults. The SNS listener's object lives across scenes and learns the
-// player's names from the (local) Facebook when a session opens.
+// player's names from the (local) Facebook when a session opens or is already open.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,7 +13,13 @@ public class FacebookSNSListener : MonoBehaviour
     void Awake()
     {
         DontDestroyOnLoad(this);
-        Prime31.FacebookManager.sessionOpenedEvent += () => Prime31.Facebook.instance.getMe((error, me) =>
+        Prime31.FacebookManager.sessionOpenedEvent += TakeNames;
+        if (Prime31.FacebookCombo.isSessionValid()) TakeNames();
+    }
+
+    private void TakeNames()
+    {
+        Prime31.Facebook.instance.getMe((error, me) =>
         {
             if (me == null) return;
             FirstName = me.name;

@@ -1,6 +1,7 @@
 // Stand-in for the Parse SDK (no Parse server here): a small local object store kept in
 // <persistentDataPath>/parse.json ({ class: { objectId: { field: value } } }), worked on real
-// System.Threading.Tasks on pool threads; cloud functions always fail (there is no cloud code).
+// System.Threading.Tasks on pool threads; cloud functions are logged with their parameters and always fail (there is
+// no cloud code).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -199,7 +200,8 @@ namespace Parse
     {
         public static Task<T> CallFunctionAsync<T>(string name, IDictionary<string, object> parameters)
         {
-            Debug.Log("[Parse] cloud function " + name + " not available");
+            Debug.Log("[Parse] cloud function " + name + " not available: " + string.Join(", ",
+                parameters.Select(p => p.Key + "=" + (p.Value is string[] list ? string.Join(",", list) : p.Value))));
             return Task.Run<T>(new Func<T>(() => { throw new ParseException(ParseException.ErrorCode.OtherCause, "no cloud code"); }));
         }
     }

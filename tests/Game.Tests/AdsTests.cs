@@ -1,4 +1,4 @@
-// Rewarded ads and ad locations through the host (issue O): the PSDK stand-in always has an ad to play; it plays for a
+// Rewarded ads and ad locations through the host: the PSDK stand-in always has an ad to play; it plays for a
 // short game time and ends watched. The reward box's animation events are sent by the host ("send BoxController ...").
 using System.IO;
 using System.Linq;
@@ -7,36 +7,16 @@ using Xunit;
 
 public class AdsTests
 {
-    private const string Enter = "wait 8\nclick DesktopController/m_playAsGuestButton\n"
-        + "send MainController/m_mainPanel AnimationEvent_OnAnimationFinished\nwait 2\n";
-
-    /// <summary>A save past the first race with a tiger, player.xml edited by the pairs given.</summary>
-    private static string Save(params string[] replace)
-    {
-        return HostRun.PastFirstRace(new[] { "tiger" }, xml =>
-        {
-            for (int i = 0; i < replace.Length; i += 2)
-            {
-                xml = xml.Replace(replace[i], replace[i + 1]);
-            }
-            return xml;
-        });
-    }
-
     [Fact]
     public void RaceRewardBoxPlaysAnAdThenTheLidGivesTheSettingsRewardAndSavesIt()
     {
         // Past every tutorial and its last race, at level 2: a won race shows the box (the first one always).
-        string save = Save("<Experience>0</Experience>", "<Experience>50</Experience>",
+        string save = MainMenuTests.Save(true, "<Experience>0</Experience>", "<Experience>50</Experience>",
             "LastTutorialRaceFinished value=\"false\"", "LastTutorialRaceFinished value=\"true\"");
         File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
         HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
         string tap = "mouse down 600 300\nmouse up 600 300\n";
-        HostRun run = HostRun.Start("mouse move 900 360\nwait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\n"
-            + "click MainMenuController/NextButton\nwait 8\nclick regullar1MapPin\nwait 1\nclick StartRaceButton\nwait 8\n"
-            + "mouse down 900 360\nmouse move 800 360\nmouse move 500 360\nwait 2.9\nmouse up 500 360\nwait 1\npress BoostButton\n"
-            + "wait 2.34\npress JumpButton\nwait 2.93\npress JumpButton\nwait 2.9\npress JumpButton\nwait 10\n"
-            + "send FinishFlag NotifyFullCover\nwait 1\nclick m_guiPadlockButton\nsend BoxController AnimationEvent_PreOpening\nwait 3\n"
+        HostRun run = HostRun.Start(RaceTests.ToRace + RaceTests.Win + "send FinishFlag NotifyFullCover\nwait 1\nclick m_guiPadlockButton\nsend BoxController AnimationEvent_PreOpening\nwait 3\n"
             + "show TapToOpen\n" + tap + tap + tap + tap + "send BoxController AnimationEvent_LidOpens\n"
             + "send BoxController AnimationEvent_AnimationFinished\nwait 3\nshow\n", save);
         string[] shows = run.Output.Split("> show");
@@ -52,9 +32,9 @@ public class AdsTests
     [Fact]
     public void EnergyPanelAdAddsOneEnergyAndAPressWhileItPlaysIsRefused()
     {
-        HostRun run = HostRun.Start(Enter + "click EnergyPanel\nclick EnergyPopup(Clone)/Interface/Options/WatchAd\nwait 0.5\n"
+        HostRun run = HostRun.Start(MainMenuTests.Enter + "click EnergyPanel\nclick EnergyPopup(Clone)/Interface/Options/WatchAd\nwait 0.5\n"
             + "click EnergyPanel\nclick EnergyPopup(Clone)/Interface/Options/WatchAd\nshow PopupRoot\nwait 3\nshow PopupRoot\n",
-            Save("<Value>10</Value>", "<Value>3</Value>"));
+            MainMenuTests.Save(true, "<Value>10</Value>", "<Value>3</Value>"));
         string[] shows = run.Output.Split("> show");
         Assert.Contains("Text  \"The video could not be played.\"", shows[1]);
         Assert.Contains("Text  \"You got 1 energy.\"", shows[2]);
@@ -64,10 +44,12 @@ public class AdsTests
     }
 
     [Fact]
-    public void CustomizeColourIsPaidWithAWatchedAd()
+    public void CustomizeColourIsPaidWithAWatchedAdOnASecondVisit()
     {
-        HostRun run = HostRun.Start(Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\n"
-            + "click CustomizeController/m_chooseButton\nwait 3\n", Save());
+        string save = MainMenuTests.Save(true);
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
+        HostRun run = HostRun.Start(MainMenuTests.Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick MainController/m_backButton\nwait 2\n"
+            + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\nwait 3\n", save);
         Assert.DoesNotContain("Ad unavaliable", run.Output);
         Assert.Contains("[PSDK] rewarded ad watched to the end\nAd finished", run.Output);
         Assert.Contains("Ad played successfully, changing color to 1", run.Output);
@@ -78,7 +60,7 @@ public class AdsTests
     [Fact]
     public void SessionStartAndMoreAppsLocationsShowThenClose()
     {
-        HostRun run = HostRun.Start("wait 8\nclick m_moreAppsButton\nwait 0.1\n", Save());
+        HostRun run = HostRun.Start("wait 8\nclick m_moreAppsButton\nwait 0.1\n", MainMenuTests.Save(true));
         Assert.Contains("[PSDK] location sessionStart shown\nchartbooss is snown, blocking input\n[Chartboost] Showing chartboost ad, status: LOCP_OK", run.Output);
         Assert.Contains("[PSDK] location sessionStart closed\nchartboost is closed, unblocking input", run.Output);
         Assert.Contains("[PSDK] location moreApps shown\n[PSDK] location moreApps closed", run.Output.Split("> click")[1]);

@@ -1,4 +1,4 @@
-// The map's other events (issue G) through the host: a save past the first race with a tiger, the main menu's Next to
+// The map's other events through the host: a save past the first race with a tiger, the main menu's Next to
 // the map, a pin, then the event's own scene. "send EventPanel UpdateInfo" is the event panel's change animation event.
 using System;
 using System.IO;
@@ -8,7 +8,7 @@ using Xunit;
 
 public class EventsTests
 {
-    private const string ToMap = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\nwait 8\n";
+    internal const string ToMap = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\nwait 8\n";
 
     private static string Pin(string pin)
     {
@@ -16,7 +16,7 @@ public class EventsTests
     }
 
     /// <summary>A save past the first race with a tiger; tutorialDone marks every tutorial step completed.</summary>
-    private static string NewSave(Func<string, string> edit, bool tutorialDone = true)
+    internal static string NewSave(Func<string, string> edit, bool tutorialDone = true)
     {
         string save = HostRun.PastFirstRace(new[] { "tiger" }, edit);
         if (tutorialDone)

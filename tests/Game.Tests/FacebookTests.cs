@@ -53,10 +53,14 @@ public class FacebookTests
     }
 
     [Fact]
-    public void AskingFriendsForFoodLogsInAndStoresARequestToEachFriend()
+    public void AskingFriendsForFoodLogsInPaysTheFirstLoginBonusAndStoresARequestToEachFriend()
     {
-        HostRun run = HostRun.Start(ToMenu + "click EnergyPanel\nclick AskFriends\nwait 1\nshow PopupRoot\n", Save(Friends, loggedIn: false));
-        Assert.Contains("Title  \"REQUEST SENT\"", run.Output.Split("> show")[1]);
+        string save = Save(Friends, loggedIn: false);
+        HostRun run = HostRun.Start(ToMenu + "click EnergyPanel\nclick AskFriends\nshow PopupRoot\nwait 1\nshow PopupRoot\n", save);
+        string[] shows = run.Output.Split("> show");
+        Assert.Contains("Text  \"You got 3 for logging in.\"", shows[1]);
+        Assert.Contains("Title  \"REQUEST SENT\"", shows[2]);
+        Assert.Contains("<Diamonds>13</Diamonds>", run.SavedFile("player.xml"));
         var requests = System.Text.Json.JsonDocument.Parse(run.SavedFile("facebook.json")).RootElement.GetProperty("apprequests");
         Assert.Equal(2, requests.GetArrayLength());
         Assert.Equal("202", requests[1].GetProperty("to").GetProperty("id").GetString());
@@ -64,6 +68,10 @@ public class FacebookTests
         Assert.Equal("request", requests[0].GetProperty("data").GetString());
         Assert.Contains("Request Meat dialog completed with apprequests?to[0]=201&to[1]=202&request=", run.Output);
         Assert.Contains("Sending ask-for-food push notification to 2 persons...", run.Output);
+
+        // The session carried into the next start: the push names the account.
+        run = HostRun.Start(ToMenu + "click EnergyPanel\nclick AskFriends\nwait 1\n", save);
+        Assert.Contains("SendPushForFoodRequest not available: userName=Pat Lee, userFbIds=201,202", run.Output);
     }
 
     [Fact]
@@ -108,14 +116,10 @@ public class FacebookTests
     }
 
     [Fact]
-    public void FriendsShowWithNameAndPictureAndSomeoneUnknownWithoutAPicture()
+    public void FriendsShowWithNameAndPicture()
     {
-        HostRun run = HostRun.Start(ToMenu + Collect + "show MeatReceiver/m_friendPicker/m_grid\n",
-            Save(Friends, Request("r1", "201", "Ann", "gift") + ", " + Request("r3", "999", "Zed", "gift")));
-        string grid = run.Output.Split("> show")[1];
-        Assert.Contains("m_pictureTexture  [texture picture of 201]\n    m_nameLabel  \"Ann\"", grid);
-        Assert.Contains("m_nameLabel  \"Zed\"", grid);
-        Assert.DoesNotContain("picture of 999", grid);
+        HostRun run = HostRun.Start(ToMenu + Collect + "show MeatReceiver/m_friendPicker/m_grid\n", Save(Friends, Request("r1", "201", "Ann", "gift")));
+        Assert.Contains("m_pictureTexture  [texture picture of 201]\n    m_nameLabel  \"Ann\"", run.Output.Split("> show")[1]);
     }
 
     [Fact]

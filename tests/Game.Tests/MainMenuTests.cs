@@ -6,11 +6,11 @@ using Xunit;
 public class MainMenuTests
 {
     /// <summary>Title screen, play, the main panel's intro animation ends (its animation event).</summary>
-    private const string Enter = "wait 8\nclick DesktopController/m_playAsGuestButton\n"
+    internal const string Enter = "wait 8\nclick DesktopController/m_playAsGuestButton\n"
         + "send MainController/m_mainPanel AnimationEvent_OnAnimationFinished\nwait 2\n";
 
     /// <summary>A save folder past the first race; with a tiger unless none, and player.xml edited by the pairs given.</summary>
-    private static string Save(bool tiger, params string[] replace)
+    internal static string Save(bool tiger, params string[] replace)
     {
         return HostRun.PastFirstRace(tiger ? new[] { "tiger" } : new string[0], xml =>
         {

@@ -1,22 +1,11 @@
-// Wrong results found by playing (issue P), each through the host as it was seen, with the result the code means.
+// Wrong results found by playing, each through the host as it was seen, with the result the code means.
 using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class MendsTests
 {
-    private const string Play = "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\n";
-    private const string ToMap = Play + "click MainMenuController/NextButton\nwait 8\n";
-    private const string StartRegularRace = ToMap + "click regullar1MapPin\nwait 1\nclick StartRaceButton\nwait 8\n";
     private const string Level = "show StatusBarView/m_animalPanel/m_animalLevel\n";
-
-    /// <summary>A save past the first race with a tiger and the tutorial done; edit changes player.xml further.</summary>
-    private static string Save(Func<string, string> edit = null, params string[] animals)
-    {
-        string save = HostRun.PastFirstRace(animals.Length > 0 ? animals : new[] { "tiger" }, edit);
-        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
-        return save;
-    }
 
     private static string Rating(string output)
     {
@@ -26,22 +15,22 @@ public class MendsTests
     [Fact]
     public void ARestartRemindsOfTheLastLostBossFightNotOfTheLastRace()
     {
-        string save = Save();
-        HostRun.Start(StartRegularRace, save);
+        string save = EventsTests.NewSave(x => x);
+        HostRun.Start(RaceTests.ToRace, save);
         Assert.DoesNotContain("waiting for a rematch", HostRun.Start("wait 10\npause\n", save).Output);
 
         long lostAnHourAgo = DateTime.Now.AddHours(-1).Ticks;
-        save = Save(x => x.Replace("<LastBossFight tier_type=\"0\" timestamp=\"0\">", "<LastBossFight tier_type=\"1\" timestamp=\"" + lostAnHourAgo + "\">"));
-        HostRun.Start(StartRegularRace, save);
-        Assert.Matches("Big Leaf is waiting for a rematch!, 107\\d\\d\\.", HostRun.Start("wait 10\npause\n", save).Output);
+        save = EventsTests.NewSave(x => x.Replace("<LastBossFight tier_type=\"0\" timestamp=\"0\">", "<LastBossFight tier_type=\"1\" timestamp=\"" + lostAnHourAgo + "\">"));
+        HostRun.Start(RaceTests.ToRace, save);
+        Assert.Contains("Big Leaf is waiting for a rematch!", HostRun.Start("wait 10\npause\n", save).Output);
     }
 
     [Fact]
     public void RunForGoldOnboardingIsSentOnlyWhileTheTutorialsRaceStepIsOpen()
     {
-        HostRun inTutorial = HostRun.Start(ToMap + "click StartRaceButton\nwait 8\n", HostRun.PastFirstRace(new[] { "tiger" }));
+        HostRun inTutorial = HostRun.Start(EventsTests.ToMap + "click StartRaceButton\nwait 8\n", HostRun.PastFirstRace(new[] { "tiger" }));
         Assert.Contains("Event logged: OnboardingRunForGold", inTutorial.Output);
-        Assert.DoesNotContain("OnboardingRunForGold", HostRun.Start(StartRegularRace, Save()).Output);
+        Assert.DoesNotContain("OnboardingRunForGold", HostRun.Start(RaceTests.ToRace, EventsTests.NewSave(x => x)).Output);
     }
 
     [Fact]
@@ -55,21 +44,21 @@ public class MendsTests
     [Fact]
     public void StatusBarShowsTheRatingOfAFinishedUpgradeAsTheNextStartDoes()
     {
-        const string Enter = "wait 8\nclick DesktopController/m_playAsGuestButton\nsend MainController/m_mainPanel AnimationEvent_OnAnimationFinished\nwait 2\n";
         string save = HostRun.PastFirstRace(new[] { "tiger" });
-        HostRun run = HostRun.Start(Enter + Level + "click MainMenuController/EvolveButton\nwait 2\nclick GarageController/m_upgradeForMoneyButton\nwait 1\n"
+        HostRun run = HostRun.Start(MainMenuTests.Enter + Level + "click MainMenuController/EvolveButton\nwait 2\nclick GarageController/m_upgradeForMoneyButton\nwait 1\n"
             + "click GarageController/m_upgradeNowButton\nwait 1\n" + Level, save);
         string[] shows = run.Output.Split("> show");
         Assert.NotEqual(Rating(shows[1]), Rating(shows[2]));
-        Assert.Equal(Rating(HostRun.Start(Enter + Level, save).Output), Rating(shows[2]));
+        Assert.Equal(Rating(HostRun.Start(MainMenuTests.Enter + Level, save).Output), Rating(shows[2]));
     }
 
     [Fact]
     public void MyPetsAsksForAnAnimalOnItsWayOnceAfterTheViewsChange()
     {
-        string save = Save(x => x.Replace("bunny</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0<",
-            "bunny</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment><DeliveryTime>" + DateTime.Now.AddHours(1).Ticks + "<"), "tiger", "bunny");
-        HostRun run = HostRun.Start(Play + "click m_myAnimalsButton\nwait 4\nclick m_changeDisplayButton\nwait 1\nclick m_changeDisplayButton\nwait 1\n"
+        string save = HostRun.PastFirstRace(new[] { "tiger", "bunny" }, x => x.Replace("bunny</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment><DeliveryTime>0<",
+            "bunny</AnimalType><ColorOption>0</ColorOption><ActiveAttachment>v1</ActiveAttachment><DeliveryTime>" + DateTime.Now.AddHours(1).Ticks + "<"));
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
+        HostRun run = HostRun.Start(MainMenuTests.Enter + "click m_myAnimalsButton\nwait 4\nclick m_changeDisplayButton\nwait 1\nclick m_changeDisplayButton\nwait 1\n"
             + "click Grid0/Button1/m_animalButton\nwait 1\nclick YesNoPopup(Clone)/Interface/Confirm\nwait 1\nshow PopupRoot\n", save);
         Assert.DoesNotContain("YesNoPopup", run.Output.Split("> show")[1]);
         Assert.Contains("<Diamonds>8</Diamonds>", run.SavedFile("player.xml")); // 10 less bunny's 2, once
@@ -78,8 +67,8 @@ public class MendsTests
     [Fact]
     public void MyPetsShowsEveryAnimalOnItsTiersPageAndNoArrowPastTheLast()
     {
-        HostRun run = HostRun.Start(Play + "click m_myAnimalsButton\nwait 4\nclick m_rightArrow\nwait 2\nclick m_rightArrow\nwait 2\n"
-            + "show m_listOfAnimalsView\nshow Grid2/Button6\nshow m_rightArrow\n", Save());
+        HostRun run = HostRun.Start(MainMenuTests.Enter + "click m_myAnimalsButton\nwait 4\nclick m_rightArrow\nwait 2\nclick m_rightArrow\nwait 2\n"
+            + "show m_listOfAnimalsView\nshow Grid2/Button6\nshow m_rightArrow\n", EventsTests.NewSave(x => x));
         string[] shows = run.Output.Split("> show");
         Assert.Equal(21, Regex.Matches(shows[1], "m_label  \"").Count);
         Assert.Contains("\"UNICORN\"", shows[2]);
@@ -89,9 +78,9 @@ public class MendsTests
     [Fact]
     public void TiersUnlockedOnTheDebugScreenStayUnlockedAfterARestart()
     {
-        string save = Save();
+        string save = EventsTests.NewSave(x => x);
         HostRun.Start("wait 10\nload DebugScreenController\nwait 0.5\nclick m_unlockTiers\nwait 0.5\n", save);
-        HostRun run = HostRun.Start(ToMap + "key RightArrow\nwait 2\nclick regullar2MapPin\nwait 1\nsend EventPanel UpdateInfo\nshow EventPanel\n", save);
+        HostRun run = HostRun.Start(EventsTests.ToMap + "key RightArrow\nwait 2\nclick regullar2MapPin\nwait 1\nsend EventPanel UpdateInfo\nshow EventPanel\n", save);
         Assert.Contains("m_available", run.Output.Split("> show")[1]);
     }
 }

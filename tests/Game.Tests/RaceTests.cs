@@ -1,4 +1,4 @@
-// Races through the host (issue F): the first race, a won and a lost regular race, the pause menu and a level-up.
+// Races through the host: the first race, a won and a lost regular race, the pause menu and a level-up.
 // The slingshot is a mouse drag to the left; jump and boost are presses on the HUD's JumpButton and BoostButton;
 // "send FinishFlag NotifyFullCover" is the finish flag's animation event that opens the summary.
 using System;
@@ -12,13 +12,13 @@ public class RaceTests
     private const string Hover = "mouse move 900 360\n";
 
     // Title screen -> main menu -> map -> the tier 1 "Run for Gold" pin -> the race scene.
-    private const string ToRace = Hover + "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\n" +
+    internal const string ToRace = Hover + "wait 10\nclick DesktopController/m_playAsGuestButton\nwait 3\nclick MainMenuController/NextButton\n" +
         "wait 8\nclick regullar1MapPin\nwait 1\nclick StartRaceButton\nwait 8\n";
 
     private const string Pull = "mouse down 900 360\nmouse move 800 360\nmouse move 500 360\n";
 
     // Released at the end of the countdown (a perfect start), boost, and a jump timed at each of the three fences.
-    private const string Win = Pull + "wait 2.9\nmouse up 500 360\nwait 1\npress BoostButton\nwait 2.34\npress JumpButton\n" +
+    internal const string Win = Pull + "wait 2.9\nmouse up 500 360\nwait 1\npress BoostButton\nwait 2.34\npress JumpButton\n" +
         "wait 2.93\npress JumpButton\nwait 2.9\npress JumpButton\nwait 10\n";
 
     private const string Summary = "send FinishFlag NotifyFullCover\nwait 2\nshow RaceSummaryView\n";

@@ -128,7 +128,7 @@ public class ServicesTests
     }
 }
 
-/// <summary>The rule the achievement job rests on, in-process (the sign-in never succeeds through the host).</summary>
+/// <summary>The rule the achievement job rests on, in-process.</summary>
 [Collection("Engine")]
 public class ServicesEngineTests
 {
