@@ -1,5 +1,5 @@
 // Scene builders for the debug screen and the balance and test tools (never loaded by the game; named after their controllers).
-// GoogleGPGSTest's buttons live in OnGUI, which the engine stand-in never runs: only its Update (Escape quits) runs here.
+// GoogleGPGSTest's buttons live in OnGUI: the host's `click` presses them.
 using System;
 using System.Linq;
 using System.Reflection;

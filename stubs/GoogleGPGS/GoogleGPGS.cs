@@ -51,27 +51,41 @@ public static class GoogleGPGSAgent
     /// <summary>player id, picture (null for a player the store doesn't know).</summary>
     public static event Action<string, Texture2D> OnPlayerPictureLoaded;
 
-    internal static void LoggedIn() { HostRuntime.Post(() => OnUserLoggedIn?.Invoke()); }
-    internal static void LoggedOut() { HostRuntime.Post(() => OnUserLoggedOut?.Invoke()); }
-    internal static void Unlocked(string id, string error)
+    internal static void RaiseUserLoggedIn()
     {
-        HostRuntime.Post(() => { if (error == null) OnAchievementUnlocked?.Invoke(id); else OnFailedToUnlockAchievement?.Invoke(id, error); });
+        if (OnUserLoggedIn != null) OnUserLoggedIn();
     }
-    internal static void Submitted(string id, string error)
+
+    internal static void RaiseUserLoggedOut()
     {
-        HostRuntime.Post(() => { if (error == null) OnScoreSubmitted?.Invoke(id); else OnFailedToSubmitScore?.Invoke(id, error); });
+        if (OnUserLoggedOut != null) OnUserLoggedOut();
     }
-    internal static void ScoresLoaded(string id, long count, List<GoogleLeaderboardScore> scores)
+
+    internal static void RaiseAchievementUnlocked(string id, string error)
     {
-        HostRuntime.Post(() => OnLeaderboardScoresLoaded?.Invoke(id, count, scores));
+        if (error == null && OnAchievementUnlocked != null) OnAchievementUnlocked(id);
+        if (error != null && OnFailedToUnlockAchievement != null) OnFailedToUnlockAchievement(id, error);
     }
-    internal static void PlayerScoreLoaded(string id, string playerId, GoogleLeaderboardScore score)
+
+    internal static void RaiseScoreSubmitted(string id, string error)
     {
-        HostRuntime.Post(() => OnPlayerLeaderboardScoreLoaded?.Invoke(id, playerId, score));
+        if (error == null && OnScoreSubmitted != null) OnScoreSubmitted(id);
+        if (error != null && OnFailedToSubmitScore != null) OnFailedToSubmitScore(id, error);
     }
-    internal static void PictureLoaded(string playerId, Texture2D picture)
+
+    internal static void RaiseLeaderboardScoresLoaded(string id, long count, List<GoogleLeaderboardScore> scores)
     {
-        HostRuntime.Post(() => OnPlayerPictureLoaded?.Invoke(playerId, picture));
+        if (OnLeaderboardScoresLoaded != null) OnLeaderboardScoresLoaded(id, count, scores);
+    }
+
+    internal static void RaisePlayerLeaderboardScoreLoaded(string id, string playerId, GoogleLeaderboardScore score)
+    {
+        if (OnPlayerLeaderboardScoreLoaded != null) OnPlayerLeaderboardScoreLoaded(id, playerId, score);
+    }
+
+    internal static void RaisePlayerPictureLoaded(string playerId, Texture2D picture)
+    {
+        if (OnPlayerPictureLoaded != null) OnPlayerPictureLoaded(playerId, picture);
     }
 }
 
@@ -144,7 +158,7 @@ public class GoogleGPGS
         Store store = Use();
         Debug.Log("[GoogleGPGS] Login: " + store.playerName + " (" + store.playerId + ")");
         m_loggedIn = true;
-        GoogleGPGSAgent.LoggedIn();
+        HostRuntime.Post(() => GoogleGPGSAgent.RaiseUserLoggedIn());
     }
 
     public bool IsUserLoggedIn() { return m_loggedIn; }
@@ -152,7 +166,7 @@ public class GoogleGPGS
     public void Logout()
     {
         m_loggedIn = false;
-        GoogleGPGSAgent.LoggedOut();
+        HostRuntime.Post(() => GoogleGPGSAgent.RaiseUserLoggedOut());
     }
 
     public string GetLocalPlayerId() { return m_loggedIn ? Use().playerId : string.Empty; }
@@ -175,7 +189,8 @@ public class GoogleGPGS
     {
         if (SignedIn("UnlockAchievement " + achievementId))
             Use(s => { if (!s.unlocked.Contains(achievementId)) s.unlocked.Add(achievementId); });
-        GoogleGPGSAgent.Unlocked(achievementId, m_loggedIn ? null : "not signed in");
+        string error = m_loggedIn ? null : "not signed in";
+        HostRuntime.Post(() => GoogleGPGSAgent.RaiseAchievementUnlocked(achievementId, error));
     }
 
     public void IncrementAchievement(string achievementId, int steps)
@@ -184,7 +199,7 @@ public class GoogleGPGS
             Use(s => s.steps[achievementId] = (s.steps.ContainsKey(achievementId) ? s.steps[achievementId] : 0) + steps);
     }
 
-    public void LoadAchievements() { ShowAchievements(); }
+    public void LoadAchievements() { Log("LoadAchievements"); }
 
     public void ShowAllLeaderboards()
     {
@@ -213,7 +228,8 @@ public class GoogleGPGS
                 s.leaderboards[leaderboardId].Add(new GoogleLeaderboardScore { playerId = s.playerId, playerName = s.playerName, score = score, context = context });
             });
         }
-        GoogleGPGSAgent.Submitted(leaderboardId, m_loggedIn ? null : "not signed in");
+        string error = m_loggedIn ? null : "not signed in";
+        HostRuntime.Post(() => GoogleGPGSAgent.RaiseScoreSubmitted(leaderboardId, error));
     }
 
     public void LoadLeaderboardMetadata(string leaderboardId) { Log("LoadLeaderboardMetadata"); }
@@ -222,12 +238,12 @@ public class GoogleGPGS
     {
         if (!SignedIn("LoadLeaderboardScores"))
         {
-            GoogleGPGSAgent.ScoresLoaded(leaderboardId, 0, null);
+            HostRuntime.Post(() => GoogleGPGSAgent.RaiseLeaderboardScoresLoaded(leaderboardId, 0, null));
             return;
         }
         List<GoogleLeaderboardScore> scores = Ranked(Use(), leaderboardId);
         Debug.Log("[GoogleGPGS] LoadLeaderboardScores " + leaderboardId + ": " + scores.Count + " scores");
-        GoogleGPGSAgent.ScoresLoaded(leaderboardId, scores.Count, scores.Take(maxResults).ToList());
+        HostRuntime.Post(() => GoogleGPGSAgent.RaiseLeaderboardScoresLoaded(leaderboardId, scores.Count, scores.Take(maxResults).ToList()));
     }
 
     public void LoadCurrentPlayerLeaderboardScore(string leaderboardId, GoogleLeaderboardTimeSpan timeSpan, GoogleLeaderboardCollection collection)
@@ -243,7 +259,7 @@ public class GoogleGPGS
             score = Ranked(Use(), leaderboardId).Find(s => s.playerId == playerId);
             Debug.Log("[GoogleGPGS] LoadPlayerLeaderboardScore " + leaderboardId + " " + playerId + ": " + (score == null ? "none" : "rank " + score.rank + ", " + score.score));
         }
-        GoogleGPGSAgent.PlayerScoreLoaded(leaderboardId, playerId, score);
+        HostRuntime.Post(() => GoogleGPGSAgent.RaisePlayerLeaderboardScoreLoaded(leaderboardId, playerId, score));
     }
 
     /// <summary>The store holds no image: a player it knows gets a blank picture named after them.</summary>
@@ -256,7 +272,8 @@ public class GoogleGPGS
             name = playerId == store.playerId ? store.playerName
                 : store.leaderboards.Values.SelectMany(l => l).Where(s => s.playerId == playerId).Select(s => s.playerName).FirstOrDefault();
         }
-        GoogleGPGSAgent.PictureLoaded(playerId, name == null ? null : new Texture2D(1, 1) { name = "picture of " + name });
+        Texture2D picture = name == null ? null : new Texture2D(1, 1) { name = "picture of " + name };
+        HostRuntime.Post(() => GoogleGPGSAgent.RaisePlayerPictureLoaded(playerId, picture));
     }
 
     public void ShowInvitationInbox() { Log("ShowInvitationInbox"); }

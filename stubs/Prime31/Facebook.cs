@@ -145,7 +145,7 @@ namespace Prime31
             HostRuntime.Post(() =>
             {
                 JsonObject data = LocalFacebook.Load();
-                if (data["access_token"] == null)
+                if (Facebook.instance.accessToken == null)
                 {
                     Debug.Log("[Facebook] dialog " + dialogType + " not shown: not logged in");
                     return;
@@ -161,7 +161,7 @@ namespace Prime31
                     {
                         ["id"] = requestId + "_" + id,
                         ["from"] = LocalFacebook.User(data, (string)data["account"]["id"]),
-                        ["to"] = LocalFacebook.User(data, id) ?? new JsonObject { ["id"] = id },
+                        ["to"] = LocalFacebook.User(data, id),
                         ["message"] = parameters.GetValueOrDefault("message"),
                         ["data"] = parameters.GetValueOrDefault("data"),
                         ["created_time"] = DateTime.UtcNow.ToString("o"),
@@ -185,25 +185,23 @@ namespace Prime31
 
         public void getMe(Action<string, FacebookMeResult> completionHandler)
         {
-            HostRuntime.Post(() =>
-            {
-                JsonObject data = LocalFacebook.Load();
-                if (data["access_token"] == null)
-                    completionHandler(NotLoggedIn, null);
-                else
-                    completionHandler(null, data["account"].Deserialize<FacebookMeResult>(LocalFacebook.Options));
-            });
+            Answer(completionHandler, data => data["account"].Deserialize<FacebookMeResult>(LocalFacebook.Options));
         }
 
         public void getFriends(Action<string, FacebookFriendsResult> completionHandler)
         {
+            Answer(completionHandler, data => new FacebookFriendsResult { data = LocalFacebook.List(data, "friends").Deserialize<List<FacebookFriend>>(LocalFacebook.Options) });
+        }
+
+        /// <summary>On the next frame: what read takes from facebook.json, or NotLoggedIn without a session.</summary>
+        private void Answer<T>(Action<string, T> completionHandler, Func<JsonObject, T> read) where T : class
+        {
             HostRuntime.Post(() =>
             {
-                JsonObject data = LocalFacebook.Load();
-                if (data["access_token"] == null)
+                if (accessToken == null)
                     completionHandler(NotLoggedIn, null);
                 else
-                    completionHandler(null, new FacebookFriendsResult { data = LocalFacebook.List(data, "friends").Deserialize<List<FacebookFriend>>(LocalFacebook.Options) });
+                    completionHandler(null, read(LocalFacebook.Load()));
             });
         }
 
@@ -225,14 +223,14 @@ namespace Prime31
                 JsonObject data = LocalFacebook.Load();
                 JsonArray requests = LocalFacebook.List(data, "apprequests");
                 JsonNode request = requests.FirstOrDefault(r => (string)r["id"] == graphPath);
-                if (data["access_token"] == null)
+                if (accessToken == null)
                 {
                     completionHandler(NotLoggedIn, null);
                 }
                 else if (verb == HTTPVerb.GET && graphPath == "me/apprequests")
                 {
                     string me = (string)data["account"]["id"];
-                    List<object> mine = requests.Where(r => r["to"] != null && (string)r["to"]["id"] == me).Select(LocalFacebook.ToObject).ToList();
+                    List<object> mine = requests.Where(r => (string)r["to"]["id"] == me).Select(LocalFacebook.ToObject).ToList();
                     completionHandler(null, new Dictionary<string, object> { { "data", mine } });
                 }
                 else if (verb == HTTPVerb.DELETE && request != null)

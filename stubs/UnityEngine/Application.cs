@@ -345,7 +345,7 @@ namespace UnityEngine
     }
 
     // Loads from HostRuntime.ResourcesRoot by path without extension: .xml/.txt/.json/.bytes/.csv as TextAsset, .png/.jpg
-    // as a blank Texture2D of the image's size, .wav/.ogg/.mp3 as an AudioClip. Absent (or no prefabs here) = null.
+    // as a Texture2D (a PNG's pixels, LoadImage), .wav/.ogg/.mp3 as an AudioClip. Absent (or no prefabs here) = null.
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
@@ -392,12 +392,8 @@ namespace UnityEngine
                 result = new TextAsset(File.ReadAllText(file));
             else if ((file = Find(path, s_imageExtensions)) != null)
             {
-                int w, h;
-                byte[] data = File.ReadAllBytes(file);
-                ImageSize(data, out w, out h);
-                Texture2D texture = new Texture2D(w, h);
-                if (data[0] == 0x89)
-                    texture.LoadImage(data);    // a PNG's pixels; other images keep their size, blank
+                Texture2D texture = new Texture2D(1, 1);
+                texture.LoadImage(File.ReadAllBytes(file));
                 result = texture;
             }
             else if ((file = Find(path, s_soundExtensions)) != null)
@@ -405,29 +401,6 @@ namespace UnityEngine
             if (result != null)
                 result.name = Path.GetFileName(path);
             return result;
-        }
-
-        // Width and height from a PNG header or a JPEG frame marker (2x2 when unknown).
-        static void ImageSize(byte[] d, out int w, out int h)
-        {
-            w = h = 2;
-            if (d.Length > 24 && d[0] == 0x89 && d[1] == 'P')
-            {
-                w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
-                h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
-                return;
-            }
-            for (int i = 2; i + 9 < d.Length && d[i] == 0xFF;)
-            {
-                int marker = d[i + 1], len = (d[i + 2] << 8) | d[i + 3];
-                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-                {
-                    h = (d[i + 5] << 8) | d[i + 6];
-                    w = (d[i + 7] << 8) | d[i + 8];
-                    return;
-                }
-                i += 2 + len;
-            }
         }
 
         public static void UnloadAsset(Object assetToUnload)

@@ -4,7 +4,7 @@
 //
 // Frame order in Step(dt): Post()ed actions; input events; pending scene load (destroy what DontDestroyOnLoad does not keep,
 // run the builder, OnLevelWasLoaded); time; Start; FixedUpdate (fixed steps on scaled time); Update; coroutines; LateUpdate;
-// Component.EngineUpdate; WaitForEndOfFrame coroutines; Destroy(); OnApplicationQuit once after Application.Quit.
+// OnGUI; Component.EngineUpdate; WaitForEndOfFrame coroutines; Destroy(); OnApplicationQuit once after Application.Quit.
 //
 // Placeholders: after a builder returns, every serialized field (public or [SerializeField]) still null on the components of
 // scene-content objects is filled: a concrete Component type gets a child object named exactly as the field (e.g. "m_label")
