@@ -162,7 +162,9 @@ public static partial class Scenes
         Root<GlobalStrings>();
         Root<Player>();
         Root<Options>();
-        Root<AudioManager>();
+        // The game's sounds are clones of this prefab: their listener scales them by the sound option.
+        var audio = Root<AudioManager>();
+        audio.m_soundPrefab = HostRuntime.CreatePrefab("Sound", typeof(Sound), typeof(AudioSource), typeof(SoundVolumeListener)).GetComponent<Sound>();
         Root<NotificationsManager>();
         Root<RemotePlayerSaveLogic>();
         var tutorials = Root<TutorialManager>();

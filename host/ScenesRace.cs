@@ -71,6 +71,8 @@ public static partial class Scenes
         race.m_playerRubberSteerController.gameObject.SetActive(false);
         race.m_cpuSteerController.gameObject.SetActive(false);
         race.m_cpuRubberSteerController.gameObject.SetActive(false);
+        // The intro caption the presentation cutscene plays.
+        race.m_eventDescription = Part<RaceEventDescription>(race, "m_eventDescription").transform;
 
         // The HUD's buttons sit in its container; the player's steering listens to the same jump and boost buttons.
         var hud = Root<HUDViewController>();

@@ -89,6 +89,13 @@ public class RaceTests
     }
 
     [Fact]
+    public void IntroCaptionShowsTheParkTheEventAndItsRound()
+    {
+        HostRun run = HostRun.Start(ToRace + "send m_eventDescription Initialize\nshow m_eventDescription\n", NewSave());
+        Assert.Contains("m_tierName  \"THE CREATURESTONE PARK\"\n  m_eventName  \"Run for Gold\"\n  m_eventProgress  \"ROUND 1\"", run.Output);
+    }
+
+    [Fact]
     public void PauseStopsTheRaceResumeGoesOnAndRestartCostsEnergyAgain()
     {
         HostRun run = HostRun.Start(ToRace + Pull + "wait 2.9\nmouse up 500 360\nwait 1\nclick PauseButton\nwait 2\nshow m_time\n" +
