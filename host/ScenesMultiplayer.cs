@@ -7,9 +7,23 @@ public static partial class Scenes
 {
     static partial void RegisterMultiplayer()
     {
-        Register("MultiplayerLobby", () => Root<MultiplayerLobbySceneController>(typeof(MultiplayerLobbyView)));
+        Register("MultiplayerLobby", BuildMultiplayerLobby);
         Register("MultiplayerSummary", () => Root<MultiplayerSummaryModel>(typeof(MultiplayerSummaryView)));
         Register("MyPets", BuildMyPets);
+    }
+
+    /// <summary>
+    /// The lobby's leaderboard: its row prefab's animal icon has an atlas that knows every animal, with and without its
+    /// attachment (a blank atlas has no sprites, and the row sizes the icon by its sprite).
+    /// </summary>
+    private static void BuildMultiplayerLobby()
+    {
+        var view = Root<MultiplayerLobbySceneController>(typeof(MultiplayerLobbyView)).GetComponent<MultiplayerLobbyView>();
+        var row = Prefab<LeaderboardsRow>();
+        row.transform.Find("RightAlign/Animal").GetComponent<UISprite>().atlas.spriteList = GlobalSettings.Instance.GetAnimals()
+            .SelectMany(a => new[] { a.Type, a.Type + "v2" }).Select(n => new UISpriteData { name = n, width = 1, height = 1 }).ToList();
+        view.m_leaderboards = Part<LeaderboardsView>(view, "m_leaderboards");
+        view.m_leaderboards.m_rowPrefab = row.gameObject;
     }
 
     /// <summary>

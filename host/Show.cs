@@ -54,6 +54,8 @@ public static class Show
         if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += "  [sprite " + sprite.spriteName + "]";
         var texture = t.GetComponents<UITexture>().FirstOrDefault();
         if (texture != null && texture.mainTexture != null) line += "  [texture " + texture.mainTexture.name + "]";
+        var camera = t.GetComponents<Camera>().FirstOrDefault();
+        if (camera != null && !camera.enabled) line += "  [camera off]";
         output.WriteLine(line);
         foreach (Transform child in t)
         {

@@ -53,6 +53,10 @@ public class LeaderboardsView : MonoBehaviour
 
         ShowSpinner();
 
+        m_model.OnPlayersLoaded += HandlePlayersLoaded;
+        m_model.OnPlayerPictureLoaded += HandlePlayerPictureLoaded;
+        m_model.RequestLoadPlayers();
+
         if (LeaderboardsOpened != null)
         {
             LeaderboardsOpened(this);
@@ -63,6 +67,10 @@ public class LeaderboardsView : MonoBehaviour
     public void Close()
     {
         HideError();
+
+        m_model.OnPlayersLoaded -= HandlePlayersLoaded;
+        m_model.OnPlayerPictureLoaded -= HandlePlayerPictureLoaded;
+        m_model.CancelLoadPlayers();
 
         m_openTweenAlpha.enabled = true;
         m_openTweenScale.enabled = true;

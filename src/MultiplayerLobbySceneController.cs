@@ -97,6 +97,7 @@ public class MultiplayerLobbySceneController : MonoBehaviour
     
     public void LeaderboardButtonPressed()
     {
+        this.m_mainView.m_leaderboards.Open();
     }
     
     private void BackToMainMenu()

@@ -11,6 +11,17 @@ public class MultiplayerTests
         return HostRun.PastFirstRace(new[] { "tiger", "bunny" });
     }
 
+    /// <summary>That save past the tutorials, signed in to Google Play Games as Tester (g1), with these scores on the MULTIPLAYER board.</summary>
+    private static string LobbySave(string scores)
+    {
+        string save = SaveWithTigerAndBunny();
+        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
+        File.WriteAllText(Path.Combine(save, "googlegpgs.json"), "{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"leaderboards\":{"
+            + "\"YOUR_LEADERBOARD_ID_MULTIPLAYER\":[" + scores + "]}}");
+        return save;
+    }
+
     [Fact]
     public void MyPetsFromTheMenuPagesOwnedAnimalsAndChoosingTheOtherMakesItActive()
     {
@@ -35,12 +46,7 @@ public class MultiplayerTests
     [Fact]
     public void LostRaceFromTheLobbySubmitsThePointsAndTheSummaryReadsTheRankBack()
     {
-        string save = SaveWithTigerAndBunny();
-        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps);
-        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
-        File.WriteAllText(Path.Combine(save, "googlegpgs.json"), "{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"leaderboards\":{"
-            + "\"YOUR_LEADERBOARD_ID_MULTIPLAYER\":[{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},"
-            + "{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}]}}");
+        string save = LobbySave("{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}");
         HostRun run = HostRun.Start("mouse move 900 360\nwait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\n"
             + "show m_localPlayerView\nclick m_startButton\nwait 8\nmouse down 900 360\nmouse move 800 360\nmouse move 500 360\nmouse up 500 360\n"
             + "wait 30\nsend FinishFlag NotifyFullCover\nwait 2\nclick RaceSummaryView/m_nextButton\nwait 8\nshow MultiplayerSummaryModel\n"
@@ -54,6 +60,32 @@ public class MultiplayerTests
         Assert.Contains("m_currentRank  \"Rank 2 ([FF0000]-1[-])\"", shows[2]);
         Assert.Contains("\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":142", run.SavedFile("googlegpgs.json"));
         Assert.Contains("##### Context: 18, Animal: tiger", run.Output.Split("> send")[2]);
+    }
+
+    /// <summary>
+    /// The lobby's leaderboard button lists one row a player, the player's own highlighted, and hides the lobby's animal;
+    /// closing it shows the animal again and clears the rows (opened again, each player is listed once).
+    /// </summary>
+    [Fact]
+    public void LeaderboardButtonListsThePlayersAndClosingBringsTheAnimalBack()
+    {
+        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\nclick m_leaderboardButton\n"
+            + "wait 2\nshow m_leaderboardRows\nshow m_animalCamera\nsend m_leaderboards Close\nwait 2\nshow m_animalCamera\nclick m_leaderboardButton\n"
+            + "wait 2\nshow m_leaderboardRows\n", LobbySave("{\"playerId\":\"g2\",\"playerName\":\"Ann\",\"score\":300,\"context\":18},"
+            + "{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200,\"context\":18},{\"playerId\":\"g3\",\"playerName\":\"Bob\",\"score\":150,\"context\":2}"));
+        string[] shows = run.Output.Split("> show");
+        string[] rows = shows[1].Split("LeaderboardsRow");
+        Assert.Equal(4, rows.Length);
+        Assert.Contains("Name  \"Tester\"", rows[2]);
+        Assert.Contains("Highlight", rows[2]);
+        Assert.DoesNotContain("Highlight", rows[1] + rows[3]);
+        Assert.Contains("Place  \"3\"", rows[3]);
+        Assert.Contains("Score  \"150\"", rows[3]);
+        Assert.Contains("[sprite boar]", rows[3]);
+        Assert.Contains("[texture picture of Bob]", rows[3]);
+        Assert.Contains("m_animalCamera  [camera off]", shows[2]);
+        Assert.DoesNotContain("[camera off]", shows[3]);
+        Assert.Equal(4, shows[4].Split("LeaderboardsRow").Length);
     }
 }
 
