@@ -1,4 +1,4 @@
-// Races through the host: the first race, a won and a lost regular race, the pause menu and a level-up.
+// Races through the host: the first race, a won and a lost regular race, the intro caption, the pause menu and a level-up.
 // The slingshot is a mouse drag to the left; jump and boost are presses on the HUD's JumpButton and BoostButton;
 // "send FinishFlag NotifyFullCover" is the finish flag's animation event that opens the summary.
 using System;
