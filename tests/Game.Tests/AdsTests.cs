@@ -1,7 +1,5 @@
 // Rewarded ads and ad locations through the host: the PSDK stand-in always has an ad to play; it plays for a
 // short game time and ends watched. The reward box's animation events are sent by the host ("send BoxController ...").
-using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,10 +9,7 @@ public class AdsTests
     public void RaceRewardBoxPlaysAnAdThenTheLidGivesTheSettingsRewardAndSavesIt()
     {
         // Past every tutorial and its last race, at level 2: a won race shows the box (the first one always).
-        string save = MainMenuTests.Save(true, "<Experience>0</Experience>", "<Experience>50</Experience>",
-            "LastTutorialRaceFinished value=\"false\"", "LastTutorialRaceFinished value=\"true\"");
-        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
-        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
+        string save = EventsTests.RaceSave(x => x.Replace("LastTutorialRaceFinished value=\"false\"", "LastTutorialRaceFinished value=\"true\""));
         string tap = "mouse down 600 300\nmouse up 600 300\n";
         HostRun run = HostRun.Start(RaceTests.ToRace + RaceTests.Win + "send FinishFlag NotifyFullCover\nwait 1\nclick m_guiPadlockButton\nsend BoxController AnimationEvent_PreOpening\nwait 3\n"
             + "show TapToOpen\n" + tap + tap + tap + tap + "send BoxController AnimationEvent_LidOpens\n"
@@ -46,10 +41,8 @@ public class AdsTests
     [Fact]
     public void CustomizeColourIsPaidWithAWatchedAdOnASecondVisit()
     {
-        string save = MainMenuTests.Save(true);
-        HostRun.CompleteTutorialSteps(save, HostRun.TutorialSteps.Concat(new[] { "animal_upgrade" }).ToArray());
         HostRun run = HostRun.Start(MainMenuTests.Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick MainController/m_backButton\nwait 2\n"
-            + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\nwait 3\n", save);
+            + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\nwait 3\n", EventsTests.RaceSave(x => x));
         Assert.DoesNotContain("Ad unavaliable", run.Output);
         Assert.Contains("[PSDK] rewarded ad watched to the end\nAd finished", run.Output);
         Assert.Contains("Ad played successfully, changing color to 1", run.Output);

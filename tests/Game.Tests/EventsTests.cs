@@ -27,7 +27,7 @@ public class EventsTests
     }
 
     /// <summary>A save for racing: the race tutorial, every step with the animal upgrade done, and level 2 (no level-up).</summary>
-    private static string RaceSave(Func<string, string> edit)
+    internal static string RaceSave(Func<string, string> edit)
     {
         string save = NewSave(x => edit(x.Replace("<Experience>0</Experience>", "<Experience>50</Experience>")), false);
         File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress is_completed=\"true\" /></RaceTutorial>");
