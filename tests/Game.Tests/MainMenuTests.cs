@@ -66,7 +66,7 @@ public class MainMenuTests
         string save = Save(true);
         HostRun run = HostRun.Start(Enter + "show StatusBarView/m_animalPanel/m_animalLevel\nclick MainMenuController/EvolveButton\nwait 2\n"
             + "click GarageController/m_upgradeForMoneyButton\nclick MusclesUpgradeButton\nclick GarageController/m_upgradeForMoneyButton\n"
-            + "wait 1\nshow GarageController/m_upgradeNowDiamondsLabel\nclick GarageController/m_upgradeNowButton\nsleep 6\nshow StatusBarView\n", save);
+            + "wait 1\nshow GarageController/m_upgradeNowDiamondsLabel\nclick GarageController/m_upgradeNowButton\nsleep 9\nshow StatusBarView\n", save);
         string[] shows = run.Output.Split("> show");
         Assert.Contains("Starting upgrade of reflex. It will take 5 seconds.", shows[1]);
         Assert.Contains("\"&hard;1\"", shows[2]);
