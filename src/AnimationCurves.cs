@@ -10,7 +10,7 @@ public class AnimationCurves
         }
         if (t >= 1)
         {
-            return end;
+            return start + end;
         }
         
         t *= 2;
