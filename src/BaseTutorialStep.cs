@@ -77,8 +77,8 @@ public abstract class BaseTutorialStep : MonoBehaviour
                 m_widgetDescription.transform.localPosition = Vector3.zero + m_widgetDescriptionOffset;
                 m_widgetDescription.GetComponent<WidgetDescription>().Description = description;
                 m_widgetDescription.transform.localPosition = descriptionOffset;
+                m_unlockedObjects.Add(m_widgetDescription);
             }
-            m_unlockedObjects.Add(m_widgetDescription);
         }
 
         if (shallShake)
@@ -122,7 +122,10 @@ public abstract class BaseTutorialStep : MonoBehaviour
 
         m_unlockedObjects = new List<GameObject>();
         m_unlockedObjects.Add(go);
-        m_unlockedObjects.Add(m_widgetDescription);
+        if (!String.IsNullOrEmpty(description))
+        {
+            m_unlockedObjects.Add(m_widgetDescription);
+        }
 
         unlocker.LockExcept(m_unlockedObjects, OnScreenLocked, OnScreenUnlocked, true);
     }
