@@ -80,6 +80,12 @@ public class BoostRibbonEffect : MonoBehaviour
     public void Show(EffectType type)
     {
         // set active only the ribbons that are used for the effect type
+        if (type != m_type)
+        {
+            foreach (MeshRenderer ribbon in m_boostRibbons[m_type])
+                ribbon.material.SetFloat(m_fadeUniformId, 0.0f);
+            m_lastFade = -1.0f;
+        }
         m_type = type;
         int i = 0;
         foreach (MeshRenderer ribbon in m_boostRibbons[m_type])
