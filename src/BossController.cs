@@ -97,6 +97,8 @@ public class BossController : MonoBehaviour
 	{
 		if(m_model.CurrentState == BossModel.State.introWait || m_model.CurrentState == BossModel.State.tutorialWait) {
 			m_nextButton.gameObject.SetActive(true);
+			m_nextButton.GetComponentInChildren<ButtonBehavior>().Clicked -= HandleIntroNext;
+			m_nextButton.GetComponentInChildren<ButtonBehavior>().Clicked -= HandleTutorialNext;
 			if(m_model.CurrentState == BossModel.State.introWait) {
 				// A click handler is added each time the model enters a wait state: introWait
 				// routes clicks to HandleIntroNext, tutorialWait to HandleTutorialNext.
