@@ -14,6 +14,7 @@ public class CountdownBehaviour : MonoBehaviour
     public event EventHandler<object> OnCountdownFinished;
 
     private float m_countdownSeconds = 3.0f;
+    private bool m_goHandlerAdded = false;
 
     public float CountdownSeconds
     {
@@ -77,13 +78,17 @@ public class CountdownBehaviour : MonoBehaviour
 
         m_spriteGo.soundOnAnimationFinished = AudioManager.Sounds.CountdownGo;
         m_spriteGo.gameObject.SetActive (true);
-        m_spriteGo.AnimationFinished += (sender) => 
-        {     
-            if (OnCountdownFinished != null)
-            {
-                OnCountdownFinished.Invoke(this, null);
-            }
-        };
+        if (!m_goHandlerAdded)
+        {
+            m_goHandlerAdded = true;
+            m_spriteGo.AnimationFinished += (sender) => 
+            {     
+                if (OnCountdownFinished != null)
+                {
+                    OnCountdownFinished.Invoke(this, null);
+                }
+            };
+        }
 
         yield return new WaitForSeconds (1.0f);
         m_spriteGo.gameObject.SetActive (false);
