@@ -25,7 +25,7 @@ public class CpuRubberSteerController : MonoBehaviour
             m_rubberAnimalController.OnRelease ();
             m_released = true;
         }
-        else if (m_racingGameController.CountdownTime < 3.0f)
+        else if (m_racingGameController.CountdownTime < 3.0f && !m_released)
         {
             m_distance -= 3.0f * Time.deltaTime;
             m_rubberAnimalController.MoveTo (m_distance);
