@@ -12,10 +12,10 @@ public class CubicUVMapping : MonoBehaviour {
 		    Vector3 normal = transform.TransformDirection (mesh.normals [i]);
 		    Vector3 pos = transform.TransformPoint(mesh.vertices [i]);  
 		 
-		    if (Mathf.Abs ( normal.y ) > Mathf.Abs(normal.x) && Mathf.Abs ( normal.y ) > Mathf.Abs(normal.z)) {
+		    if (Mathf.Abs ( normal.y ) >= Mathf.Abs(normal.x) && Mathf.Abs ( normal.y ) >= Mathf.Abs(normal.z)) {
 		      uvs[i] = new Vector2 ( pos.x, pos.z );
 		    } 
-		    else if (Mathf.Abs ( normal.x ) > Mathf.Abs(normal.y) && Mathf.Abs ( normal.x ) > Mathf.Abs(normal.z)) {
+		    else if (Mathf.Abs ( normal.x ) > Mathf.Abs(normal.y) && Mathf.Abs ( normal.x ) >= Mathf.Abs(normal.z)) {
 		      uvs[i] = new Vector2 ( pos.y, pos.z );
 		    } 
 		    else if (Mathf.Abs ( normal.z ) > Mathf.Abs(normal.x) && Mathf.Abs ( normal.z ) > Mathf.Abs(normal.y)) {
@@ -25,7 +25,6 @@ public class CubicUVMapping : MonoBehaviour {
 		      throw new UnityException("dddd");
 		    }
 		 
-		    uvs[i] = new Vector2 ( pos.x, pos.z ) + new Vector2(pos.y, pos.z) + new Vector2(pos.x, pos.y);
 		    uvs[i] *= 0.1f;
 		  }
 		  mesh.uv = uvs;
