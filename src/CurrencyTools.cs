@@ -126,7 +126,13 @@ public static class CurrencyTools {
 			return false;
 		}
 
-		currencyCode = types[0].Code;
+		CurrencyType local = types.Find(
+			delegate(CurrencyType t) {
+				return t.Code == RegionInfo.CurrentRegion.ISOCurrencySymbol;
+			}
+		);
+
+		currencyCode = (local != null ? local : types[0]).Code;
 
 		return true;
 	}
