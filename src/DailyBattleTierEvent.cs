@@ -175,7 +175,7 @@ public class DailyBattleTierEvent : TierEvent
         }
 
         int daysBonus = 0;
-        if (GetDaysSinceLastRace() == 1)
+        if (GetDaysSinceLastRace() == 1 && m_rideWonTimestamp < m_rideStartedTimestamp)
         {
             ++daysBonus;
         }

@@ -167,7 +167,7 @@ public class EventsTests
             "tier2", "daily", 0, Daily(DateTime.Now.AddSeconds(-10), default(DateTime), 0)), "tier3", "daily", 0, Daily(wonToday, wonToday, 1)));
         HostRun run = HostRun.Start(ToMap + Pin("daily1MapPin") + "key RightArrow\nwait 2\n" + Pin("daily2MapPin") + "key RightArrow\nwait 2\n" + Pin("daily3MapPin"), save);
         string[] shows = run.Output.Split("> show");
-        Assert.Contains("m_rewardLabel  \"&soft;300\"", shows[1]); // two days in a row plus yesterday's: the fourth reward
+        Assert.Contains("m_rewardLabel  \"&soft;200\"", shows[1]); // two days in a row, yesterday's among them: the third reward
         Assert.Matches("Message  \"Next daily race in 0h 0m [45]\\ds\"", shows[2]); // one minute after a started race
         Assert.DoesNotContain("m_available", shows[2]);
         TimeSpan toMidnight = DateTime.Today.AddDays(1) - DateTime.Now; // won today: the next one tomorrow
