@@ -88,6 +88,7 @@ public class DesktopController : MainMenuBaseController {
 	{
 		IPsdkAppShelf appShelfService = PsdkSingleton<PSDKMgr>.Instance.GetAppShelf();
 		appShelfService.Close();
+		_logMgrVisible = false;
 	}
 	
 	private void SetSocialGamingButtonIcon()
@@ -106,6 +107,7 @@ public class DesktopController : MainMenuBaseController {
 			_logMgr = PsdkSingleton<PSDKMgr>.Instance.GetLocationManagerService();
 		}
 		_logMgr.Show(location);
+		_logMgrVisible = true;
 	}
 	public void Update()
 	{
