@@ -6,8 +6,8 @@ public class DiamondRotate : MonoBehaviour
 	
 	private void Update()
 	{
-		transform.localRotation = Quaternion.Euler(transform.rotation.eulerAngles.x, 
-			transform.rotation.eulerAngles.y + Time.deltaTime * m_turnSpeed, 
-			transform.rotation.eulerAngles.z);
+		transform.localRotation = Quaternion.Euler(transform.localRotation.eulerAngles.x, 
+			transform.localRotation.eulerAngles.y + Time.deltaTime * m_turnSpeed, 
+			transform.localRotation.eulerAngles.z);
 	}
 }
