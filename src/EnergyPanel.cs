@@ -157,7 +157,7 @@ public class EnergyPanel : BasePanel
 	/// </summary>
 	private IEnumerator WaitForDecreaseAnimationFinish(Transform animatedTransform)
 	{
-		while(animatedTransform.animation.isPlaying)
+		while(animatedTransform != null && animatedTransform.animation.isPlaying)
 		{
 			yield return null;
 		}
@@ -182,6 +182,7 @@ public class EnergyPanel : BasePanel
 		// one. This must run before SetEnergy lowers m_energy.
 		GetTransformOfStrip(m_energy - 1).GetComponent<Animation>()
 			.Play("DecFoodStripAnim");
+		StartCoroutine(WaitForDecreaseAnimationFinish(GetTransformOfStrip(m_energy - 1)));
 
 		SetEnergy(m_energy - energyValue);
 	}
