@@ -59,7 +59,10 @@ public class FacebookPictureCache : MonoBehaviour
 		if (m_pictureCache.ContainsKey(userId))
 		{
 			// A cached picture is returned synchronously, inside this call.
-			onDownloadComplete.Invoke(this, m_pictureCache[userId]);
+			if (onDownloadComplete != null)
+			{
+				onDownloadComplete.Invoke(this, m_pictureCache[userId]);
+			}
 			return;
 		}
 		// Only the first callback for an id is recorded. Every uncached call still starts its own
