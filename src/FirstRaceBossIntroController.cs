@@ -49,6 +49,10 @@ public class FirstRaceBossIntroController : MonoBehaviour
 
     private void Start()
     {
+        if (!InitializationKeeper.InitializationSceneWasLoaded)
+        {
+            return;
+        }
         this.m_bossAnimalView.gameObject.SetActive(false);
         this.m_leftMessageBubble.gameObject.SetActive(false);
         this.m_rightMessageBubble.gameObject.SetActive(false);
