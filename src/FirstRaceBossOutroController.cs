@@ -73,7 +73,7 @@ public class FirstRaceBossOutroController : MonoBehaviour
         {
             this.Leave();
         }
-        else if (this.m_stepIndex != this.m_steps.Count - 1)
+        else if (this.m_steps != null && this.m_stepIndex != this.m_steps.Count - 1)
         {
             this.m_stepIndex++;
         }
