@@ -72,7 +72,7 @@ public class FlowerSpawner : MonoBehaviour
             }
             else
             {
-                this.m_timeElapsed = this.m_timeToSpawn - num;
+                this.m_timeElapsed = this.m_prewarmSeconds - num;
                 break;
             }
         }
