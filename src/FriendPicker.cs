@@ -93,7 +93,10 @@ public class FriendPicker : PopupBase
 
     public void Initialize(List<FacebookFriendEntry> friends)
     {
+        m_friends = friends;
         CurrentPage = 0;
+
+        RefreshView();
     }
 
     public void Show(List<FacebookFriendEntry> friends)
@@ -175,7 +178,7 @@ public class FriendPicker : PopupBase
 
     private void OnNextButtonClicked(object sender)
     {
-        if (m_currentPage == GetMaxPages() - 1)
+        if (m_currentPage >= GetMaxPages() - 1)
             return;
         CurrentPage++;
     }
@@ -206,17 +209,14 @@ public class FriendPicker : PopupBase
         if (m_currentPage == 0 && m_prevButton != null)
             m_prevButton.gameObject.SetActive(false);
 
-        if (m_currentPage == GetMaxPages() - 1 && m_nextButton != null)
+        if (m_currentPage >= GetMaxPages() - 1 && m_nextButton != null)
             m_nextButton.gameObject.SetActive(false);
 
-        if (m_currentPage != 0 && m_currentPage != GetMaxPages() - 1)
-        {
-            if (m_prevButton != null)
-                m_prevButton.gameObject.SetActive(true);
+        if (m_currentPage != 0 && m_prevButton != null)
+            m_prevButton.gameObject.SetActive(true);
 
-            if (m_nextButton != null)
-                m_nextButton.gameObject.SetActive(true);
-        }
+        if (m_currentPage < GetMaxPages() - 1 && m_nextButton != null)
+            m_nextButton.gameObject.SetActive(true);
     }
 
     private void Clear()
