@@ -435,6 +435,10 @@ public class GlobalSettings : MonoBehaviour
     public float GetUpgradeChangeValue(string animalType, string upgradeType, EnginePropertyType enginePropertyType, int level)
     {
         GlobalSettingsData.UpgradeLevel upgradeLevel = GetUpgradeLevel(animalType, upgradeType, level);
+        if (upgradeLevel == null)
+        {
+            return 0.0f;
+        }
         foreach (GlobalSettingsData.UpgradeChange upgradeChange in upgradeLevel.UpgradeChanges)
         {
             if (upgradeChange.Type == enginePropertyType)
@@ -572,6 +576,10 @@ public class GlobalSettings : MonoBehaviour
 		        }
 		        else if(a.TierIndex == b.TierIndex)
 		        {
+		        	if((a.Price > 0) != (b.Price > 0))
+		        	{
+		        		return a.Price > 0 ? 1 : -1;
+		        	}
 		        	if(a.Price < b.Price && a.Price > 0 && b.Price > 0)
 		        	{
 		        		return -1;

@@ -159,7 +159,7 @@ public class Upgrade
 	
 	public bool IsMaxLevel
 	{
-		get { return m_level == GlobalSettings.Instance.GetMaxUpgradeLevel( m_animalType, m_upgradeType ); }
+		get { return m_level >= GlobalSettings.Instance.GetMaxUpgradeLevel( m_animalType, m_upgradeType ); }
 	}
 	
 	public void StartUpgrading()
