@@ -72,14 +72,14 @@ public class GlobalSettingsStorageHTTP : IGlobalSettingsStorage
 	{
 		Action<Task<System.Collections.Generic.IEnumerable<ParseObject>>> loadContinuation = delegate(Task<System.Collections.Generic.IEnumerable<ParseObject>> t) {
 			
-			System.Collections.Generic.IEnumerable<ParseObject> list = t.Result;
-			
-			if (t.IsFaulted)
+			if (t.IsFaulted || t.IsCanceled)
 			{
 				Debug.Log ("GlobalSettingsStorageHTTP url result faulted.");
 				m_url = "faulted";
 				return;
 			}
+			
+			System.Collections.Generic.IEnumerable<ParseObject> list = t.Result;
 			
 			foreach (var ob in list)
 			{
@@ -105,7 +105,7 @@ public class GlobalSettingsStorageHTTP : IGlobalSettingsStorage
 
 		while (!slot_query.IsCompleted) yield return null;
 		
-		if ( string.IsNullOrEmpty(m_url) )
+		if ( string.IsNullOrEmpty(m_url) || m_url == "faulted" )
 		{
 			Debug.LogError("Nie mogłem podłaczyć się do parse");
             if (slot_query.Exception != null)
