@@ -91,6 +91,11 @@ public class GlobalStrings : MonoBehaviour
     {
         m_dictOfStrings = new Dictionary<string, List<string>>();
 
+        if (m_data == null)
+        {
+            return;
+        }
+
         foreach (GlobalStringsXML.Text textXML in m_data.texts)
         {
             //remove polish chars
