@@ -58,6 +58,6 @@ public class GrabCamera : MonoBehaviour
     }
 
     private bool DoColorsLookTheSame( Color color1, Color color2 ) {
-        return ( color1.r == color2.r && color1.g == color2.g && color1.b == color2.b );
+        return ( Mathf.Abs( color1.r - color2.r ) <= 1f / 255f && Mathf.Abs( color1.g - color2.g ) <= 1f / 255f && Mathf.Abs( color1.b - color2.b ) <= 1f / 255f );
     }
 }
