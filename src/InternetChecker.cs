@@ -59,6 +59,6 @@ public class InternetChecker : MonoBehaviour
             time += Time.deltaTime;
         }
 
-        OnInternetAvailabilityChecked(string.IsNullOrEmpty(m_www.error));
+        OnInternetAvailabilityChecked(m_www.isDone && string.IsNullOrEmpty(m_www.error));
     }
 }
