@@ -81,17 +81,20 @@ public class InterstitialManager : MonoBehaviour
                         IDictionary localizationDictionary = t.Result;
                         IList locations = localizationDictionary["locations"] as IList;
                         double cooldown = (double)localizationDictionary["cooldown"];
-                        m_interstitialCooldown = (float)cooldown;
-                        
-                        Debug.Log("Interstitial cooldown: " + m_interstitialCooldown);
-                        
-                        foreach (object locationValue in locations)
+                        lock (m_interstitialLocations)
                         {
-                            string locationName = locationValue as string;
-                            if (locationName != null)
+                            m_interstitialCooldown = (float)cooldown;
+                            
+                            Debug.Log("Interstitial cooldown: " + m_interstitialCooldown);
+                            
+                            foreach (object locationValue in locations)
                             {
-                                Debug.Log("Location for interstitial: " + locationName);
-                                m_interstitialLocations.Add(locationName);
+                                string locationName = locationValue as string;
+                                if (locationName != null)
+                                {
+                                    Debug.Log("Location for interstitial: " + locationName);
+                                    m_interstitialLocations.Add(locationName);
+                                }
                             }
                         }
                         
@@ -165,7 +168,10 @@ public class InterstitialManager : MonoBehaviour
 
     private bool ShallDisplayInterstitial(string locationName)
     {
-        return m_interstitialLocations.Contains(locationName);
+        lock (m_interstitialLocations)
+        {
+            return m_interstitialLocations.Contains(locationName);
+        }
     }
 
     public void ShowInterstitialAd(string locationName, EventHandler onInterstitialClosed = null)
