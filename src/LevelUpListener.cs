@@ -7,11 +7,14 @@ public class LevelUpListener : MonoBehaviour
     
     public bool checkForEnqueuedOnStart;
     
+    private bool m_started = false;
+    
     //coins are at 1st level, spawners are at second - we don't want to scroll coins so we move just the second
     private GameObject[] m_objectsOverLevelUp;
     
 	void Start() 
 	{		
+		m_started = true;
 		if(checkForEnqueuedOnStart)
         {
             LevelUpManager.Instance.ForceLevelUpNotificationIfAny();
@@ -25,7 +28,7 @@ public class LevelUpListener : MonoBehaviour
             LevelUpManager.Instance.LevelUnlocked += OnLevelUnlocked;
         }
         
-        if(checkForEnqueuedOnStart)
+        if(checkForEnqueuedOnStart && m_started)
         {
             LevelUpManager.Instance.ForceLevelUpNotificationIfAny();
         }
