@@ -47,7 +47,7 @@ public class MailChimp : MonoBehaviour
 	{
 		string url = string.Format(Url, ListId);
 		// Doubled braces produce literal JSON braces in the format string.
-		string data = string.Format("{{\"email_address\":\"{0}\", \"status\":\"subscribed\"}}", mail);
+		string data = string.Format("{{\"email_address\":\"{0}\", \"status\":\"subscribed\"}}", mail.Replace("\\", "\\\\").Replace("\"", "\\\""));
 
 		Dictionary<string,string> headers = new Dictionary<string,string>();
 		headers["Content-Type"] = "text/json";
