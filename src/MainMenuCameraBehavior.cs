@@ -9,6 +9,8 @@ using System.Collections;
 public class MainMenuCameraBehavior : MonoBehaviour
 {
 	private bool m_stopAnimation;
+	private Coroutine m_positionCoroutine;
+	private Coroutine m_rotationCoroutine;
 
 	void Start ()
 	{	
@@ -17,25 +19,25 @@ public class MainMenuCameraBehavior : MonoBehaviour
 	public void FlyToMainMenu()
 	{
 		// stop flying to lobby animation if there's one running
-		StopCoroutine("AnimatePositionCoroutine");
-		StopCoroutine("AnimateRotationCoroutine");
+		if (m_positionCoroutine != null) StopCoroutine(m_positionCoroutine);
+		if (m_rotationCoroutine != null) StopCoroutine(m_rotationCoroutine);
 	}
 
 	public void FlyToGarage()
 	{
 		// stop flying to main menu animation if there's one running
-		StopCoroutine("AnimatePositionCoroutine");
-		StopCoroutine("AnimateRotationCoroutine");
+		if (m_positionCoroutine != null) StopCoroutine(m_positionCoroutine);
+		if (m_rotationCoroutine != null) StopCoroutine(m_rotationCoroutine);
 	}
 
 	public void AnimatePosition(Transform transform, Vector3 destination, float duration)
 	{
-		StartCoroutine(AnimatePositionCoroutine(transform, destination, duration));
+		m_positionCoroutine = StartCoroutine(AnimatePositionCoroutine(transform, destination, duration));
 	}
 
 	public void AnimateRotation(Transform transform, Quaternion destination, float duration)
 	{
-		StartCoroutine(AnimateRotationCoroutine(transform, destination, duration));
+		m_rotationCoroutine = StartCoroutine(AnimateRotationCoroutine(transform, destination, duration));
 	}
 
 	private IEnumerator AnimatePositionCoroutine(Transform transform, Vector3 destination, float duration)
