@@ -200,7 +200,16 @@ public class MainMenuFacebookManager : MonoBehaviour
 
         FacebookCombo.showDialog("apprequests", parameters);
 
-        m_requestsSent.Enqueue(requests);
+        Action<string> onDialogCompleted = null;
+        onDialogCompleted = (string obj) =>
+        {
+            m_requestsSent.Enqueue(requests);
+
+            FacebookManager.dialogCompletedWithUrlEvent -= onDialogCompleted;
+
+            OnAppRequestSent();
+        };
+        FacebookManager.dialogCompletedWithUrlEvent += onDialogCompleted;
     }
 
     public void GiveMeat(List<FacebookFriendEntry> friends)
@@ -371,6 +380,12 @@ public class MainMenuFacebookManager : MonoBehaviour
 
         Facebook.instance.graphRequest(appRequestId, HTTPVerb.DELETE, parameters, delegate(string error, object result)
         {
+            if (!string.IsNullOrEmpty(error))
+            {
+                Debug.Log("Request delete error: " + error);
+                return;
+            }
+
             Debug.Log("Request deleted");
 
             if (OnRequestDeleted != null)
@@ -431,10 +446,16 @@ public class MainMenuFacebookManager : MonoBehaviour
             if(string.IsNullOrEmpty(error))
             {
                 FacebookPictureCache.Instance.SetFriends(friends);
+
+                if (m_onUserFriendsArrived != null)
+                {
+                    m_onUserFriendsArrived(this);
+                }
             }
             else
             {
                 Debug.LogError("Couldn't get user's friends: " + error);
+                OnFailedToGetUserFriends(error);
             }
         });
 
