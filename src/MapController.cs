@@ -294,7 +294,7 @@ public class MapController : MonoBehaviour
         }
 
         m_currentTierIndex = tierIndex;
-        StartCoroutine(AnimateMapPinsShow(m_currentTierIndex));
+        StartCoroutine("AnimateMapPinsShow", m_currentTierIndex);
 
         m_tierNavigator.TierIndex = m_currentTierIndex;
 		m_tierNavigator.TierName = GlobalSettings.Instance.Tiers[m_currentTierIndex].Name;
