@@ -74,7 +74,9 @@ public class MapPinControl : MonoBehaviour {
 		m_circle.SetSelected( false );
 		
 		TierEvent tierProgress = Player.Instance.PlayerProgress.GetTierEvent( tier.Level - 1, tierEvent.Type );
-		m_progressLabel.text = string.Format ( GlobalStrings.Instance.DictOfStrings ["map-progress"][0], tierProgress.RacesCompleted + 1, tierProgress.RacesCount );
+		if( tierProgress != null ){
+			m_progressLabel.text = string.Format ( GlobalStrings.Instance.DictOfStrings ["map-progress"][0], tierProgress.RacesCompleted + 1, tierProgress.RacesCount );
+		}
 	}
 
 	public void UpdateScreenPosition( Camera camera, float pixelSizeAdjustment ){
