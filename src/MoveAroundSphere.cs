@@ -28,7 +28,7 @@ public class MoveAroundSphere : MonoBehaviour
 	private void UpdateTime()
 	{
 		m_timeElapsed += Time.deltaTime;
-		if(m_timeElapsed > m_period)
+		if(m_timeElapsed > 2.0f * m_period)
 			m_timeElapsed = 0;
 	}
 
