@@ -48,7 +48,7 @@ namespace Multiplayer
 			rewardHard = 0;
 			
 			Animal animal = global::Player.Instance.ActiveAnimal;
-			if(animal == null || GlobalSettings.Instance.Tiers == null || GlobalSettings.Instance.Tiers.Count <= animal.TierIndex)
+			if(animal == null || GlobalSettings.Instance.Tiers == null || GlobalSettings.Instance.Tiers.Count < animal.TierIndex)
 			{
 				return;
 			}
