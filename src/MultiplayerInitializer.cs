@@ -16,13 +16,16 @@ public class MultiplayerInitializer
 		}
 		else
 		{
-			SocialManager.Instance.PlayerAuthenticationFinished += (bool success) =>
-			{
-				if (success)
-				{
-					InitializeMultiplayer();
-				}
-			};
+			SocialManager.Instance.PlayerAuthenticationFinished -= OnPlayerAuthenticationFinished;
+			SocialManager.Instance.PlayerAuthenticationFinished += OnPlayerAuthenticationFinished;
+		}
+	}
+	
+	private static void OnPlayerAuthenticationFinished(bool success)
+	{
+		if (success)
+		{
+			InitializeMultiplayer();
 		}
 	}
 	
