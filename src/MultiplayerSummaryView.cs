@@ -169,7 +169,7 @@ public class MultiplayerSummaryView : MonoBehaviour
 		{
 			return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-players"][0], 1000);
 		}
-		float num = (int)((float)playerRank / (float)totalPlayers * 100f);
+		float num = (float)playerRank / (float)totalPlayers * 100f;
 		if (num >= 1f)
 		{
 			return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-percent"][0], (int)num);
