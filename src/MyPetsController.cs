@@ -220,7 +220,7 @@ public class MyPetsController : MonoBehaviour
 		{
 			// Eight per screen to match GetAnimalsToDisplay; e.g. 9 animals on screen 1 gives 16
 			// >= 9, so it is the last.
-			return ((m_screenNumber + 1) * 8) >= Player.Instance.Animals.Count;
+			return m_screenNumber >= 2 || ((m_screenNumber + 1) * 8) >= Player.Instance.Animals.Count;
 		}
 	}
 	
