@@ -263,6 +263,10 @@ public class PettingZoo : MainMenuBaseController
     /// </summary>
     private void Update()
     {
+        if (m_pet == null)
+        {
+            return;
+        }
         m_pet.Update();
         if (m_isPetting)
         {
