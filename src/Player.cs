@@ -132,12 +132,13 @@ public class Player : MonoBehaviour
         {
             if (m_facebookId != value)
             {
+                m_facebookId = value;
+
                 if (FacebookUserInfoArrived != null)
                 {
                     FacebookUserInfoArrived(this);
                 }
 
-                m_facebookId = value;
                 Save();
             }
         }
@@ -955,7 +956,7 @@ public class Player : MonoBehaviour
 
         m_experience = newExpValue;
 
-        if (m_currentPlayerLevel < m_playerLevels.Count && newExpValue >= m_playerLevels[m_currentPlayerLevel].ExperienceTreshold)
+        while (m_currentPlayerLevel < m_playerLevels.Count && newExpValue >= m_playerLevels[m_currentPlayerLevel].ExperienceTreshold)
         {
             int oldLevel = m_currentPlayerLevel;
             m_currentPlayerLevel++;
