@@ -190,6 +190,7 @@ public class PlayerData
 
         public TierEvent GetTierEvent(string tierType, string tierEventType)
         {
+            if (TierEvents == null) return null;
             foreach (TierEvent te in TierEvents)
             {
                 if (te.TierType == tierType && te.TierEventType == tierEventType)
@@ -344,7 +345,7 @@ public class PlayerData
         public string GetParam(string name) 
         {
             string value;
-            if (m_params.TryGetValue(name, out value)) 
+            if (m_params != null && m_params.TryGetValue(name, out value)) 
             {
                 return value;
             }
