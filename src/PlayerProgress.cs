@@ -179,7 +179,7 @@ public class PlayerProgress
                 if (tsStr != null) long.TryParse(tsStr, out timestamp);
 
                 string tswStr = pdTierEvent.GetParam("ride_won_timestamp");
-                if (tsStr != null) long.TryParse(tswStr, out timestampWon);
+                if (tswStr != null) long.TryParse(tswStr, out timestampWon);
 
                 string inRowStr = pdTierEvent.GetParam("days_in_a_row");
                 if (inRowStr != null) int.TryParse(inRowStr, out inRow);
