@@ -38,9 +38,12 @@ public class PlayerRubberSteerController : MonoBehaviour
             AudioManager.Sounds.GumStretch.Stop();
             AudioManager.Sounds.GumShot.Play();
             m_animalController.OnRelease();
+            m_isMinimalSwipeReached = false;
             return;
         } else if (Input.GetMouseButtonDown(0))
         {
+            m_isMinimalSwipeReached = false;
+            m_mouseOrigin = Input.mousePosition;
             return;
         } else if (Input.GetMouseButton(0))
         {
