@@ -25,8 +25,10 @@ public class AnimalFactory : MonoBehaviour {
 	void Awake() {
 		DontDestroyOnLoad( this );
 
-		if ( m_instance != null )
+		if ( m_instance != null ) {
+			Destroy( gameObject );
 			throw new UnityException( "AnimalFactory.Awake() is called second time" );
+		}
 		m_instance = this;
 
 	}

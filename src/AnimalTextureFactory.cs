@@ -21,8 +21,10 @@ public class AnimalTextureFactory : MonoBehaviour {
 	void Awake() {
 		DontDestroyOnLoad( this );
 
-		if ( m_instance != null )
+		if ( m_instance != null ) {
+			Destroy( gameObject );
 			throw new UnityException( "AnimalTextureFactory.Awake() is called second time" );
+		}
 
 		m_instance = this;
 		m_texturePool = new Dictionary<string, TextureCacheEntry>();

@@ -31,6 +31,7 @@ public class ApplicationReentryTracker : MonoBehaviour {
 		DontDestroyOnLoad(this);
 		if(null != m_instance)
 		{
+			Destroy(gameObject);
 			throw new UnityException("ApplicationReentryTracker.Awake() is called second time");
 		}
 		m_instance = this;

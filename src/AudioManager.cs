@@ -163,6 +163,7 @@ public class AudioManager : MonoBehaviour
 
         if (m_instance != null)
         {
+            Destroy(gameObject);
             throw new UnityException("AudioManager.Awake() is called second time");
         }
 

@@ -54,6 +54,7 @@ public class GlobalStrings : MonoBehaviour
 
         if (m_instance != null)
         {
+            Destroy(gameObject);
             throw new UnityException("GlobalStrings.Awake() is called second time");
         }
         m_instance = this;

@@ -36,7 +36,10 @@ public class InputManager : MonoBehaviour
     {
         DontDestroyOnLoad(this);
         if (m_instance != null)
+        {
+            Destroy(gameObject);
             throw new UnityException("PopupManager.Awake() is called second time");
+        }
         m_instance = this;
     }
 

@@ -30,6 +30,7 @@ public class LevelUpManager : MonoBehaviour
         
         if (m_instance != null)
 		{
+			Destroy(gameObject);
 			throw new UnityException("UpgradeManager.Awake() is called second time");
 		}
 		

@@ -63,6 +63,7 @@ public class PopupManager : MonoBehaviour
 		
         if (m_instance)
         {
+            Destroy(gameObject);
             throw new UnityException("PopupManager.Awake() is called second time");
         }
 
@@ -102,6 +103,15 @@ public class PopupManager : MonoBehaviour
     {
         if (parent == null)
         {
+            if (m_popupRoot == null)
+            {
+                OnLevelWasLoaded();
+            }
+            if (m_popupRoot == null)
+            {
+                Debug.LogError("PopupManager: no PopupRoot found for popup " + popup.ToString());
+                return null;
+            }
             return ShowPopup(popup, allButtonsClose);
         }
         PopupBase popupInstance = Instantiate(m_popups[(int)popup]) as PopupBase;
