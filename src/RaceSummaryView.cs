@@ -201,8 +201,9 @@ public class RaceSummaryView : MonoBehaviour
 				BackButtonHandler.Instance.UnregisterLastBackHandler();
 			};
 
-		popup.titleText = GetBossWinMessage()[1];
-		popup.descriptionText = GetBossWinMessage()[0];
+		var bossWinMessage = GetBossWinMessage();
+		popup.titleText = bossWinMessage[1];
+		popup.descriptionText = bossWinMessage[0];
 		popup.buttonText = "Ok";
 	}
 
