@@ -28,6 +28,8 @@ public class RaceTutorialXML
         catch (Exception e)
         {
             Debug.LogError(e);
+            tutorial = new RaceTutorialXML();
+            tutorial.LoadDefaults();
         }
         finally
         {
