@@ -598,7 +598,8 @@ public class RacingGameController : MonoBehaviour
 
 	protected void OnPlayerFinishedRace() {
 		m_playerFinished = true;
-		SetLoserDistance();
+		if (!m_opponentFinished)
+			SetLoserDistance();
 		if (IsPlayerWin)
 			ApproximateOpponentTime();
 	    SetStage(RaceStage.Finished);
@@ -608,7 +609,8 @@ public class RacingGameController : MonoBehaviour
 	protected void OnOpponentFinishedRace() {
         SocialManager.Instance.ResetAchievement(SocialManager.EAchievementType.Born_To_Win);
         m_opponentFinished = true;
-		SetLoserDistance();
+		if (!m_playerFinished)
+			m_loserDistance = m_playerRacingAnimalController.Distance;
 		m_opponentRacingAnimalController.Rest ();
 	}
 
