@@ -9,6 +9,7 @@ public class RemotePlayerSaveLogic : MonoBehaviour
 	private bool m_isPlayerVerified = false;
 	private bool m_alreadyHadWrongPlayerRemoteId;
 	private string m_facebookIdSavedOnServer = null;
+	private string m_facebookIdSentToServer = null;
 
 	void Awake()
 	{
@@ -30,6 +31,7 @@ public class RemotePlayerSaveLogic : MonoBehaviour
 	
 	private void SaveOnServer()
 	{
+		m_facebookIdSentToServer = Player.Instance.FacebookId;
 		m_remotePlayerData.SavePlayerInBackground(Player.Instance);
 	}
 
@@ -96,7 +98,7 @@ public class RemotePlayerSaveLogic : MonoBehaviour
 			OnRemoteIdChanged();
 		}
 
-		m_facebookIdSavedOnServer = Player.Instance.FacebookId;
+		m_facebookIdSavedOnServer = m_facebookIdSentToServer;
 		SaveInstallationIfReady();
 		SaveRemotelyIfReady();
 	}
