@@ -617,8 +617,11 @@ public class CustomizeController : MainMenuBaseController
 
 	******************/
 	private void OnDestroy() {
-		// Releases the back button registration if the object is destroyed while the screen is
-		// still active.
+		// Releases the back button registration and the ad handler if the object is destroyed
+		// while the screen is still active.
 		this.UnregisterBackButtonBehaviour();
+		if (RewardedAdsService.Instance != null) {
+			RewardedAdsService.Instance.AdWatched -= HandleAdWatched;
+		}
 	}
 }

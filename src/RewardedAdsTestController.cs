@@ -15,6 +15,11 @@ public class RewardedAdsTestController : MonoBehaviour
         BellaTro.RewardedAdsService.Instance.AdWatched += HandleAdWatched;
     }
 
+    void OnDestroy()
+    {
+        BellaTro.RewardedAdsService.Instance.AdWatched -= HandleAdWatched;
+    }
+
     private void HandleAdWatched(BellaTro.RewardedAdsService.AdPlayedParameters args)
     {
         m_statusLabel.text = "Ad watched " + args.isFullyWatched.ToString();
