@@ -65,7 +65,7 @@ public class Rubber : MonoBehaviour
 	IEnumerator SpringAround()
 	{
 		Vector3 velocity = new Vector3(0.0f, 0.0f, -10.0f);
-		float acc = m_start.z-m_current.z * 20.0f;
+		float acc = (m_start.z-m_current.z) * 20.0f;
 		bool moving_back = true;
 
 		while( Mathf.Abs(velocity.z) >= 0.01f )
