@@ -20,9 +20,7 @@ public class ScrollPanel : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown(0))
 		{
-			Vector3 closestPoint = m_boxCollider.ClosestPointOnBounds(Input.mousePosition);
-			
-			if (closestPoint != Input.mousePosition)
+			if (!IsTouchingPanel())
 			{
 				return;
 			}
@@ -31,7 +29,7 @@ public class ScrollPanel : MonoBehaviour
 		}
 		else if (Input.GetMouseButton(0))
 		{
-			if (m_boxCollider.ClosestPointOnBounds(Input.mousePosition) != Input.mousePosition)
+			if (!IsTouchingPanel())
 			{
 				return;
 			}
@@ -46,6 +44,13 @@ public class ScrollPanel : MonoBehaviour
 				m_lastDeltaPosition = deltaPosition;
 			}
 		}
+	}
+
+	private bool IsTouchingPanel()
+	{
+		Camera cam = NGUITools.FindCameraForLayer(m_boxCollider.gameObject.layer);
+		RaycastHit hit;
+		return cam != null && m_boxCollider.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity);
 	}
 
 	void OnGUI()

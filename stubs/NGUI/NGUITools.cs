@@ -21,6 +21,14 @@ public static class NGUITools
             Activate(t.GetChild(i));
     }
 
+    // The first live camera that draws the layer.
+    public static Camera FindCameraForLayer(int layer)
+    {
+        Camera[] cameras = new Camera[Camera.allCamerasCount];
+        Camera.GetAllCameras(cameras);
+        return System.Array.Find(cameras, c => (c.cullingMask & (1 << layer)) != 0);
+    }
+
     public static GameObject AddChild(GameObject parent)
     {
         GameObject go = new GameObject();

@@ -22,6 +22,12 @@ namespace UnityEngine
         /// <summary>A point at the object: colliders here have no shape of their own.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+        /// <summary>No collider shapes exist here, so a ray hits nothing.</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            return Physics.Raycast(ray, out hitInfo, distance);
+        }
+
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             Bounds b = bounds;
