@@ -67,6 +67,11 @@ public class SelectiveScreenLock : MonoBehaviour
         }
 
         m_onScreenUnlocked = onScreenUnlocked;
+
+        if (onScreenLocked != null)
+        {
+            onScreenLocked(this);
+        }
     }
    
     public float Fade
@@ -148,6 +153,10 @@ public class SelectiveScreenLock : MonoBehaviour
     {
         RestoreDepths();
         RestoreParents();
+        foreach (ButtonBehavior button in m_unlockedButtons)
+        {
+            button.Clicked -= UnlockOnButtonPress;
+        }
         m_unlockedButtons.Clear();
         m_screenFade.SetActive(false);
        
