@@ -14,8 +14,14 @@ public static class SerializationHelper
 		var serializer = new XmlSerializer(typeof(T));
 		// StreamWriter replaces any existing file at this path.
 		TextWriter writer = new StreamWriter(path);
-		serializer.Serialize(writer, data);
-		writer.Close();
+		try
+		{
+			serializer.Serialize(writer, data);
+		}
+		finally
+		{
+			writer.Close();
+		}
 	}
 
 	public static T Load<T>(string path)
@@ -27,9 +33,16 @@ public static class SerializationHelper
 		settings.DtdProcessing = DtdProcessing.Prohibit;
 		settings.XmlResolver = null;
 		XmlReader xmlReader = XmlReader.Create(reader, settings);
-		T val = (T)serializer.Deserialize(xmlReader);
-		xmlReader.Close();
-		reader.Close();
+		T val;
+		try
+		{
+			val = (T)serializer.Deserialize(xmlReader);
+		}
+		finally
+		{
+			xmlReader.Close();
+			reader.Close();
+		}
 		return val;
 	}
 }
