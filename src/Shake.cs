@@ -57,13 +57,13 @@ public class Shake : MonoBehaviour
 		}
 
 		m_shallLoop = false;			
-		StopCoroutine(WaitBetweenShakes());
+		StopCoroutine("WaitBetweenShakes");
 	}
 
 	private void HandleShakeFinished()
 	{
 		Debug.Log("Shake finished");
-		StartCoroutine(WaitBetweenShakes());
+		StartCoroutine("WaitBetweenShakes");
 	}
 	
 	IEnumerator WaitBetweenShakes()
