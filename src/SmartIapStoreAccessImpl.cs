@@ -22,10 +22,10 @@ public class SmartIapStoreAccessImpl : StoreAccess
 
         m_isStoreItemsReady = false;
 
-        Instantiate(m_iapAgent);
+        SmartIAPAgent agent = (SmartIAPAgent) Instantiate(m_iapAgent);
         SmartIAPListener listener = (SmartIAPListener) Instantiate(m_iapListener);
         listener.SetSmartIapStoreAccessImpl(this);
-        DontDestroyOnLoad(m_iapAgent);     
+        DontDestroyOnLoad(agent);     
         DontDestroyOnLoad(listener);     
     }
 
