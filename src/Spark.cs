@@ -19,6 +19,7 @@ public class Spark : MonoBehaviour
 	private float m_scaleSpeed = 2f;
 	private float m_maxScale = 0.2f;
 	private float m_moveSpeed;
+	private bool m_scaling;
 	
 	private Vector3 m_startingScale;
 	private Vector3 m_startingModelPosition;
@@ -35,7 +36,7 @@ public class Spark : MonoBehaviour
 	
 	void Update()
 	{
-		if (Input.GetKey(KeyCode.S))
+		if (Input.GetKey(KeyCode.S) && !m_scaling)
 		{
 			StartCoroutine("AnimateScale");
 		}
@@ -64,6 +65,7 @@ public class Spark : MonoBehaviour
 		// GoToTarget never exits by itself; disabling the object is what stops it.
 		StopCoroutine("GoToTarget");
 		StopCoroutine("AnimateScale");
+		m_scaling = false;
 	}
 	
 	IEnumerator GoToTarget()
@@ -78,6 +80,7 @@ public class Spark : MonoBehaviour
 	
 	IEnumerator AnimateScale()
 	{
+		m_scaling = true;
 		m_scaleNode.localScale = new Vector3(1f, 0f, 1f);
 		
 		float yScale = 0f;
@@ -104,6 +107,7 @@ public class Spark : MonoBehaviour
 		}
 		
 		Reset();
+		m_scaling = false;
 		
 		if (ReadyToRecycle != null)
 			ReadyToRecycle(this);
