@@ -9,6 +9,7 @@ public class StartRacePanel : MonoBehaviour
 
     public void SetUnavailable(string message) {
         m_available.SetActive(false);
+        m_unavailLabel.gameObject.SetActive(true);
         m_unavailLabel.text = message;
         foreach(GameObject go in m_glowComponents) {
             go.SetActive(false);
