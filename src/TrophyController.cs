@@ -20,6 +20,7 @@ public class TrophyController : MonoBehaviour
         }
 
         m_timer = 0f;
+        m_fadeStarted = false;
         StartCoroutine(EnableTierIcon(0.5f));
     }
 
