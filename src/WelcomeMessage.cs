@@ -11,6 +11,8 @@ public class WelcomeMessage : MonoBehaviour
 	public UILabel m_messageLabel;
 	public TweenAlpha m_tweenAlpha;
 
+	private Coroutine m_waitRoutine;
+
 	public void ShowMessage(Texture2D picture, string msg)
 	{
 		m_playerPicture.mainTexture = picture;
@@ -26,11 +28,15 @@ public class WelcomeMessage : MonoBehaviour
 	private void FadeMessageIn()
 	{
 		m_tweenAlpha.Play(true);
-		StartCoroutine(WaitForMessage());
+		if (m_waitRoutine != null)
+		{
+			StopCoroutine(m_waitRoutine);
+		}
+		m_waitRoutine = StartCoroutine(WaitForMessage());
 	}
 
 	/// <summary>
-	/// Each ShowMessage starts its own timer, and earlier timers are not stopped.
+	/// Each ShowMessage starts its own timer, and any earlier timer is stopped.
 	/// </summary>
 	private IEnumerator WaitForMessage()
 	{
