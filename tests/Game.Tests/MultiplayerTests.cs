@@ -62,6 +62,16 @@ public class MultiplayerTests
         Assert.Contains("##### Context: 18, Animal: tiger", run.Output.Split("> send")[2]);
     }
 
+    /// <summary>An animal of the highest tier races for that tier's coins like any other.</summary>
+    [Fact]
+    public void TheLobbyOffersCoinsForAnAnimalOfTheHighestTier()
+    {
+        string save = LobbySave("{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}");
+        File.WriteAllText(Path.Combine(save, "player.xml"), File.ReadAllText(Path.Combine(save, "player.xml")).Replace("tiger", "wolf"));
+        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\nshow m_rewardValue\n", save);
+        Assert.Matches("m_rewardValue  \"[1-9]\\d*\"", run.Output.Split("> show")[1]);
+    }
+
     /// <summary>
     /// The lobby's leaderboard button lists one row a player, the player's own highlighted, and hides the lobby's animal;
     /// closing it shows the animal again and clears the rows (opened again, each player is listed once).
