@@ -84,6 +84,17 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void AnUpgradeSavedPastTheLastLevelOfTheSettingsCountsAsMax()
+    {
+        HostRun run = HostRun.Start(Enter + "show StatusBarView/m_animalPanel/m_animalLevel\nclick MainMenuController/EvolveButton\nwait 2\n"
+            + "click MusclesUpgradeButton\nwait 1\nshow GarageController/m_upgradeDescLabel\n",
+            Save(true, "<Upgrades></Upgrades>", "<Upgrades><Upgrade><UpgradeType>muscles</UpgradeType><Level>4</Level><NextLevelTime>0</NextLevelTime></Upgrade></Upgrades>"));
+        string[] shows = run.Output.Split("> show");
+        Assert.Matches("m_animalLevel  \"\\d+\"", shows[1]);
+        Assert.Contains("\"MAX LEVEL REACHED\"", shows[2]);
+    }
+
+    [Fact]
     public void CustomizeSellsTheAttachmentForDiamonds()
     {
         HostRun run = HostRun.Start(Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick m_attachmentButtonPrefab(Clone)\nclick CustomizeController/m_buyForDiamondsButton\n"
