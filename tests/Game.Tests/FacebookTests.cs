@@ -116,6 +116,19 @@ public class FacebookTests
     }
 
     [Fact]
+    public void ThePickersLastPageGoesBackButNotOn()
+    {
+        string requests = Request("r1", "201", "F1", "request");
+        for (int i = 2; i <= 7; i++)
+        {
+            requests += ", " + Request("r" + i, "20" + i, "F" + i, "request");
+        }
+        HostRun run = HostRun.Start(ToMenu + Collect + "click MeatSender/m_friendPicker/m_nextButton\nshow MeatSender/m_friendPicker\n", Save("", requests));
+        string page = run.Output.Split("> show")[1];
+        Assert.Contains("m_nameLabel  \"F7\"\n  m_inviteButton\n  m_prevButton\n  m_cancelButton\n", page);
+    }
+
+    [Fact]
     public void FriendsShowWithNameAndPicture()
     {
         HostRun run = HostRun.Start(ToMenu + Collect + "show MeatReceiver/m_friendPicker/m_grid\n", Save(Friends, Request("r1", "201", "Ann", "gift")));
