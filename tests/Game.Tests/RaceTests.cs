@@ -57,6 +57,16 @@ public class RaceTests
     }
 
     [Fact]
+    public void FirstRaceOverAnUnreadableTutorialFileSavesTheTutorialDone()
+    {
+        string save = HostRun.NewSaveDir();
+        File.WriteAllText(Path.Combine(save, "RaceTutorial.xml"), "<RaceTutorial><Progress");
+        HostRun run = HostRun.Start(Hover + "wait 10\nclick m_skipButton\nwait 3\nclick m_skipButton\nwait 6\n" + Pull +
+            "wait 2.9\nmouse up 500 360\nwait 4\npress m_jumpButton\nwait 3\npress m_boostButton\nwait 15\nsend FinishFlag NotifyFullCover\nwait 8\n", save);
+        Assert.Contains("is_completed=\"true\"", run.SavedFile("RaceTutorial.xml"));
+    }
+
+    [Fact]
     public void WonRacePaysTheRewardStartAndGearBonusesThenNextLeadsToTheMenu()
     {
         HostRun run = HostRun.Start(ToRace + "show RaceTutorial\n" + Win + Summary + "click RaceSummaryView/m_nextButton\nwait 6\nshow\n", NewSave());
