@@ -3,7 +3,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-public class MendsTests
+public class FoundByPlayingTests
 {
     private const string Level = "show StatusBarView/m_animalPanel/m_animalLevel\n";
 
