@@ -39,7 +39,7 @@ public class AnimalDeliveryPush : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 1; }
+		get { return Id; }
 	}
 }
 
@@ -59,7 +59,7 @@ public class AnimalWentSleepPush : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 2; }
+		get { return Id; }
 	}
 }
 
@@ -100,7 +100,7 @@ public class BossFightNotification : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 3; }
+		get { return Id; }
 	}
 }
 
@@ -119,7 +119,7 @@ public class DailyRacingExpirationNotification : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 4; }
+		get { return Id; }
 	}
 }
 
@@ -137,7 +137,7 @@ public class FullMeatPush : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 5; }
+		get { return Id; }
 	}
 }
 
@@ -163,7 +163,7 @@ public class InactiveFor1DayNotification : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 6; }
+		get { return Id; }
 	}
 }
 
@@ -186,7 +186,7 @@ public class InactiveFor5DayNotification : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 7; }
+		get { return Id; }
 	}
 }
 
@@ -206,7 +206,7 @@ public class UpgradeDeliveryPush : BasePushNotification
 
 	public override int NotificationTypeId
 	{
-		get { return 8; }
+		get { return Id; }
 	}
 }
 
