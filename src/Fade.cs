@@ -69,14 +69,14 @@ public class Fade : MonoBehaviour
             {
                 return null;
             }
-            Fade.m_fadeGameObject = new GameObject("Fade", new Type[]
+            Fade.m_fadeGameObject = new GameObject(GameObjectName, new Type[]
             {
                 typeof(Fade),
                 typeof(MeshFilter),
                 typeof(MeshRenderer),
                 typeof(Camera)
             });
-            Fade.m_fadeGameObject.layer = LayerMask.NameToLayer("Fade");
+            Fade.m_fadeGameObject.layer = LayerMask.NameToLayer(FadeLayerName);
             Fade.m_instance = Fade.m_fadeGameObject.GetComponent<Fade>();
             Fade.m_instance.Initialize();
             UnityEngine.Object.DontDestroyOnLoad(Fade.m_fadeGameObject);
@@ -84,7 +84,7 @@ public class Fade : MonoBehaviour
         return Fade.m_instance;
     }
 
-    public void FadeIn(Fade.FadeCompleted callback = null, object userData = null, float? initialFadeValue = null, float fadeSpeed = 3f)
+    public void FadeIn(Fade.FadeCompleted callback = null, object userData = null, float? initialFadeValue = null, float fadeSpeed = DefaultSpeed)
     {
         if (initialFadeValue.HasValue)
         {
@@ -93,7 +93,7 @@ public class Fade : MonoBehaviour
         this.StartFade(1f, fadeSpeed, callback, userData);
     }
 
-    public void FadeOut(Fade.FadeCompleted callback = null, object userData = null, float? initialFadeValue = null, float fadeSpeed = 3f)
+    public void FadeOut(Fade.FadeCompleted callback = null, object userData = null, float? initialFadeValue = null, float fadeSpeed = DefaultSpeed)
     {
         if (initialFadeValue.HasValue)
         {
@@ -111,12 +111,12 @@ public class Fade : MonoBehaviour
 
     private static bool CheckRequirements()
     {
-        if (LayerMask.NameToLayer("Fade") == -1)
+        if (LayerMask.NameToLayer(FadeLayerName) == -1)
         {
             Debug.LogError("Fade require layer: Fade. Add it in Edit->Project Settings->Tags & Layers");
             return false;
         }
-        if (Shader.Find("Brarolio-Games/Fade") == null)
+        if (Shader.Find(FadeShaderName) == null)
         {
             Debug.LogError("Couldn't find shader: Brarolio-Games/Fade");
             return false;
@@ -127,8 +127,8 @@ public class Fade : MonoBehaviour
     private void Initialize()
     {
         Fade.m_fadeGameObject.camera.clearFlags = CameraClearFlags.Color;
-        Fade.m_fadeGameObject.camera.cullingMask = 1 << LayerMask.NameToLayer("Fade");
-        Fade.m_fadeGameObject.camera.depth = 1000f;
+        Fade.m_fadeGameObject.camera.cullingMask = 1 << LayerMask.NameToLayer(FadeLayerName);
+        Fade.m_fadeGameObject.camera.depth = FadeCameraDepth;
         Fade.m_fadeGameObject.GetComponent<MeshFilter>().mesh = this.CreateMesh();
         this.m_material = this.CreateMaterial();
         Fade.m_fadeGameObject.GetComponent<MeshRenderer>().material = this.m_material;
@@ -159,7 +159,7 @@ public class Fade : MonoBehaviour
 
     private Material CreateMaterial()
     {
-        Shader shader = Shader.Find("Brarolio-Games/Fade");
+        Shader shader = Shader.Find(FadeShaderName);
         if (shader == null)
         {
             return null;
