@@ -100,7 +100,7 @@ public class FlowerSpawner : MonoBehaviour
 
     private void SpawnFlower(bool prewarm = false)
     {
-        float rotation = Random.Range(-3.14159274f, 3.14159274f);
+        float rotation = Random.Range(-Mathf.PI, Mathf.PI);
         LittleFlyingFlower littleFlyingFlower;
         if (this.m_recycledFlowers.Count > 0)
         {
@@ -144,6 +144,6 @@ public class FlowerSpawner : MonoBehaviour
     public float GetCoordByFov(float zCoord)
     {
         float num = this.m_activeCamera.transform.position.z - zCoord;
-        return num * Mathf.Tan(this.m_activeCamera.fieldOfView * 0.0174532924f);
+        return num * Mathf.Tan(this.m_activeCamera.fieldOfView * Mathf.Deg2Rad);
     }
 }

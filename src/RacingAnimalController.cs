@@ -567,7 +567,7 @@ public abstract class RacingAnimalController : MonoBehaviour
 		}
 		m_animalView.transform.position = position;
 		m_animalView.transform.forward = forward;
-		m_animalView.AnimalModel.transform.localRotation = Quaternion.AngleAxis(m_jumpYawAngle, Vector3.right) * Quaternion.AngleAxis(m_faultRotationAngle * 57.29578f, Vector3.up);
+		m_animalView.AnimalModel.transform.localRotation = Quaternion.AngleAxis(m_jumpYawAngle, Vector3.right) * Quaternion.AngleAxis(m_faultRotationAngle * Mathf.Rad2Deg, Vector3.up);
 		position.y = 0.001f;
 		m_animalView.Shadow.transform.position = position;
 		m_animalView.Shadow.transform.forward = forward;
