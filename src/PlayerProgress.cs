@@ -94,18 +94,18 @@ public class PlayerProgress
     
     public void Initialize(PlayerData.PlayerProgress pdPlayerProgress)
     {
-        foreach (var grootes in GlobalSettings.Instance.Tiers)
+        foreach (var gsTier in GlobalSettings.Instance.Tiers)
         {
-            Tier tier = new Tier(grootes.Type);
-            foreach (var gevent in grootes.Events)
+            Tier tier = new Tier(gsTier.Type);
+            foreach (var gsTierEvent in gsTier.Events)
             {
                 PlayerData.TierEvent pdTierEvent = null;
                 if (pdPlayerProgress != null)
                 { 
-                    pdTierEvent = pdPlayerProgress.GetTierEvent(grootes.Type, gevent.Type);
+                    pdTierEvent = pdPlayerProgress.GetTierEvent(gsTier.Type, gsTierEvent.Type);
                 }
             
-                var tierEvent = CreateTierEvent(grootes, gevent, pdTierEvent, gevent.Obstacles);
+                var tierEvent = CreateTierEvent(gsTier, gsTierEvent, pdTierEvent, gsTierEvent.Obstacles);
                 if (tierEvent.TierEventType == "daily")
                 {
                     m_dailyBattles.Add(tierEvent as DailyBattleTierEvent);
