@@ -224,7 +224,7 @@ public class RacingGameController : MonoBehaviour
 		PopupManager.Instance.CloseTop();
 		if (RaceInputData.m_tierEvent!=null && RaceInputData.m_tierEvent.TierEventType == "daily")
 		{
-			Fade.Instance().FadeIn(delegate(System.Object asd) 
+			Fade.Instance().FadeIn(delegate(System.Object userData) 
             {
                 Application.LoadLevel("Daily");
             }, 
@@ -233,7 +233,7 @@ public class RacingGameController : MonoBehaviour
 		else
 		{
 			MainMenuInputData.MainMenuState = MainMenuState.MainMenu;
-			Fade.Instance().FadeIn(delegate(System.Object asd) 
+			Fade.Instance().FadeIn(delegate(System.Object userData) 
                 {
     				SceneLoader.Instance.Load("MainMenu");
                 },
