@@ -10,7 +10,7 @@ public class BObstacle : MonoBehaviour
 	{
 		get
 		{
-			return (float)m_obstacleData.Location * 190f;
+			return m_obstacleData.Location * 190f;
 		}
 	}
 

@@ -9,7 +9,7 @@ public class LadderModel : MonoBehaviour
         int opponents_destroyed = RaceInputData.m_tierEvent.RacesCompleted;
         Enemy[] enemies = new Enemy[opponents.Count - opponents_destroyed];
 
-        for (int i = (int)opponents_destroyed; i < opponents.Count; ++i)
+        for (int i = opponents_destroyed; i < opponents.Count; ++i)
         {
             enemies[i - opponents_destroyed] = this.OpponentAnimalTypeToEnemy(opponents.Count - i, opponents[i]);
         }

@@ -62,7 +62,7 @@ public class RacingMath
 
     public float GetSpeedAtTime(float time)
     {
-        float speed = 2 * m_vParam * (float)(Mathf.Atan(time * m_aParam) / Mathf.PI);
+        float speed = 2 * m_vParam * (Mathf.Atan(time * m_aParam) / Mathf.PI);
 
         return speed;
     }
