@@ -92,7 +92,7 @@ public class MeatReceiver : MonoBehaviour {
         foreach (FBAppRequest request in requests)
         {
             if (request is MeatGift)
-                onlyGiftRequests.Add(request as MeatGift);
+                onlyGiftRequests.Add(request);
         }
 
         //filter out duplicate requests.

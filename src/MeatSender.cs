@@ -98,25 +98,25 @@ public class MeatSender : MonoBehaviour {
 
     private void OnRequestsFetched(object sender, List<FBAppRequest> requests)
     {
-        //Get only the gift requests
-        List<FBAppRequest> onlyGiftRequests = new List<FBAppRequest>();
+        //Get only the meat requests
+        List<FBAppRequest> onlyMeatRequests = new List<FBAppRequest>();
         foreach (FBAppRequest request in requests)
         {
             if (request is MeatRequest)
-                onlyGiftRequests.Add(request as MeatRequest);
+                onlyMeatRequests.Add(request);
         }
 
         //filter out duplicate requests.
         //Note: We don't show any notification.
-        List<FBAppRequest> newGiftRequests = new List<FBAppRequest>();
-        newGiftRequests.AddRange(onlyGiftRequests.FindAll(t => m_requests.Find(u => u.SenderId == t.SenderId) == null));
+        List<FBAppRequest> newMeatRequests = new List<FBAppRequest>();
+        newMeatRequests.AddRange(onlyMeatRequests.FindAll(t => m_requests.Find(u => u.SenderId == t.SenderId) == null));
 
         //send back a request to everybody that we got this request from.
-        m_requests.AddRange(newGiftRequests);
+        m_requests.AddRange(newMeatRequests);
 
         FillFriendList(m_requests);
 
-        foreach (FBAppRequest appReq in newGiftRequests)
+        foreach (FBAppRequest appReq in newMeatRequests)
             m_facebookManager.DeleteRequest(appReq.Id, OnRequestDeleted);
     }
 
