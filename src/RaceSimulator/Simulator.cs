@@ -118,8 +118,8 @@ namespace RaceSimulator
 
                     Debug.Log(string.Format("t = {0}, a = {1}, v = {2}", result.Time.ToString("0.0"), result.EngineParameters.AParam, result.EngineParameters.VParam));
 
-                    MathAnimalEngine pachaAnimalEngine = new MathAnimalEngine(result.EngineParameters);
-                    if (pachaAnimalEngine.GetMaxSpeed() < m_rubberEndSpeed)
+                    MathAnimalEngine engine = new MathAnimalEngine(result.EngineParameters);
+                    if (engine.GetMaxSpeed() < m_rubberEndSpeed)
                     {
                         result.Comment += "Predkosc koncowa gumy jest wieksza od predkosci maksymalnej zwierzaka";
                     }
