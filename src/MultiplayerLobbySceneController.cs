@@ -219,12 +219,12 @@ public class MultiplayerLobbySceneController : MonoBehaviour
     
     private GlobalSettingsData.EngineParams CreateOpponentEngineParams(Multiplayer.Player mpPlayer)
     {
-        string text;
-        string text2;
-        GameUtils.SeparateAnimalTypeFromAttachement(mpPlayer.AnimalType, out text, out text2);
+        string animalType;
+        string attachment;
+        GameUtils.SeparateAnimalTypeFromAttachement(mpPlayer.AnimalType, out animalType, out attachment);
         return new GlobalSettingsDataXML.EngineParams(
             GlobalSettings.Instance.CreateEngineParameters(
-                text, 
+                animalType, 
                 mpPlayer.MusclesLevel, 
                 mpPlayer.LungsLevel, 
                 mpPlayer.HeartLevel, 
@@ -234,13 +234,13 @@ public class MultiplayerLobbySceneController : MonoBehaviour
     
     private TrackType GetTrackType()
     {
-        TrackType[] array = new TrackType[]
+        TrackType[] trackTypes = new TrackType[]
         {
             TrackType.Desert,
             TrackType.Jungle,
             TrackType.Ice
         };
-        return array[UnityEngine.Random.Range(0, array.Length)];
+        return trackTypes[UnityEngine.Random.Range(0, trackTypes.Length)];
     }
     
     private void OnPopupStateChanged()
