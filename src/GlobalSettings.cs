@@ -196,14 +196,14 @@ public class GlobalSettings : MonoBehaviour
             }
         }
         Debug.LogError("No StartRaceBonus defined for time = " + startTime + ". Using default start bonus parameters");
-        GlobalSettingsData.StartRaceBonus startRaceBonus2 = new GlobalSettingsDataXML.StartRaceBonus();
-        startRaceBonus2.FailMin = -100.0f;
-        startRaceBonus2.FailMax = -100.0f;
-        startRaceBonus2.StartSpeed = 20;
-        startRaceBonus2.EndSpeed = 10;
-        startRaceBonus2.Distance = 10;
-        startRaceBonus2.Notification = "perfect";
-        return startRaceBonus2;
+        GlobalSettingsData.StartRaceBonus defaultStartRaceBonus = new GlobalSettingsDataXML.StartRaceBonus();
+        defaultStartRaceBonus.FailMin = -100.0f;
+        defaultStartRaceBonus.FailMax = -100.0f;
+        defaultStartRaceBonus.StartSpeed = 20;
+        defaultStartRaceBonus.EndSpeed = 10;
+        defaultStartRaceBonus.Distance = 10;
+        defaultStartRaceBonus.Notification = "perfect";
+        return defaultStartRaceBonus;
     }
     #endregion
     
