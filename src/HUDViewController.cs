@@ -263,7 +263,7 @@ public class HUDViewController : MonoBehaviour
 	
     #endregion
 
-    public void Reset(float trackLEngth)
+    public void Reset(float trackLength)
     {
 
     }

@@ -356,10 +356,10 @@ public class MapView : MonoBehaviour {
     }
 
     int GetOpponentsOverallSkill(GlobalSettingsData.Opponent opponent) {
-        EngineParameters opponentEnginePArams = new EngineParameters(opponent);
+        EngineParameters opponentEngineParams = new EngineParameters(opponent);
         float opponentTime = RaceSimulator.Simulator.GetTimeOnFinishAllPerfect(
                 RaceSimulator.Simulator.DefaultTrackLength,
-                opponentEnginePArams,
+                opponentEngineParams,
                 RaceSimulator.Simulator.DefaultNormalizedBoostLocation
             );
         return GlobalSettings.GetOverallSkill(opponentTime);

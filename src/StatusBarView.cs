@@ -56,7 +56,7 @@ public class StatusBarView : MonoBehaviour {
         m_debugLabel.text = GlobalVersion;
     }
 
-    private void PlayerLevelChanged(object sende, ValueChangedEventParams<int> param)
+    private void PlayerLevelChanged(object sender, ValueChangedEventParams<int> param)
     {
         m_playerLevelLabel.text = param.After.ToString();
     }
