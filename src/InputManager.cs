@@ -38,7 +38,7 @@ public class InputManager : MonoBehaviour
         if (m_instance != null)
         {
             Destroy(gameObject);
-            throw new UnityException("PopupManager.Awake() is called second time");
+            throw new UnityException("InputManager.Awake() is called second time");
         }
         m_instance = this;
     }
