@@ -463,20 +463,20 @@ public abstract class RacingAnimalController : MonoBehaviour
 
 	public float JumpHeightAtDistance(float distance)
 	{
-		float num = distance / Speed;
-		float val = InitialJumpSpeed * num + 0.5f * Gravity * num * num;
+		float time = distance / Speed;
+		float val = InitialJumpSpeed * time + 0.5f * Gravity * time * time;
 		return Mathf.Max(val, 0f);
 	}
 
 	public LengthPair LengthToJumpHeight(float height)
 	{
-		float num = Mathf.Sqrt(Mathf.Abs(InitialJumpSpeed * InitialJumpSpeed + 2f * Gravity * height));
-		float num2 = (InitialJumpSpeed - num) / (-1f * Gravity);
-		float num3 = (InitialJumpSpeed + num) / (-1f * Gravity);
+		float root = Mathf.Sqrt(Mathf.Abs(InitialJumpSpeed * InitialJumpSpeed + 2f * Gravity * height));
+		float timeBefore = (InitialJumpSpeed - root) / (-1f * Gravity);
+		float timeAfter = (InitialJumpSpeed + root) / (-1f * Gravity);
 		return new LengthPair
 		{
-			Before = num2 * Speed,
-			After = num3 * Speed
+			Before = timeBefore * Speed,
+			After = timeAfter * Speed
 		};
 	}
 
@@ -487,15 +487,15 @@ public abstract class RacingAnimalController : MonoBehaviour
 
 	public float HeightAtDistance(float dist)
 	{
-		float num = LengthToMaxHeight();
-		float num3;
-		if (num > dist)
+		float lengthToMaxHeight = LengthToMaxHeight();
+		float timeAfterMaxHeight;
+		if (lengthToMaxHeight > dist)
 		{
-			float num2 = dist / Speed;
-			return InitialJumpSpeed * num2 - Gravity * num2 * num2 / -2f;
+			float time = dist / Speed;
+			return InitialJumpSpeed * time - Gravity * time * time / -2f;
 		}
-		num3 = dist / Speed - m_maxJumpHeightTime;
-		return Mathf.Max(0f, MaxJumpHeight - Gravity * num3 * num3 / -2f);
+		timeAfterMaxHeight = dist / Speed - m_maxJumpHeightTime;
+		return Mathf.Max(0f, MaxJumpHeight - Gravity * timeAfterMaxHeight * timeAfterMaxHeight / -2f);
 	}
 
 	private void InitEngine()
@@ -511,9 +511,9 @@ public abstract class RacingAnimalController : MonoBehaviour
 			GlobalSettingsData.EngineParams engineParams = RaceInputData.m_engineParams;
 			if (TutorialManager.Instance.WasStepCompleted("run_for_cash_map") && !TutorialManager.Instance.WasStepCompleted("run_for_cash_race"))
 			{
-				float num = 0.5f;
-				Debug.Log("Nerfing opponent by " + num + " for run for cash tutorial purposes");
-				engineParams.Nerf(num);
+				float nerfFactor = 0.5f;
+				Debug.Log("Nerfing opponent by " + nerfFactor + " for run for cash tutorial purposes");
+				engineParams.Nerf(nerfFactor);
 			}
 			if (TutorialManager.Instance.WasStepCompleted("boss_map") && !TutorialManager.Instance.WasStepCompleted("boss_race"))
 			{
@@ -745,11 +745,11 @@ public abstract class RacingAnimalController : MonoBehaviour
 
 	private float GetRunAnimSpeed()
 	{
-		float num = 2f;
-		float result = 0.7f;
-		float num2 = 25f;
-		float num3 = 2f;
-		float num4 = (Mathf.Clamp(Speed, num, num2) - num) / (num2 - num);
-		return Mathf.Lerp(result, num3, num4);
+		float minSpeed = 2f;
+		float minAnimSpeed = 0.7f;
+		float maxSpeed = 25f;
+		float maxAnimSpeed = 2f;
+		float t = (Mathf.Clamp(Speed, minSpeed, maxSpeed) - minSpeed) / (maxSpeed - minSpeed);
+		return Mathf.Lerp(minAnimSpeed, maxAnimSpeed, t);
 	}
 }
