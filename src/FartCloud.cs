@@ -16,18 +16,18 @@ public class FartCloud : MonoBehaviour
 
     public void PlayParticles()
     {
-        int num = 0;
+        int colorIndex = 0;
         foreach (ParticleSystem particleSystem in this.m_particles)
         {
             if (this.FartColor != null)
             {
-                particleSystem.gameObject.renderer.material.SetColor("_TintColor", this.FartColor[num]);
+                particleSystem.gameObject.renderer.material.SetColor("_TintColor", this.FartColor[colorIndex]);
             }
             particleSystem.Emit(1);
-            num++;
-            if (num >= 3)
+            colorIndex++;
+            if (colorIndex >= 3)
             {
-                num = 0;
+                colorIndex = 0;
             }
         }
     }

@@ -61,18 +61,18 @@ public class FlowerSpawner : MonoBehaviour
 
     private void Prewarm()
     {
-        float num = 0f;
-        while (num < this.m_prewarmSeconds)
+        float prewarmedSeconds = 0f;
+        while (prewarmedSeconds < this.m_prewarmSeconds)
         {
             this.m_timeToSpawn = this.m_timeToSpawnRange.GetRandom();
-            if (num + this.m_timeToSpawn < this.m_prewarmSeconds)
+            if (prewarmedSeconds + this.m_timeToSpawn < this.m_prewarmSeconds)
             {
-                num += this.m_timeToSpawn;
+                prewarmedSeconds += this.m_timeToSpawn;
                 this.SpawnFlower(true);
             }
             else
             {
-                this.m_timeElapsed = this.m_prewarmSeconds - num;
+                this.m_timeElapsed = this.m_prewarmSeconds - prewarmedSeconds;
                 break;
             }
         }
@@ -130,10 +130,10 @@ public class FlowerSpawner : MonoBehaviour
 
     private float GetZCoord()
     {
-        float num = FlowerSpawner.m_excludedZRange.max - FlowerSpawner.m_excludedZRange.min;
-        float max = FlowerSpawner.m_zCoordRange.max - num;
-        float num2 = Random.Range(FlowerSpawner.m_zCoordRange.min, max);
-        return (num2 <= FlowerSpawner.m_excludedZRange.min) ? num2 : (num2 + num);
+        float excludedLength = FlowerSpawner.m_excludedZRange.max - FlowerSpawner.m_excludedZRange.min;
+        float max = FlowerSpawner.m_zCoordRange.max - excludedLength;
+        float z = Random.Range(FlowerSpawner.m_zCoordRange.min, max);
+        return (z <= FlowerSpawner.m_excludedZRange.min) ? z : (z + excludedLength);
     }
 
     private float GetYCoord(float zCoord)
@@ -143,7 +143,7 @@ public class FlowerSpawner : MonoBehaviour
 
     public float GetCoordByFov(float zCoord)
     {
-        float num = this.m_activeCamera.transform.position.z - zCoord;
-        return num * Mathf.Tan(this.m_activeCamera.fieldOfView * Mathf.Deg2Rad);
+        float distance = this.m_activeCamera.transform.position.z - zCoord;
+        return distance * Mathf.Tan(this.m_activeCamera.fieldOfView * Mathf.Deg2Rad);
     }
 }

@@ -169,12 +169,12 @@ public class MultiplayerSummaryView : MonoBehaviour
 		{
 			return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-players"][0], 1000);
 		}
-		float num = (float)playerRank / (float)totalPlayers * 100f;
-		if (num >= 1f)
+		float topPercent = (float)playerRank / (float)totalPlayers * 100f;
+		if (topPercent >= 1f)
 		{
-			return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-percent"][0], (int)num);
+			return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-percent"][0], (int)topPercent);
 		}
-		return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-percent"][0], num.ToString("0.00"));
+		return string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-top-percent"][0], topPercent.ToString("0.00"));
 	}
 
 	private void HandleNextButtonClicked(object sender)

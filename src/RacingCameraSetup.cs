@@ -35,12 +35,12 @@ public class RacingCameraSetup : MonoBehaviour
 
 	public void GetCameraTransform(ref Vector3 cameraPosition, ref Quaternion cameraRotation, Vector3 playerPosition, Vector3 opponenPosition)
 	{
-		float num = m_basePlayerPosition.position.z - playerPosition.z;
-		float num2 = Mathf.Clamp(opponenPosition.z + num, m_baseBehindOpponentPosition.position.z, m_baseAheadOpponentPosition.position.z);
-		float num3 = 1f - (num2 - m_baseBehindOpponentPosition.position.z) / (m_baseAheadOpponentPosition.position.z - m_baseBehindOpponentPosition.position.z);
-		num3 = 0f;
-		cameraPosition = m_positionCurve.Evaluate(num3);
-		cameraPosition.z -= num;
-		cameraRotation = m_rotationCurve.Evaluate(num3);
+		float playerOffsetZ = m_basePlayerPosition.position.z - playerPosition.z;
+		float opponentZ = Mathf.Clamp(opponenPosition.z + playerOffsetZ, m_baseBehindOpponentPosition.position.z, m_baseAheadOpponentPosition.position.z);
+		float t = 1f - (opponentZ - m_baseBehindOpponentPosition.position.z) / (m_baseAheadOpponentPosition.position.z - m_baseBehindOpponentPosition.position.z);
+		t = 0f;
+		cameraPosition = m_positionCurve.Evaluate(t);
+		cameraPosition.z -= playerOffsetZ;
+		cameraRotation = m_rotationCurve.Evaluate(t);
 	}
 }
