@@ -91,8 +91,8 @@ public class MultiplayerSummaryView : MonoBehaviour
 		int pointsDifference = m_model.PointsDifference;
 		if (pointsDifference < 0)
 		{
-			float num = Mathf.Min(m_model.PreviousScore, -pointsDifference);
-			m_pointsDifference.text = string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-points-diff-down"][0], num);
+			float pointsLost = Mathf.Min(m_model.PreviousScore, -pointsDifference);
+			m_pointsDifference.text = string.Format(GlobalStrings.Instance.DictOfStrings["mpsummary-points-diff-down"][0], pointsLost);
 		}
 		else
 		{

@@ -685,14 +685,14 @@ public abstract class RacingAnimalController : MonoBehaviour
 
 	protected void SlowDownOnFence(float normalizedHeight, TrackObstacle fence)
 	{
-		float num = 1f;
+		float slowdown = 1f;
 		var settings = GlobalSettings.Instance;
 		if (Engine.IsBoostActive)
 		{
-			num = settings.BoostObstacleSlowdownPerfect;
+			slowdown = settings.BoostObstacleSlowdownPerfect;
 			if (normalizedHeight < settings.ObstacleHeightBad)
 			{
-				num = settings.BoostObstacleSlowdownBad;
+				slowdown = settings.BoostObstacleSlowdownBad;
 				fence.Hit(Speed, false);
 				OnFanceLogicEvent(false);
 				OnFenceCollide(this, FeedbackType.Bad);
@@ -700,7 +700,7 @@ public abstract class RacingAnimalController : MonoBehaviour
 			else if (normalizedHeight < settings.ObstacleHeightGood)
 			{
 				OnFanceLogicEvent(true);
-				num = settings.BoostObstacleSlowdownGood;
+				slowdown = settings.BoostObstacleSlowdownGood;
 			}
 			else
 			{
@@ -710,10 +710,10 @@ public abstract class RacingAnimalController : MonoBehaviour
 		}
 		else
 		{
-			num = settings.ObstacleSlowdownPerfect;
+			slowdown = settings.ObstacleSlowdownPerfect;
 			if (normalizedHeight < settings.ObstacleHeightBad)
 			{
-				num = settings.ObstacleSlowdownBad;
+				slowdown = settings.ObstacleSlowdownBad;
 				fence.Hit(Speed, false);
 				OnFanceLogicEvent(false);
 				OnFenceCollide(this, FeedbackType.Bad);
@@ -721,7 +721,7 @@ public abstract class RacingAnimalController : MonoBehaviour
 			else if (normalizedHeight < settings.ObstacleHeightGood)
 			{
 				OnFanceLogicEvent(true);
-				num = settings.ObstacleSlowdownGood;
+				slowdown = settings.ObstacleSlowdownGood;
 				fence.Hit(Speed, true);
 			}
 			else
@@ -730,7 +730,7 @@ public abstract class RacingAnimalController : MonoBehaviour
 			}
 		}
 		MathAnimalEngine mathEngine = (MathAnimalEngine)Engine;
-		mathEngine.SetCurrentSpeedSmoothly(mathEngine.GetCurrentSpeed(true) * num, 0.3f);
+		mathEngine.SetCurrentSpeedSmoothly(mathEngine.GetCurrentSpeed(true) * slowdown, 0.3f);
 	}
 
 	protected virtual void OnFanceLogicEvent(bool jumperOver)
