@@ -200,16 +200,7 @@ public class MainMenuFacebookManager : MonoBehaviour
 
         FacebookCombo.showDialog("apprequests", parameters);
 
-        Action<string> onDialogCompleted = null;
-        onDialogCompleted = (string obj) =>
-        {
-            m_requestsSent.Enqueue(requests);
-
-            FacebookManager.dialogCompletedWithUrlEvent -= onDialogCompleted;
-
-            OnAppRequestSent();
-        };
-        FacebookManager.dialogCompletedWithUrlEvent += onDialogCompleted;
+        EnqueueWhenDialogCompleted(requests);
     }
 
     public void GiveMeat(List<FacebookFriendEntry> friends)
@@ -257,6 +248,12 @@ public class MainMenuFacebookManager : MonoBehaviour
         
         FacebookCombo.showDialog("apprequests", parameters);
 
+        EnqueueWhenDialogCompleted(requests);
+    }
+
+    // Once the dialog completes, queues the requests it sent and reports them sent.
+    private void EnqueueWhenDialogCompleted(List<FBAppRequest> requests)
+    {
         Action<string> onDialogCompleted = null;
         onDialogCompleted = (string obj) =>
         {
