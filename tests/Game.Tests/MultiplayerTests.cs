@@ -12,6 +12,8 @@ public class MultiplayerTests
     }
 
     /// <summary>That save past the tutorials, signed in to Google Play Games as Tester (g1), with these scores on the MULTIPLAYER board.</summary>
+    private const string ToLobby = "wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\n";
+
     private static string LobbySave(string scores)
     {
         string save = SaveWithTigerAndBunny();
@@ -47,7 +49,7 @@ public class MultiplayerTests
     public void LostRaceFromTheLobbySubmitsThePointsAndTheSummaryReadsTheRankBack()
     {
         string save = LobbySave("{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}");
-        HostRun run = HostRun.Start("mouse move 900 360\nwait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\n"
+        HostRun run = HostRun.Start("mouse move 900 360\n" + ToLobby
             + "show m_localPlayerView\nclick m_startButton\nwait 8\nmouse down 900 360\nmouse move 800 360\nmouse move 500 360\nmouse up 500 360\n"
             + "wait 30\nsend FinishFlag NotifyFullCover\nwait 2\nclick RaceSummaryView/m_nextButton\nwait 8\nshow MultiplayerSummaryModel\n"
             + "click m_nextButton\nwait 8\nsend MultiplayerLobbySceneController/m_leaderboards/m_model RequestLoadPlayers\nwait 1\n", save);
@@ -68,7 +70,7 @@ public class MultiplayerTests
     {
         string save = LobbySave("{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200},{\"playerId\":\"g2\",\"playerName\":\"Rival\",\"score\":150}");
         File.WriteAllText(Path.Combine(save, "player.xml"), File.ReadAllText(Path.Combine(save, "player.xml")).Replace("tiger", "wolf"));
-        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\nshow m_rewardValue\n", save);
+        HostRun run = HostRun.Start(ToLobby + "show m_rewardValue\n", save);
         Assert.Matches("m_rewardValue  \"[1-9]\\d*\"", run.Output.Split("> show")[1]);
     }
 
@@ -79,7 +81,7 @@ public class MultiplayerTests
     [Fact]
     public void LeaderboardButtonListsThePlayersAndClosingBringsTheAnimalBack()
     {
-        HostRun run = HostRun.Start("wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\nclick m_leaderboardButton\n"
+        HostRun run = HostRun.Start(ToLobby + "click m_leaderboardButton\n"
             + "wait 2\nshow m_leaderboardRows\nshow m_animalCamera\nsend m_leaderboards Close\nwait 2\nshow m_animalCamera\nclick m_leaderboardButton\n"
             + "wait 2\nshow m_leaderboardRows\n", LobbySave("{\"playerId\":\"g2\",\"playerName\":\"Ann\",\"score\":300,\"context\":18},"
             + "{\"playerId\":\"g1\",\"playerName\":\"Tester\",\"score\":200,\"context\":18},{\"playerId\":\"g3\",\"playerName\":\"Bob\",\"score\":150,\"context\":2}"));
