@@ -27,8 +27,6 @@ public class DesktopFacebookManager : MonoBehaviour
 	public WelcomeMessage m_welcomeMessage;
 	private void Start()
 	{
-		m_fbLoginButton.Clicked += OnFbLoginButtonClicked;
-		m_playButton.Clicked += OnPlayButtonClicked;
 		NetworkReachability networkReachability = Application.internetReachability;
 		// if the user has no internet or it already logged in, maybe they allready logged in
 		bool alreadyLoggedIn = Player.Instance.WasFacebookLoginBonusAwarded || networkReachability == NetworkReachability.NotReachable;
@@ -38,20 +36,22 @@ public class DesktopFacebookManager : MonoBehaviour
 
 		// detect FB login state
 		DetectFacebookLoginState();
+	}
 
+	private void OnEnable()
+	{
+		// These login events and clicks are removed again in OnDisable, so a disabled screen gets no
+		// login callbacks.
+		FacebookManager.sessionOpenedEvent += OnUserLoggedIn;
+		FacebookManager.loginFailedEvent += OnUserFailedToLogIn;
+
+		m_fbLoginButton.Clicked += OnFbLoginButtonClicked;
+		m_playButton.Clicked += OnPlayButtonClicked;
 		// subscribe to login bonus awarded event
 		if (Player.Instance != null)
 		{
 			Player.Instance.FacebookLoginBonusAwarded += OnFacebookLoginBonusAwarded;
 		}
-	}
-
-	private void OnEnable()
-	{
-		// These login events are removed again in OnDisable, so a disabled screen gets no login
-		// callbacks.
-		FacebookManager.sessionOpenedEvent += OnUserLoggedIn;
-		FacebookManager.loginFailedEvent += OnUserFailedToLogIn;
 	}
 
 	private void OnDisable()
