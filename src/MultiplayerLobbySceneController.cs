@@ -270,7 +270,7 @@ public class MultiplayerLobbySceneController : MonoBehaviour
         {
             mpMenuRefresh.localAnimalType = this.m_mainViewModel.LocalPlayer.AnimalType;
         }
-        if (!this.m_mainViewModel.IsSearchingForPlayer)
+        if (!this.m_mainViewModel.IsSearchingForPlayer && this.m_mainViewModel.RemotePlayer != null)
         {
             mpMenuRefresh.opponentTierLevel = GameUtils.GetAnimalTier(GameUtils.GetBaseAnimalType(this.m_mainViewModel.RemotePlayer.AnimalType));
             mpMenuRefresh.opponentRating = this.m_mainViewModel.RemotePlayer.Rating;

@@ -95,7 +95,8 @@ public class MultiplayerLobbyViewModel
     {
         get
         {
-            return MultiplayerHelper.Instance().GetGameStatus() != MultiplayerHelper.GameStatus.Ready;
+            MultiplayerHelper.GameStatus status = MultiplayerHelper.Instance().GetGameStatus();
+            return status != MultiplayerHelper.GameStatus.Ready && status != MultiplayerHelper.GameStatus.ReadyNoOpponent;
         }
     }
     
