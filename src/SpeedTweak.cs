@@ -90,9 +90,9 @@ public class SpeedTweak : MonoBehaviour
 		m_animalParams.Add("rhino", new AnimalParams(1.0f, 1.0f, 8.0f, 4.0f, 10.0f, 5.0f));
 		m_animalParams.Add("squirrel", new AnimalParams(1.0f, 1.0f, 8.0f, 4.0f, 10.0f, 5.0f));
 		m_animalParams.Add("tiger", new AnimalParams(1.0f, 1.0f, 8.0f, 4.0f, 10.0f, 5.0f));
+		m_currentAnimal = m_animal;
 		Load();
 
-		m_currentAnimal = m_animal;
 		ChangeAnimal();
 	}
 	

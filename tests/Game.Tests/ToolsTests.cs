@@ -63,6 +63,15 @@ public class ToolsTests
     }
 
     [Fact]
+    public void SpeedTweakSavesTheSelectedAnimalsLoadedSpeeds()
+    {
+        string save = HostRun.NewSaveDir();
+        File.WriteAllText(Path.Combine(save, "animal_speed.txt"), "tiger 2 3 9 5 11 6\n");
+        HostRun run = HostRun.Start("wait 10\nload SpeedTweak\nwait 1\nkey F5\n", save);
+        Assert.Contains("tiger 2 3 9 5 11 6\n", run.SavedFile("animal_speed.txt"));
+    }
+
+    [Fact]
     public void GoogleGpgsTestsGuiButtonsSignInSubmitAScoreAndShowItOnItsLeaderboard()
     {
         HostRun run = HostRun.Start("wait 10\nload GoogleGPGSTest\nwait 1\nclick Login\nwait 1\nclick Submit Score\nwait 1\n" +
