@@ -121,10 +121,12 @@ public class CustomizeController : MainMenuBaseController
 		m_view.m_buyForDiamondsButton.Clicked += this.HandleBuyForDiamondsClicked;
 		m_view.m_chooseButton.Clicked += this.HandleChooseClicked;
 		
-		// Clearing this means the buy buttons do nothing until an unowned attachment is picked
+		// Clearing these means the buy and Choose buttons do nothing until something is picked
 		// during this visit.
 		m_animal = Player.Instance.ActiveAnimal;
 		m_attachmentToBuy = null;
+		m_selectedColor = -1;
+		m_selectedAttachment = string.Empty;
 		
 		// The preview starts at the saved attachment; ChangeColor and ChangeAttachmentUtil move it
 		// as the player taps buttons.

@@ -41,8 +41,11 @@ public class AdsTests
     [Fact]
     public void CustomizeColourIsPaidWithAWatchedAdOnASecondVisit()
     {
-        HostRun run = HostRun.Start(MainMenuTests.Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick MainController/m_backButton\nwait 2\n"
-            + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\nwait 3\n", EventsTests.RaceSave(x => x));
+        // A colour previewed on the first visit and left unchosen is not chosen by a bare Choose on the second.
+        HostRun run = HostRun.Start(MainMenuTests.Enter + "click MainMenuController/m_customizeButton\nwait 2\nclick m_colorOptionButtonPrefab(Clone)#1\n"
+            + "click MainController/m_backButton\nwait 2\nclick MainMenuController/m_customizeButton\nwait 2\nclick CustomizeController/m_chooseButton\nwait 3\n"
+            + "click m_colorOptionButtonPrefab(Clone)#1\nclick CustomizeController/m_chooseButton\nwait 3\n", EventsTests.RaceSave(x => x));
+        Assert.DoesNotContain("rewarded ad playing", run.Output.Split("> click m_colorOptionButtonPrefab(Clone)#1")[1]);
         Assert.DoesNotContain("Ad unavaliable", run.Output);
         Assert.Contains("[PSDK] rewarded ad watched to the end\nAd finished", run.Output);
         Assert.Contains("Ad played successfully, changing color to 1", run.Output);
