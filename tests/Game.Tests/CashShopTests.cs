@@ -33,14 +33,15 @@ public class CashShopTests
         float diamonds = Player.Instance.Diamonds;
 
         SmartIAP.TestPaysPurchases = true;
-        Run("click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "wait 1");
+        // The shop first checks the internet by a real request: real time passes while frames run.
+        Run("click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "sleep 1");
         Assert.Equal(money + item.CoinsCount, Player.Instance.Money);
         Assert.Equal(diamonds + item.PremiumCount, Player.Instance.Diamonds);
         Assert.Contains("<Money>" + (money + item.CoinsCount) + "<", File.ReadAllText(saved));
         Assert.Contains("<Diamonds>" + (diamonds + item.PremiumCount) + "<", File.ReadAllText(saved));
 
         SmartIAP.TestPaysPurchases = false;
-        Run("click Confirm", "click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "wait 3");
+        Run("click Confirm", "click m_storeItemsGrid/m_storeItemControlPrefab/m_buyButton", "sleep 3");
         Assert.Equal(money + item.CoinsCount, Player.Instance.Money);
         Assert.Equal(diamonds + item.PremiumCount, Player.Instance.Diamonds);
         Assert.Equal("PURCHASE FAILED", Show.Find("YesNoPopup(Clone)/Interface/Title").GetComponent<UILabel>().text);
