@@ -11,9 +11,10 @@ public class MultiplayerTests
         return HostRun.PastFirstRace(new[] { "tiger", "bunny" });
     }
 
-    /// <summary>That save past the tutorials, signed in to Google Play Games as Tester (g1), with these scores on the MULTIPLAYER board.</summary>
+    /// <summary>Title screen, play, then the multiplayer lobby once its search has run.</summary>
     private const string ToLobby = "wait 8\nclick DesktopController/m_playAsGuestButton\nwait 3\nload MultiplayerLobby\nwait 6\n";
 
+    /// <summary>That save past the tutorials, signed in to Google Play Games as Tester (g1), with these scores on the MULTIPLAYER board.</summary>
     private static string LobbySave(string scores)
     {
         string save = SaveWithTigerAndBunny();
