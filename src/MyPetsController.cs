@@ -219,7 +219,7 @@ public class MyPetsController : MonoBehaviour
 		else
 		{
 			// Eight per screen to match GetAnimalsToDisplay; e.g. 9 animals on screen 1 gives 16
-			// >= 9, so it is the last.
+			// >= 9, so it is the last. GetAnimalsToDisplay yields three screens, so screen 2 always is.
 			return m_screenNumber >= 2 || ((m_screenNumber + 1) * 8) >= Player.Instance.Animals.Count;
 		}
 	}
